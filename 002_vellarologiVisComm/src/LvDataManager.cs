@@ -1,0 +1,925 @@
+namespace vellaro.logiVis.Comm
+{
+    using vellaro.logiVis.Common;
+    using vellaro.logiVis.Model;
+    using System;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.IO;
+    using System.Net;
+    using System.Reflection;
+    using System.Windows.Forms;
+    using System.Xml;
+
+    public sealed class LvDataManager : ILvFaultRecorder
+    {
+        private int mConnectedViews;
+        private List<LvSrvConnection> mSrvConnections;
+        private List<LvSrvMapping> mSrvMappings;
+        private int mMaxRequestQueueEntries;
+        private LvScheduler mScheduler;
+        private object mFaultRecorderLock;
+        private int mFaultRecorderIdx;
+        private int mMaxFaultRecorderEntries;
+        private int mMaxFaultRecorderOverflowBufferEntries;
+        private int mFaultRecorderOverflowBufferResetTime;
+        private bool mFaultRecorderOverflowBufferEnabled;
+        private List<LvTagFault> mFaultRecorder;
+        private List<LvTagFault> mFaultRecorderOverflowBuffer;
+        private LvFaultStoreDlg mLvFaultStoreDlg;
+
+        public event FaultEventHandler FaultEvent;
+        public event FaultRangeEventHandler FaultRangeEvent;
+        public event ClearAllFaultsHandler ClearAllFaultsEvent;
+
+        private LvDataManager()
+        {
+            this.mSrvMappings = new List<LvSrvMapping>();
+            this.mSrvConnections = new List<LvSrvConnection>();
+            this.mMaxRequestQueueEntries = 200;
+            this.mFaultRecorderLock = new object();
+            this.mMaxFaultRecorderEntries = 0x3e8;
+            this.mMaxFaultRecorderOverflowBufferEntries = 200;
+            this.mFaultRecorderOverflowBufferResetTime = 0xe10;
+            this.mFaultRecorderOverflowBufferEnabled = true;
+            this.mFaultRecorder = new List<LvTagFault>();
+            this.mFaultRecorderOverflowBuffer = new List<LvTagFault>();
+            this.ReadConfigFile(Assembly.GetCallingAssembly().GetName().CodeBase + ".settings.xml");
+            this.mScheduler = new LvScheduler(this);
+            this.Scheduler.Start();
+            this.mLvFaultStoreDlg = new LvFaultStoreDlg(this);
+        }
+
+        ~LvDataManager()
+        {
+            this.mScheduler = null;
+            instance = null;
+        }
+
+        public void AddFault(Control pControl, DateTime pTimeStamp, string pErrorText)
+        {
+        }
+
+        public void AddFault(LvSrvConnection pPlugin, int pCode, DateTime pTimestamp, params object[] pParams)
+        {
+            LvTagFault item;
+            lock (this.mFaultRecorderLock)
+            {
+                item = new LvTagFault(pCode, pTimestamp, pPlugin.SrvName, pParams);
+                if (this.mFaultRecorder.Count < (this.mFaultRecorderIdx + 1))
+                {
+                    this.mFaultRecorder.Add(item);
+                }
+                else
+                {
+                    this.mFaultRecorder[this.mFaultRecorderIdx] = item;
+                }
+            }
+            FaultEventArgs e = null;
+            FaultRangeEventArgs args2 = null;
+            if (this.FaultEvent != null)
+            {
+                e = new FaultEventArgs(this.mFaultRecorderIdx, item, FaultTable.NormalFault);
+            }
+            int index = this.mFaultRecorderIdx - 1;
+            if (index < 0)
+            {
+                index = this.mFaultRecorder.Count - 1;
+            }
+            if (!this.mFaultRecorderOverflowBufferEnabled && (index < this.mFaultRecorderIdx))
+            {
+                LvTagFault fault3 = this.mFaultRecorder[index];
+                DateTime timestamp = fault3.Timestamp;
+                DateTime time2 = timestamp.AddSeconds((double) this.mFaultRecorderOverflowBufferResetTime);
+                if (time2.CompareTo(item.Timestamp) <= 0)
+                {
+                    this.mFaultRecorderOverflowBufferEnabled = true;
+                }
+            }
+            lock (this.mFaultRecorderLock)
+            {
+                this.mFaultRecorderIdx++;
+            }
+            if (this.mFaultRecorderIdx >= this.mMaxFaultRecorderEntries)
+            {
+                int num2;
+                int num3;
+                if ((this.mFaultRecorderOverflowBuffer.Count == 0) && (this.mMaxFaultRecorderOverflowBufferEntries > 0))
+                {
+                    num2 = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
+                    if (num2 < 0)
+                    {
+                        num2 = 0;
+                    }
+                    this.mFaultRecorderOverflowBuffer.Clear();
+                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(num2, this.mMaxFaultRecorderEntries - num2));
+                    if (this.FaultRangeEvent != null)
+                    {
+                        args2 = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - num2, this.mFaultRecorder.GetRange(0, this.mMaxFaultRecorderEntries - num2), FaultTable.OverflowFault);
+                    }
+                    this.mFaultRecorderOverflowBufferEnabled = false;
+                }
+                else if (this.mFaultRecorderOverflowBufferEnabled && (this.mMaxFaultRecorderOverflowBufferEntries > 0))
+                {
+                    num3 = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
+                    if (num3 < 0)
+                    {
+                        num3 = 0;
+                    }
+                    this.mFaultRecorderOverflowBuffer.Clear();
+                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3));
+                    if (this.FaultRangeEvent != null)
+                    {
+                        args2 = new FaultRangeEventArgs(num3, this.mMaxFaultRecorderEntries - num3, this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3), FaultTable.OverflowFault);
+                    }
+                    this.mFaultRecorderOverflowBufferEnabled = false;
+                }
+                lock (this.mFaultRecorderLock)
+                {
+                    this.mFaultRecorderIdx = 0;
+                }
+            }
+            if (e != null)
+            {
+                this.FaultEvent(this, e);
+            }
+            if (args2 != null)
+            {
+                this.FaultRangeEvent(this, args2);
+            }
+        }
+
+        public void ClearAllFaults(FaultTable pFaultTable)
+        {
+            if ((this.mFaultRecorderIdx != 0) || (this.mFaultRecorderOverflowBuffer.Count != 0))
+            {
+                switch (pFaultTable)
+                {
+                    case FaultTable.NormalFault:
+                        lock (this.mFaultRecorderLock)
+                        {
+                            this.mFaultRecorderIdx = 0;
+                            this.mFaultRecorder.Clear();
+                        }
+                        if (this.ClearAllFaultsEvent != null)
+                        {
+                            this.ClearAllFaultsEvent(new ClearAllEventArgs(FaultTable.NormalFault));
+                        }
+                        break;
+
+                    case FaultTable.OverflowFault:
+                        lock (this.mFaultRecorderLock)
+                        {
+                            this.mFaultRecorderOverflowBuffer.Clear();
+                        }
+                        if (this.ClearAllFaultsEvent != null)
+                        {
+                            this.ClearAllFaultsEvent(new ClearAllEventArgs(FaultTable.OverflowFault));
+                        }
+                        break;
+                }
+            }
+        }
+
+        public void ClearFault(int pIntex, FaultTable pFaultTable)
+        {
+            switch (pFaultTable)
+            {
+                case FaultTable.NormalFault:
+                    lock (this.mFaultRecorderLock)
+                    {
+                        this.mFaultRecorder.RemoveAt(pIntex);
+                        if (this.mFaultRecorder.Count > 0)
+                        {
+                            this.mFaultRecorderIdx = this.mFaultRecorder.Count - 1;
+                        }
+                        else
+                        {
+                            this.mFaultRecorderIdx = 0;
+                        }
+                    }
+                    break;
+
+                case FaultTable.OverflowFault:
+                    lock (this.mFaultRecorderLock)
+                    {
+                        this.mFaultRecorderOverflowBuffer.RemoveAt(pIntex);
+                    }
+                    break;
+            }
+        }
+
+        public void ClearWithIndexCollection(ListView.SelectedIndexCollection pIndexCollection, FaultTable pFaultTable)
+        {
+            lock (this.mFaultRecorderLock)
+            {
+                int count = pIndexCollection.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    this.ClearFault(pIndexCollection[(count - i) - 1], pFaultTable);
+                }
+            }
+        }
+
+        public void ConnectView()
+        {
+            this.mConnectedViews++;
+            this.Scheduler.Start();
+        }
+
+        public void DisconnectView()
+        {
+            if (this.mConnectedViews > 0)
+            {
+                this.mConnectedViews--;
+            }
+            if (this.mConnectedViews < 1)
+            {
+                foreach (LvSrvConnection connection in this.mSrvConnections)
+                {
+                    connection.Terminate();
+                    connection.Stop();
+                }
+                this.mSrvConnections.Clear();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                this.Scheduler.Stop();
+            }
+        }
+
+        public string BasePath { get; private set; }
+
+        internal LvSrvConnection CreateSrvConnection(string pSrvName)
+        {
+            LvSrvConnection pureComponent = null;
+            try
+            {
+                LvSrvMapping pSrvMapping = null;
+                if (this.GetSrvMapping(pSrvName, out pSrvMapping))
+                {
+                    Type type = Type.GetType(pSrvMapping.SrvPlugin);
+                    if ((type == null) && (pSrvMapping.CompLocation != ""))
+                    {
+                        try
+                        {
+                            Assembly assembly = Assembly.LoadFrom(pSrvMapping.CompLocation);
+                            if (assembly == null)
+                            {
+                                LvException exception = new LvException(pSrvMapping.CompLocation);
+                                exception.DataDict["LvCommError"] = LvCommError.ComponentLoadError;
+                                throw exception;
+                            }
+                            type = assembly.GetType(pSrvMapping.SrvPlugin);
+                            if (type == null)
+                            {
+                                LvException exception2 = new LvException(pSrvMapping.SrvPlugin);
+                                exception2.DataDict["LvCommError"] = LvCommError.PluginInstantiationError;
+                                throw exception2;
+                            }
+                        }
+                        catch (FileNotFoundException)
+                        {
+                            LvException exception3 = new LvException(pSrvMapping.CompLocation);
+                            exception3.DataDict["LvCommError"] = LvCommError.ComponentLocationError;
+                            throw exception3;
+                        }
+                        catch (ArgumentException)
+                        {
+                            LvException exception4 = new LvException(pSrvMapping.CompLocation);
+                            exception4.DataDict["LvCommError"] = LvCommError.ComponentInvalidError;
+                            throw exception4;
+                        }
+                    }
+                    if (type != null)
+                    {
+                        object obj2 = Activator.CreateInstance(type);
+                        if (obj2 != null)
+                        {
+                            pureComponent = (LvSrvConnection) obj2;
+                            if (pureComponent != null)
+                            {
+                                pureComponent.SrvName = pSrvName;
+                                pureComponent.InitString = this.ResolveInitString(this.BasePath, pSrvMapping.InitString);
+                                pureComponent.BasePath = this.BasePath;
+                                pureComponent.FaultRecorder = this;
+                                pureComponent.MaxRequestQueueEntries = this.mMaxRequestQueueEntries;
+                                try
+                                {
+                                    pureComponent.Initialize();
+                                    pureComponent.Start();
+                                }
+                                catch (Exception exception5)
+                                {
+                                    string message = pSrvMapping.CompLocation;
+                                    if (exception5.Message.Length > 0)
+                                    {
+                                        message = exception5.Message;
+                                    }
+                                    LvException exception6 = new LvException(message);
+                                    LvCommError pluginInitComInstError = LvCommError.PluginInitComInstError;
+                                    if ((exception5 is LvException) && ((exception5 as LvException).DataDict != null))
+                                    {
+                                        LvException exception7 = (LvException) exception5;
+                                        if (exception7.DataDict.ContainsKey("LvCommError"))
+                                        {
+                                            pluginInitComInstError = (LvCommError) exception7.DataDict["LvCommError"];
+                                        }
+                                    }
+                                    exception6.DataDict["LvCommError"] = pluginInitComInstError;
+                                    throw exception6;
+                                }
+                                return pureComponent;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        LvException exception8 = new LvException(pSrvMapping.SrvPlugin);
+                        exception8.DataDict["LvCommError"] = LvCommError.PluginNotDefinedError;
+                        throw exception8;
+                    }
+                }
+                else
+                {
+                    LvException exception9 = new LvException("");
+                    exception9.DataDict["LvCommError"] = LvCommError.PluginMappingInfoError;
+                    throw exception9;
+                }
+            }
+            catch (Exception exception10)
+            {
+                string text1 = pSrvName;
+                if (exception10.Message.Length > 0)
+                {
+                    text1 = text1 + " : " + exception10.Message;
+                }
+                LvException exception11 = new LvException(text1);
+                if (exception10 is LvException)
+                {
+                    LvException exception12 = exception10 as LvException;
+                    if (!exception12.DataDict.ContainsKey("LvCommError"))
+                    {
+                        exception11.DataDict["LvCommError"] = LvCommError.PluginGeneralError;
+                    }
+                    else
+                    {
+                        exception11.DataDict["LvCommError"] = exception12.DataDict["LvCommError"];
+                    }
+                }
+                throw exception11;
+            }
+            return pureComponent;
+        }
+
+        private string ResolveInitString(string pBasePath, string pInitString)
+        {
+            try
+            {
+                Uri uri = new Uri(pBasePath);
+                string str = pInitString.Replace("$URI_AUTHORITY$", uri.GetLeftPart(UriPartial.Authority));
+                if (!string.IsNullOrEmpty(str))
+                {
+                    return str;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return pInitString;
+        }
+
+        public string[] GetFaults(CultureInfo pCulture)
+        {
+            return this.GetFaults(pCulture, this.mFaultRecorder);
+        }
+
+        public string[] GetFaults(CultureInfo pCulture, List<LvTagFault> pFaults)
+        {
+            int index = 0;
+            string[] strArray = new string[pFaults.Count];
+            lock (this.mFaultRecorderLock)
+            {
+                foreach (LvTagFault fault in pFaults)
+                {
+                    strArray[index++] = this.GetFault(pCulture, fault);
+                }
+            }
+            return strArray;
+        }
+
+        public string GetFault(CultureInfo pCulture, LvTagFault pLvTagFault)
+        {
+            string format = "";
+            bool flag = true;
+            format = format + pLvTagFault.ToString() + "\t";
+            switch ((LvTagFault.Faults) pLvTagFault.Code)
+            {
+                case LvTagFault.Faults.LvErrorUndefined:
+                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
+                    break;
+
+                case LvTagFault.Faults.LvErrorNoResponse:
+                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultNoResponse", pCulture);
+                    break;
+
+                case LvTagFault.Faults.LvErrorInvalidTagID:
+                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultInvalidID", pCulture);
+                    break;
+
+                case LvTagFault.Faults.LvErrorConversion:
+                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultConversion", pCulture);
+                    break;
+
+                case LvTagFault.Faults.LvErrorRequestQueueFull:
+                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultRequestQueueFull", pCulture);
+                    break;
+
+                default:
+                {
+                    string str2 = null;
+                    LvSrvConnection srvConnection = this.GetSrvConnection(pLvTagFault.PluginID);
+                    if (srvConnection != null)
+                    {
+                        str2 = srvConnection.GetErrorMsg(pLvTagFault, pCulture);
+                    }
+                    if ((str2 != null) && (str2.Length > 0))
+                    {
+                        format = format + str2;
+                        flag = false;
+                    }
+                    else
+                    {
+                        format = format + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
+                    }
+                    break;
+                }
+            }
+            if (flag)
+            {
+                foreach (object obj2 in pLvTagFault.Params)
+                {
+                    if (obj2 != null)
+                    {
+                        format = format + "\t" + obj2.ToString();
+                    }
+                }
+            }
+            return format;
+        }
+
+        public string[] GetFaultsOverflowBuffer(CultureInfo pCulture)
+        {
+            return this.GetFaults(pCulture, this.mFaultRecorderOverflowBuffer);
+        }
+
+        public string GetMsgText(LvCommError pErrorcode, CultureInfo pCulture)
+        {
+            string str = null;
+            try
+            {
+                str = Properties.Resources.ResourceManager.GetString(pErrorcode.ToString(), pCulture);
+            }
+            catch
+            {
+            }
+            if ((str == null) || (str.Length < 1))
+            {
+                str = Properties.Resources.ResourceManager.GetString("UnknownError", pCulture);
+            }
+            return str;
+        }
+
+        public bool GetSrvMapping(string pSrvName, out LvSrvMapping pSrvMapping)
+        {
+            pSrvMapping = null;
+            foreach (LvSrvMapping mapping in this.mSrvMappings)
+            {
+                if (mapping.SrvName == pSrvName)
+                {
+                    pSrvMapping = mapping;
+                }
+                if (mapping.SrvName == "*")
+                {
+                    pSrvMapping = mapping;
+                    break;
+                }
+            }
+            return (pSrvMapping != null);
+        }
+
+        internal LvSrvConnection GetSrvConnection(LvTagGrp pGrp)
+        {
+            return this.GetSrvConnection(pGrp.SrvName);
+        }
+
+        internal LvSrvConnection GetSrvConnection(string pSrvName)
+        {
+            foreach (LvSrvConnection connection2 in this.mSrvConnections)
+            {
+                if (connection2.SrvName == pSrvName)
+                {
+                    return connection2;
+                }
+            }
+            LvSrvConnection pureComponent = null;
+            pureComponent = this.CreateSrvConnection(pSrvName);
+            if (pureComponent != null)
+            {
+                this.mSrvConnections.Add(pureComponent);
+            }
+            return pureComponent;
+        }
+
+        public static LvDataManager Instance()
+        {
+            lock (objectlockCheck)
+            {
+                if (instance == null)
+                {
+                    instance = new LvDataManager();
+                }
+                return instance;
+            }
+        }
+
+        public void LoadSrvMapping(string pBasePath, string pMappingURL)
+        {
+            this.BasePath = pBasePath;
+            string uriString = this.BasePath + pMappingURL;
+            try
+            {
+                Uri uri;
+                try
+                {
+                    uri = new Uri(pMappingURL);
+                    if (uri.IsAbsoluteUri)
+                    {
+                        uriString = pMappingURL;
+                    }
+                }
+                catch
+                {
+                }
+                XmlDocument document = new XmlDocument();
+                document.XmlResolver = null;
+                Stream document1 = new WebClient().OpenRead(uriString);
+                document.Load(document1);
+                XmlElement documentElement = document.DocumentElement;
+                this.LoadSrvMappingFromXml(documentElement, new Uri(uriString));
+            }
+            catch
+            {
+                LvException exception = new LvException(uriString);
+                exception.DataDict["LvCommError"] = LvCommError.PluginMappingFileLoadError;
+                throw exception;
+            }
+        }
+
+        public void LoadSrvMappingString(string pBasePath, string pXmlString)
+        {
+            try
+            {
+                this.BasePath = pBasePath;
+                XmlDocument document = new XmlDocument();
+                document.XmlResolver = null;
+                document.LoadXml(pXmlString);
+                this.LoadSrvMappingFromXml(document.DocumentElement, null);
+            }
+            catch (Exception exception)
+            {
+                LvException exception2 = new LvException(exception.Message);
+                exception2.DataDict["LvCommError"] = LvCommError.PluginMappingStringLoadError;
+                throw exception2;
+            }
+        }
+
+        private void LoadSrvMappingFromXml(XmlElement pXmlElem, Uri pMappingFileUri)
+        {
+            if (pXmlElem.HasChildNodes)
+            {
+                XmlNodeList childNodes = pXmlElem.ChildNodes;
+                foreach (XmlNode node in childNodes)
+                {
+                    if (!(node is XmlElement))
+                    {
+                        continue;
+                    }
+                    XmlElement element = (XmlElement) node;
+                    if (element.Name == "logiVis.ServerMapping")
+                    {
+                        string pSrvName = "";
+                        string pSrvPlugin = "";
+                        string pCompLocation = "";
+                        string pInitString = "";
+                        XmlNode xmlNode = node;
+                        foreach (XmlNode node3 in xmlNode.ChildNodes)
+                        {
+                            element = (XmlElement) node3;
+                            if (element.Name == "ServerName")
+                            {
+                                pSrvName = element.GetAttribute("value");
+                            }
+                            if (element.Name == "ServerPlugin")
+                            {
+                                pSrvPlugin = element.GetAttribute("value");
+                            }
+                            if (element.Name == "Component")
+                            {
+                                pCompLocation = element.GetAttribute("value");
+                            }
+                            if (element.Name == "InitString")
+                            {
+                                pInitString = element.GetAttribute("value");
+                            }
+                        }
+                        if ((pSrvName != "") && (pSrvPlugin != ""))
+                        {
+                            LvSrvMapping mapping;
+                            if (pMappingFileUri != null)
+                            {
+                                string localPath = pMappingFileUri.LocalPath;
+                                pInitString = pInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(localPath));
+                            }
+                            if (this.GetSrvMapping(pSrvName, out mapping))
+                            {
+                                mapping.SrvPlugin = pSrvPlugin;
+                                mapping.CompLocation = this.BasePath + pCompLocation;
+                                mapping.InitString = pInitString;
+                            }
+                            else
+                            {
+                                LvSrvMapping item = new LvSrvMapping(pSrvName, pSrvPlugin, this.BasePath + pCompLocation, pInitString);
+                                this.mSrvMappings.Add(item);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void ReadConfigFile(string pLocation)
+        {
+            try
+            {
+                XmlDocument document = new XmlDocument();
+                document.XmlResolver = null;
+                Stream document1 = new WebClient().OpenRead(pLocation);
+                document.Load(document1);
+                XmlElement documentElement = document.DocumentElement;
+                this.ReadConfigSettings(documentElement);
+            }
+            catch
+            {
+            }
+        }
+
+        private void ReadConfigSettings(XmlElement pXmlElem)
+        {
+            if (pXmlElem.HasChildNodes)
+            {
+                XmlNodeList childNodes = pXmlElem.ChildNodes;
+                foreach (XmlNode node in childNodes)
+                {
+                    if (!(node is XmlElement))
+                    {
+                        continue;
+                    }
+                    XmlElement element = (XmlElement) node;
+                    if (element.Name == "MaxFaultRecorderEntries")
+                    {
+                        try
+                        {
+                            this.mMaxFaultRecorderEntries = Convert.ToInt32(element.GetAttribute("value"));
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    if (element.Name == "MaxFaultRecorderOverflowBufferEntries")
+                    {
+                        try
+                        {
+                            this.mMaxFaultRecorderOverflowBufferEntries = Convert.ToInt32(element.GetAttribute("value"));
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    if (element.Name == "MaxRequestQueueEntries")
+                    {
+                        try
+                        {
+                            this.mMaxRequestQueueEntries = Convert.ToInt32(element.GetAttribute("value"));
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    if (element.Name == "FaultRecorderOverflowBufferResetTime")
+                    {
+                        try
+                        {
+                            this.mFaultRecorderOverflowBufferResetTime = Convert.ToInt32(element.GetAttribute("value"));
+                        }
+                        catch
+                        {
+                        }
+                    }
+                }
+            }
+        }
+
+        public void RegisterTagViews(List<ILvTagView> pTagViews)
+        {
+            List<LvTagGrp> pGrps = new List<LvTagGrp>();
+            foreach (ILvTagView view in pTagViews)
+            {
+                List<LvTagBase> pTags = null;
+                view.GetTags(ref pTags);
+                if (pTags != null)
+                {
+                    foreach (LvTagBase base2 in pTags)
+                    {
+                        if ((base2 != null) && base2.IsReadable())
+                        {
+                            LvTagGrp item = this.Scheduler.RegisterTagView(view, base2);
+                            if ((item != null) && !pGrps.Contains(item))
+                            {
+                                pGrps.Add(item);
+                            }
+                        }
+                    }
+                }
+            }
+            if (pGrps.Count > 0)
+            {
+                this.Scheduler.RefreshGroups(pGrps);
+            }
+        }
+
+        public bool SetTagValue(LvTagBase pTag, object pValue)
+        {
+            return this.Scheduler.SetTagValue(pTag, pValue);
+        }
+
+        public void ShowFaultStoreDialog()
+        {
+            this.mLvFaultStoreDlg.ShowDialog();
+        }
+
+        public bool UnRegisterTagViews(List<ILvTagView> pTagViews)
+        {
+            if (pTagViews == null)
+            {
+                return false;
+            }
+            this.Scheduler.UnRegisterTagViews(pTagViews);
+            return true;
+        }
+
+        internal LvScheduler Scheduler
+        {
+            get
+            {
+                return this.mScheduler;
+            }
+        }
+        private static LvDataManager instance = null;
+        private static readonly object objectlockCheck = new object();
+
+        public class FaultEventArgs : EventArgs
+        {
+            private int mIndex;
+            private LvTagFault mTagFault;
+            private LvDataManager.FaultTable mFaultTable;
+
+            public FaultEventArgs(int pIndex, LvTagFault pTagFault, LvDataManager.FaultTable pFaultTable)
+            {
+                this.mIndex = pIndex;
+                this.mTagFault = pTagFault;
+                this.mFaultTable = pFaultTable;
+            }
+
+            public int Index
+            {
+                get
+                {
+                    return this.mIndex;
+                }
+            }
+
+            public LvDataManager.FaultTable EventFaultTable
+            {
+                get
+                {
+                    return this.mFaultTable;
+                }
+            }
+
+            public LvTagFault TagFault
+            {
+                get
+                {
+                    return this.mTagFault;
+                }
+            }
+        }
+
+        public class FaultRangeEventArgs : EventArgs
+        {
+            private int mIndex;
+            private int mCount;
+            private List<LvTagFault> mTagFaults;
+            private LvDataManager.FaultTable mFaultTable;
+
+            public FaultRangeEventArgs(int pIndex, int pCount, List<LvTagFault> pTagFaults, LvDataManager.FaultTable pFaultTable)
+            {
+                this.mIndex = pIndex;
+                this.mCount = pCount;
+                this.mTagFaults = pTagFaults;
+                this.mFaultTable = pFaultTable;
+            }
+
+            public int Index
+            {
+                get
+                {
+                    return this.mIndex;
+                }
+            }
+
+            public int Count
+            {
+                get
+                {
+                    return this.mCount;
+                }
+            }
+
+            public LvDataManager.FaultTable EventFaultTable
+            {
+                get
+                {
+                    return this.mFaultTable;
+                }
+            }
+
+            public List<LvTagFault> TagFaults
+            {
+                get
+                {
+                    return this.mTagFaults;
+                }
+            }
+        }
+
+        public class ClearAllEventArgs : EventArgs
+        {
+            private LvDataManager.FaultTable mFaultTable;
+
+            public ClearAllEventArgs(LvDataManager.FaultTable pFaultTable)
+            {
+                this.mFaultTable = pFaultTable;
+            }
+
+            public LvDataManager.FaultTable EventFaultTable
+            {
+                get
+                {
+                    return this.mFaultTable;
+                }
+            }
+        }
+
+        public delegate void ClearAllFaultsHandler(LvDataManager.ClearAllEventArgs e);
+
+        public delegate void FaultEventHandler(object sender, LvDataManager.FaultEventArgs e);
+
+        public delegate void FaultRangeEventHandler(object sender, LvDataManager.FaultRangeEventArgs e);
+
+        public enum FaultTable
+        {
+            NormalFault,
+            OverflowFault
+        }
+
+        public class LvSrvMapping
+        {
+            public LvSrvMapping(string pSrvName, string pSrvPlugin, string pCompLocation, string pInitString)
+            {
+                this.SrvName = pSrvName;
+                this.SrvPlugin = pSrvPlugin;
+                this.CompLocation = pCompLocation;
+                this.InitString = pInitString;
+            }
+
+            public string CompLocation { get; set; }
+
+            public string InitString { get; set; }
+
+            public string SrvName { get; set; }
+
+            public string SrvPlugin { get; set; }
+        }
+    }
+}

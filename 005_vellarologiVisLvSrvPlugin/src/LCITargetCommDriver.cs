@@ -1,0 +1,147 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Globalization;
+using vellaro.logiVis.Common;
+using vellaro.logiVis.Model;
+using vellaro.logiVis.Comm;
+
+namespace vellaro.logiVis.LvSrvPlugin {
+    /// <summary>
+    /// Connection plug-in that creates a COM driver from InitString and reads and writes tags
+    /// through its LCIResourceCommunication3 interface.
+    /// </summary>
+    public class LCITargetCommDriver : LvSrvConnection {
+
+        #region Instanzvariablen
+        //Driver
+        private LCITargetComm.LCIResourceCommunication mTargetCommDriver = null;
+        private object mDriverConnectedLock = new object();
+        /// <summary>
+        /// Set only after Connect succeeds and cleared in Terminate, always under
+        /// mDriverConnectedLock, so requests never call into the driver during teardown.
+        /// </summary>
+        private bool mDriverConnected = false;
+        #endregion
+
+        #region Erforderliche Methoden
+        public override string GetErrorMsg(LvTagFault pFault, CultureInfo pCulture) {
+            return null;
+        }
+
+        public override void Initialize() {
+            mTargetCommDriver = null;
+
+            string lInitString = InitString;
+            string[] lInitSplit = lInitString.Split('|');
+
+            // InitString must be "ProgID|target", e.g. "A|B" splits into 2 parts. Any other part
+            // count raises COMMPARAMERROR.
+            if (lInitSplit.Length == 2) {
+                //Treiber erzeugen
+                Type comprogd;
+                object mytargetcomm;
+
+                // Creation and connection are in separate try blocks so the error code tells them
+                // apart: COMMNOTFOUND carries the ProgID, COMMCONNECTERROR the target.
+                try {
+                    comprogd = Type.GetTypeFromProgID(lInitSplit[0]);
+                    mytargetcomm = Activator.CreateInstance(comprogd);
+                } catch (Exception ex) {
+                    LvException lvex = new LvException(lInitSplit[0]);
+                    lvex.DataDict["LvCommError"] = LvCommError.COMMNOTFOUND;
+                    throw lvex;
+                }
+
+                try {
+                    mTargetCommDriver = mytargetcomm as LCITargetComm.LCIResourceCommunication;
+                    mTargetCommDriver.Connect(lInitSplit[1]);
+                    lock (mDriverConnectedLock) {
+                        mDriverConnected = true;
+                    }
+                } catch (Exception ex) {
+                    LvException lvex = new LvException(lInitSplit[1]);
+                    lvex.DataDict["LvCommError"] = LvCommError.COMMCONNECTERROR;
+                    throw lvex;
+                }
+                // Reached only when both creation and Connect succeeded.
+                Initialized = true;
+
+            } else {
+                LvException lvex = new LvException(InitString);
+                lvex.DataDict["LvCommError"] = LvCommError.COMMPARAMERROR;
+                throw lvex;
+            }
+        }
+
+        public override void Terminate() {
+            try {
+                // Disconnect, release and flag reset share one lock, so no read or write can run
+                // between them.
+                lock (mDriverConnectedLock) {
+                    mTargetCommDriver.Disconnect();
+                    Marshal.ReleaseComObject(mTargetCommDriver);
+                    mDriverConnected = false;
+                }
+                mTargetCommDriver = null;
+            } catch (Exception ex) {
+                LvException lvex = new LvException(ex.Message);
+                lvex.DataDict["LvCommError"] = LvCommError.COMMDISCONNECTERROR;
+            }
+        }
+
+        public override void HandleRequest(LvDataRequest pRequest) {
+            //PostDataRequest
+            if (pRequest.Direction == LvDataRequest.LvDirection.POST) {
+                // Each tag is written on its own, so one failing write does not stop the remaining
+                // tags.
+                foreach (LvTag tag in pRequest.Tags) {
+                    try {
+                        lock (mDriverConnectedLock) {
+                            if (this.mDriverConnected) {
+                                ((mTargetCommDriver as LCITargetComm.LCIResourceCommunication3)).SetValue(tag.TagName, tag.ValueRaw);
+                            }
+                        }
+                    } catch (Exception ex) {
+                        LvException lvex = new LvException(ex.Message);
+                        lvex.DataDict["LvCommError"] = LvCommError.COMMASSIGNERROR;
+                    }
+                }
+            }
+
+            //ReadDataRequest
+            if (pRequest.Direction == LvDataRequest.LvDirection.READ) {
+                int tagCount = pRequest.Tags.Count;
+
+                for (int i = 0; i < tagCount; i++) {
+                    string tagName = pRequest.Tags[i].TagName;
+                    try {
+                        // When disconnected, the current tag becomes BAD, the request is handed
+                        // back at once, and later tags keep their previous values and quality.
+                        lock (mDriverConnectedLock) {
+                            if (this.mDriverConnected) {
+                                pRequest.Tags[i].ValueRaw = ((mTargetCommDriver as LCITargetComm.LCIResourceCommunication3)).GetValue(tagName);
+                            } else {
+                                this.FaultRecorder.AddFault(this, (int)LvTagFault.TagFaultCode.TagNotAvailable, DateTime.Now, tagName);
+                                pRequest.Tags[i].TagQuality = LvTag.Quality.BAD;
+                                RequestHandled(pRequest);
+                                return;
+                            }
+                        }
+                        // GOOD only once GetValue has returned without throwing.
+                        pRequest.Tags[i].TagQuality = LvTag.Quality.GOOD;
+                    } catch {
+                        this.FaultRecorder.AddFault(this, (int)LvTagFault.TagFaultCode.ReadError, DateTime.Now, tagName);
+                        pRequest.Tags[i].TagQuality = LvTag.Quality.BAD;
+                    }
+                }
+            }
+
+            // Every path that does not return early hands the request back here, exactly once.
+            RequestHandled(pRequest);
+
+        }
+        #endregion
+
+    }
+
+}

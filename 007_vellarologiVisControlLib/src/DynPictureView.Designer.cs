@@ -1,0 +1,52 @@
+namespace vellaro.logiVis.ControlLib
+{
+	using System.Windows.Forms;
+	using vellaro.logiVis.Common;
+
+    /// <summary>
+    /// Zusammenfassung für DynPictureView.
+    /// </summary>
+    partial class DynPictureView
+    {
+        /// <summary> 
+        /// Erforderliche Designervariable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Verwendete Ressourcen bereinigen.
+        /// </summary>
+        /// <param name="disposing">True, wenn verwaltete Ressourcen gelöscht werden sollen; andernfalls False.</param>
+        protected override void Dispose(bool disposing)
+        {
+			if( disposing )
+			{
+				StopRefresh();
+				if(components != null)
+				{
+					components.Dispose();
+				}
+			}				
+            base.Dispose(disposing);
+        }
+
+        #region Vom Komponenten-Designer generierter Code
+        /// <summary>
+        /// Erforderliche Methode für die Designerunterstützung.
+        /// Der Inhalt der Methode darf nicht mit dem Code-Editor geändert werden.
+        /// </summary>
+        private void InitializeComponent()
+        {
+			this.components = new System.ComponentModel.Container();
+			this.SuspendLayout();
+			//
+			// DynPictureView
+			//
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+			this.ResumeLayout(false);
+
+		}
+
+		#endregion
+	}
+}
