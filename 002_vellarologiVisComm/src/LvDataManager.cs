@@ -735,7 +735,7 @@ namespace vellaro.logiVis.Comm
             foreach (ILvTagView view in pTagViews)
             {
                 List<LvTagBase> pTags = null;
-                view.GetTags(ref pTags);
+                view.GetTags(out pTags);
                 if (pTags != null)
                 {
                     foreach (LvTagBase base2 in pTags)

@@ -35,7 +35,7 @@ namespace vellaro.logiVis.Comm
         public override void Terminate()
         {
         }
-        public override void HandleRequest(vellaro.logiVis.Model.LvDataRequest pRequest)
+        public override void HandleRequest(LvDataRequest pRequest)
         {
             // The client is built on first use and reused for every later request.
             if (this.mComm == null)
@@ -113,7 +113,7 @@ namespace vellaro.logiVis.Comm
 							pRequest.Tags[i].ValueRaw = LvTagBase.ConvertValue(results[i].iValue, pRequest.Tags[i].TagType);
                             // Quoted text is unwrapped, "\"abc\"" becomes "abc", but only when the
                             // raw value is itself a string.
-                            if (pRequest.Tags[i].TagType == LvTagBase.LvValueType.LVVT_STRING || pRequest.Tags[i].TagType == LvTagBase.LvValueType.LVVT_ARRAYSTRING)
+                            if (pRequest.Tags[i].TagType == LvTagBase.LvValueType.STRING || pRequest.Tags[i].TagType == LvTagBase.LvValueType.ARRAYSTRING)
                             {
                                 String s = results[i].iValue as String;
                                 if (!String.IsNullOrEmpty(s) && s.StartsWith("\"") && s.EndsWith("\""))
@@ -123,7 +123,7 @@ namespace vellaro.logiVis.Comm
 							// succeeded.
 							if (results[i].iValue == null || String.IsNullOrEmpty(pRequest.Tags[i].ValueRaw.ToString()))
 							{
-								pRequest.Tags[i].TagQuality = LvTag.Quality.LVQ_BAD;
+								pRequest.Tags[i].TagQuality = LvTag.Quality.Bad;
 								faultyTags.Add(pRequest.Tags[i].TagName);
                                 // Faults are stored as flat triples per tag: name, type, raw
                                 // value.
@@ -132,7 +132,7 @@ namespace vellaro.logiVis.Comm
 							}
 							else 
 							{
-								pRequest.Tags[i].TagQuality = LvTag.Quality.LVQ_GOOD;
+								pRequest.Tags[i].TagQuality = LvTag.Quality.Good;
 							}
 						}
 						catch
@@ -145,13 +145,13 @@ namespace vellaro.logiVis.Comm
                     else
                     {
                         pRequest.Tags[i].ValueRaw = null;
-                        pRequest.Tags[i].TagQuality = LvTag.Quality.LVQ_BAD;
+                        pRequest.Tags[i].TagQuality = LvTag.Quality.Bad;
                     }
                 }
                 else
                 {
                     pRequest.Tags[i].ValueRaw = null;
-                    pRequest.Tags[i].TagQuality = LvTag.Quality.LVQ_BAD;
+                    pRequest.Tags[i].TagQuality = LvTag.Quality.Bad;
                 }
             }
             // At most one entry per kind per call: code 4 for empty values, 1000 for failed
@@ -173,7 +173,7 @@ namespace vellaro.logiVis.Comm
                     // Invariant culture keeps '.' as decimal point, so 1.5 is sent as "1.5"; a
                     // null value becomes empty text.
                     String val = Convert.ToString(tag.ValueRaw, CultureInfo.InvariantCulture);
-                    if ((tag.TagType == LvTagBase.LvValueType.LVVT_BOOL) || (tag.TagType == LvTagBase.LvValueType.LVVT_ARRAYBOOL) || (tag.TagType == LvTagBase.LvValueType.LVVT_DATETIME))
+                    if ((tag.TagType == LvTagBase.LvValueType.BOOL) || (tag.TagType == LvTagBase.LvValueType.ARRAYBOOL) || (tag.TagType == LvTagBase.LvValueType.DATE))
                     {
                         // true becomes "TRUE".
                         val = val.ToUpper();

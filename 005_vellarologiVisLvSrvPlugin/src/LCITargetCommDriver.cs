@@ -35,20 +35,20 @@ namespace vellaro.logiVis.LvSrvPlugin {
             string[] lInitSplit = lInitString.Split('|');
 
             // InitString must be "ProgID|target", e.g. "A|B" splits into 2 parts. Any other part
-            // count raises COMMPARAMERROR.
+            // count raises PluginInitInitStringError. The ProgID may also be a managed type name.
             if (lInitSplit.Length == 2) {
                 //Treiber erzeugen
                 Type comprogd;
                 object mytargetcomm;
 
                 // Creation and connection are in separate try blocks so the error code tells them
-                // apart: COMMNOTFOUND carries the ProgID, COMMCONNECTERROR the target.
+                // apart: PluginInitComInstError carries the ProgID, PluginInitCommDrvConnectError the target.
                 try {
-                    comprogd = Type.GetTypeFromProgID(lInitSplit[0]);
+                    comprogd = Type.GetType(lInitSplit[0]) ?? Type.GetTypeFromProgID(lInitSplit[0]);
                     mytargetcomm = Activator.CreateInstance(comprogd);
                 } catch (Exception ex) {
                     LvException lvex = new LvException(lInitSplit[0]);
-                    lvex.DataDict["LvCommError"] = LvCommError.COMMNOTFOUND;
+                    lvex.DataDict["LvCommError"] = LvCommError.PluginInitComInstError;
                     throw lvex;
                 }
 
@@ -60,7 +60,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     }
                 } catch (Exception ex) {
                     LvException lvex = new LvException(lInitSplit[1]);
-                    lvex.DataDict["LvCommError"] = LvCommError.COMMCONNECTERROR;
+                    lvex.DataDict["LvCommError"] = LvCommError.PluginInitCommDrvConnectError;
                     throw lvex;
                 }
                 // Reached only when both creation and Connect succeeded.
@@ -68,7 +68,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
             } else {
                 LvException lvex = new LvException(InitString);
-                lvex.DataDict["LvCommError"] = LvCommError.COMMPARAMERROR;
+                lvex.DataDict["LvCommError"] = LvCommError.PluginInitInitStringError;
                 throw lvex;
             }
         }
@@ -79,19 +79,19 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 // between them.
                 lock (mDriverConnectedLock) {
                     mTargetCommDriver.Disconnect();
-                    Marshal.ReleaseComObject(mTargetCommDriver);
+                    if (Marshal.IsComObject(mTargetCommDriver)) Marshal.ReleaseComObject(mTargetCommDriver);
                     mDriverConnected = false;
                 }
                 mTargetCommDriver = null;
             } catch (Exception ex) {
                 LvException lvex = new LvException(ex.Message);
-                lvex.DataDict["LvCommError"] = LvCommError.COMMDISCONNECTERROR;
+                lvex.DataDict["LvCommError"] = LvCommError.PluginTerminationError;
             }
         }
 
         public override void HandleRequest(LvDataRequest pRequest) {
             //PostDataRequest
-            if (pRequest.Direction == LvDataRequest.LvDirection.POST) {
+            if (pRequest.Direction == LvDataRequest.LvDirection.SEND) {
                 // Each tag is written on its own, so one failing write does not stop the remaining
                 // tags.
                 foreach (LvTag tag in pRequest.Tags) {
@@ -103,13 +103,13 @@ namespace vellaro.logiVis.LvSrvPlugin {
                         }
                     } catch (Exception ex) {
                         LvException lvex = new LvException(ex.Message);
-                        lvex.DataDict["LvCommError"] = LvCommError.COMMASSIGNERROR;
+                        lvex.DataDict["LvCommError"] = LvCommError.PluginTagWriteError;
                     }
                 }
             }
 
             //ReadDataRequest
-            if (pRequest.Direction == LvDataRequest.LvDirection.READ) {
+            if (pRequest.Direction == LvDataRequest.LvDirection.RECEIVE) {
                 int tagCount = pRequest.Tags.Count;
 
                 for (int i = 0; i < tagCount; i++) {
@@ -121,17 +121,17 @@ namespace vellaro.logiVis.LvSrvPlugin {
                             if (this.mDriverConnected) {
                                 pRequest.Tags[i].ValueRaw = ((mTargetCommDriver as LCITargetComm.LCIResourceCommunication3)).GetValue(tagName);
                             } else {
-                                this.FaultRecorder.AddFault(this, (int)LvTagFault.TagFaultCode.TagNotAvailable, DateTime.Now, tagName);
-                                pRequest.Tags[i].TagQuality = LvTag.Quality.BAD;
+                                this.FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorInvalidTagID, DateTime.Now, tagName);
+                                pRequest.Tags[i].TagQuality = LvTag.Quality.Bad;
                                 RequestHandled(pRequest);
                                 return;
                             }
                         }
                         // GOOD only once GetValue has returned without throwing.
-                        pRequest.Tags[i].TagQuality = LvTag.Quality.GOOD;
+                        pRequest.Tags[i].TagQuality = LvTag.Quality.Good;
                     } catch {
-                        this.FaultRecorder.AddFault(this, (int)LvTagFault.TagFaultCode.ReadError, DateTime.Now, tagName);
-                        pRequest.Tags[i].TagQuality = LvTag.Quality.BAD;
+                        this.FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorNoResponse, DateTime.Now, tagName);
+                        pRequest.Tags[i].TagQuality = LvTag.Quality.Bad;
                     }
                 }
             }

@@ -45,11 +45,11 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 object mytargetcomm;
 
                 try {
-                    comprogd = Type.GetTypeFromProgID(lInitSplit[0]);
+                    comprogd = Type.GetType(lInitSplit[0]) ?? Type.GetTypeFromProgID(lInitSplit[0]);
                     mytargetcomm = Activator.CreateInstance(comprogd);
                 } catch {
                     LvException lvex = new LvException(lInitSplit[0]);
-                    lvex.DataDict["LvCommError"] = LvCommError.COMMNOTFOUND;
+                    lvex.DataDict["LvCommError"] = LvCommError.PluginInitComInstError;
                     throw lvex;
                 }
                 try {
@@ -57,7 +57,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     mPLCDriver.Initialize("ENG");
                 } catch {
                     LvException lvex = new LvException("");
-                    lvex.DataDict["LvCommError"] = LvCommError.COMMSTARTERROR;
+                    lvex.DataDict["LvCommError"] = LvCommError.PluginInitCommDrvInitError;
                     throw lvex;
                 }
 
@@ -68,7 +68,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     }
                 } catch {
                     LvException lvex = new LvException(lInitSplit[1]);
-                    lvex.DataDict["LvCommError"] = LvCommError.COMMCONNECTERROR;
+                    lvex.DataDict["LvCommError"] = LvCommError.PluginInitCommDrvConnectError;
                     throw lvex;
                 }
 
@@ -79,7 +79,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     mMyGroup = mPLCDriver.ItemGroups.Add("VisTags");
                 } catch {
                     LvException lvex = new LvException("");
-                    lvex.DataDict["LvCommError"] = LvCommError.COMMSTARTERROR;
+                    lvex.DataDict["LvCommError"] = LvCommError.PluginInitCommDrvInitError;
                     throw lvex;
                 }
 
@@ -87,7 +87,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
             } else {
                 LvException lvex = new LvException(InitString);
-                lvex.DataDict["LvCommError"] = LvCommError.COMMPARAMERROR;
+                lvex.DataDict["LvCommError"] = LvCommError.PluginInitInitStringError;
                 throw lvex;
             }
         }
@@ -120,7 +120,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
             } catch (Exception ex) {
                 Trace.WriteLine("logi.cals logi.VIS Communication Driver: Error on terminating plcVIEW-Plugin: " + ex.Message);
                 LvException lvex = new LvException(ex.Message);
-                lvex.DataDict["LvCommError"] = LvCommError.COMMDISCONNECTERROR;
+                lvex.DataDict["LvCommError"] = LvCommError.PluginTerminationError;
             }
         }
 
@@ -129,7 +129,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
             if (mMyGroup == null) return; // tag subscription group has been removed. CIR has been unloaded.
 
             //PostDataRequest
-            if (pRequest.Direction == LvDataRequest.LvDirection.POST) {
+            if (pRequest.Direction == LvDataRequest.LvDirection.SEND) {
                 LCCommunication.LCIItem myITem = null;
 
                 // When the name lookup throws, the tag is added to the group instead, so the first
@@ -153,13 +153,13 @@ namespace vellaro.logiVis.LvSrvPlugin {
                         }
                     } catch (Exception ex) {
                         LvException lvex = new LvException(ex.Message);
-                        lvex.DataDict["LvCommError"] = LvCommError.COMMASSIGNERROR;
+                        lvex.DataDict["LvCommError"] = LvCommError.PluginTagWriteError;
                     }
                 }
             }
 
             //ReadDataRequest
-            if (pRequest.Direction == LvDataRequest.LvDirection.READ) {
+            if (pRequest.Direction == LvDataRequest.LvDirection.RECEIVE) {
                 int lTagCount = pRequest.Tags.Count;
                 int lTagIndex;
 
@@ -205,8 +205,8 @@ namespace vellaro.logiVis.LvSrvPlugin {
                                     lITem.ReadSync(ref lValue, ref lTimestamp, ref lQuality, ref lError);
 
                                 else {
-                                    FaultRecorder.AddFault(this, (int)LvTagFault.TagFaultCode.TagNotAvailable, DateTime.Now, lTagName);
-                                    pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.BAD;
+                                    FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorInvalidTagID, DateTime.Now, lTagName);
+                                    pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.Bad;
                                     RequestHandled(pRequest);
                                     return;
                                 }
@@ -217,10 +217,10 @@ namespace vellaro.logiVis.LvSrvPlugin {
                             // GOOD.
                             switch (lQuality) {
                                 case LCCommunication.LCQuality.LCQUALITY_BAD:
-                                    pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.BAD;
+                                    pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.Bad;
                                     break;
                                 default:
-                                    pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.GOOD;
+                                    pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.Good;
                                     break;
                             }
 
@@ -229,16 +229,16 @@ namespace vellaro.logiVis.LvSrvPlugin {
                             // still comes from lQuality.
                             switch (lError) {
                                 case LCCommunication.LCError.LCERR_READTIMEOUT: //Timeout-Error
-                                    FaultRecorder.AddFault(this, (int)LvTagFault.TagFaultCode.ReadError, DateTime.Now, lTagName);
+                                    FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorNoResponse, DateTime.Now, lTagName);
                                     break;
                                 case LCCommunication.LCError.LCERR_RESULTFAIL:
-                                    FaultRecorder.AddFault(this, (int)LvTagFault.TagFaultCode.Other, DateTime.Now, lTagName, lError);
+                                    FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorUndefined, DateTime.Now, lTagName, lError);
                                     break;
                             }
                         } catch {
                             // The value may already have been assigned before the exception.
-                            FaultRecorder.AddFault(this, (int)LvTagFault.TagFaultCode.ReadError, DateTime.Now, lTagName);
-                            pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.BAD;
+                            FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorNoResponse, DateTime.Now, lTagName);
+                            pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.Bad;
                         }
                     }
                 }

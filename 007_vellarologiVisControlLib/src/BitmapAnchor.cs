@@ -173,7 +173,7 @@ namespace vellaro.logiVis.ControlLib
             set { this.mScanRate = value; }
         }
 
-        [DefaultValue(xhmiAccessRights.xhmiAccessNothing)]
+        [DefaultValue(xhmiAccessRights.OPCRead)]
         [LCategory("PropCatConnectionProperties")]
         public xhmiAccessRights AccessRights
         {
@@ -197,7 +197,7 @@ namespace vellaro.logiVis.ControlLib
             set { mItemName = value; }
         }
 
-        [DefaultValue(xhmiItemType.xhmiItemValue)]
+        [DefaultValue(xhmiItemType.undef)]
         [LCategory("PropCatConnectionProperties")]
         public xhmiItemType ItemType
         {
@@ -240,7 +240,7 @@ namespace vellaro.logiVis.ControlLib
         {
             // ImageAnimator raises this from its own thread. UpdateFrames moves the bitmap to the
             // frame that is due, and Invalidate queues the repaint that draws it.
-            ImageAnimator.UpdateFrames(BitmapToDraw.Bitmap);
+            System.Drawing.ImageAnimator.UpdateFrames(BitmapToDraw.Bitmap);
             Invalidate();
         }
 
@@ -683,14 +683,14 @@ namespace vellaro.logiVis.ControlLib
                 // The old bitmap's animation is stopped before the bitmap is replaced, for the
                 // same reason as in ValueChanged.
                 if (this.mBitmapToDraw != null) {
-                    ImageAnimator.StopAnimate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
+                    System.Drawing.ImageAnimator.StopAnimate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
                 }
                 // The file is loaded anew on every call. Assigning through BitmapToDraw applies
                 // AutoSize.
                 bitmap = new LvBitmap(filenameDesign);
                 BitmapToDraw = bitmap;
                 if (this.mBitmapToDraw.CanAnimate) {
-                    ImageAnimator.Animate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
+                    System.Drawing.ImageAnimator.Animate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
                 }
             }
             this.Invalidate();
@@ -732,7 +732,7 @@ namespace vellaro.logiVis.ControlLib
         {
             // Stays -1 when the raw value cannot be converted.
             int newValue = -1;
-            object objVal = LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.LvVT_BOOL);
+            object objVal = LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.LONG);
 
             if (objVal != null) {
                 newValue = Convert.ToInt32(objVal, CultureInfo.InvariantCulture);
@@ -760,12 +760,12 @@ namespace vellaro.logiVis.ControlLib
                             // The previous picture's animation is stopped first. Otherwise
                             // ImageAnimator would keep raising OnNextFrame for a bitmap that is no
                             // longer drawn.
-                            ImageAnimator.StopAnimate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
+                            System.Drawing.ImageAnimator.StopAnimate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
                         }
                         this.mBitmapToDraw = this.mLvBitmapList[i];
                         this.mLastPictureIndex = i;
                         if (this.mBitmapToDraw.CanAnimate) {
-                            ImageAnimator.Animate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
+                            System.Drawing.ImageAnimator.Animate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
                         }
                         this.Invalidate();
                     }
@@ -776,7 +776,7 @@ namespace vellaro.logiVis.ControlLib
             // so it is not reloaded from file on every unmatched value.
             if (this.mLastPictureIndex != -1) {
                 if (this.mBitmapToDraw != null) {
-                    ImageAnimator.StopAnimate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
+                    System.Drawing.ImageAnimator.StopAnimate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
                 }
                 this.mLastPictureIndex = -1;
                 // Cleared before ShowDefaultPicture, so outside design mode with no default path

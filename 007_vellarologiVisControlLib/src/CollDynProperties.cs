@@ -27,8 +27,8 @@ namespace vellaro.logiVis.ControlLib
         {
 			this.mPropertyName = "";
 			this.mItemName = "";
-			this.mAccessRights = xhmiAccessRights.READ_ONLY;
-			this.mItemType = xhmiItemType.INT16;
+			this.mAccessRights = xhmiAccessRights.OPCRead;
+			this.mItemType = xhmiItemType.SHORT;
 			this.mScanRate = 500;
 			this.mServerName ="";
 		}

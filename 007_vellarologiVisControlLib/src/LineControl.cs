@@ -165,7 +165,7 @@ namespace vellaro.logiVis.ControlLib
 		}
 		[LCategory("PropCatConnectionProperties"), 
 		Browsable(false), 
-		DefaultValue(xhmiAccessRights.Read)]
+		DefaultValue(xhmiAccessRights.OPCRead)]
 		public xhmiAccessRights AccessRights
 		{
 			get{ return mAccessRight;}
@@ -319,7 +319,7 @@ namespace vellaro.logiVis.ControlLib
 			// numeric.
 			SetValue(this, pDataTag.TagName, pDataTag.ValueRaw.ToString());
 
-			object valueConverted = LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.Double);
+			object valueConverted = LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
 			if(valueConverted == null)
 			{
 				if(LoggingEnabled)

@@ -137,7 +137,7 @@ namespace vellaro.logiVis.ControlLib
         /// AccessRights
         /// </summary>
         [LCategory("PropCatDynamicProperties")]
-        [DefaultValue(xhmiAccessRights.valueOnly)]
+        [DefaultValue(xhmiAccessRights.OPCRead)]
         [Browsable(false)]
         public xhmiAccessRights DynProp_AccessRights
         {
@@ -201,7 +201,7 @@ namespace vellaro.logiVis.ControlLib
         /// Item type
         /// </summary>
         [Browsable(false)]
-        [DefaultValue(xhmiItemType.Int32)]
+        [DefaultValue(xhmiItemType.LONG)]
         [LCategory("PropCatDynamicProperties")]
         public xhmiItemType DynProp_ItemType
         {

@@ -335,7 +335,7 @@ namespace vellaro.logiVis.ControlLib
         public void ValueChanged(LvTag pDataTag)
         {                
             SetValue(this, pDataTag.TagName, pDataTag.ValueRaw.ToString());
-            double val =  (double) LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.REAL64);
+            double val =  (double) LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
             // Truncates toward zero before the bits are taken: 5.9 becomes 5 and -2.7 becomes -2.
             int resVal = (int) val;
 

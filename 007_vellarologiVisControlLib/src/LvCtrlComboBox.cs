@@ -10,7 +10,7 @@ using System.Globalization;
 using vellaro.logiVis.ControlHost;
 using vellaro.logiVis.Model;
 using vellaro.logiVis.Designer.Common;
-using vellaro.logiVis.Model.LvDataExchange;
+using DataChangedEventHandler = vellaro.logiVis.Model.LvDataExchange.DataChangedEventHandler;
 
 namespace vellaro.logiVis.ControlLib
 {
@@ -24,7 +24,7 @@ namespace vellaro.logiVis.ControlLib
 	{
 		#region private elements
         private uint mScanRate = 500;
-        private xhmiAccessRights mAccessRights = xhmiAccessRights.RD;
+        private xhmiAccessRights mAccessRights = xhmiAccessRights.OPCRead;
 		private string mServerName = string.Empty;
         private string mItemName = string.Empty;
 		xhmiItemType mItemType;
@@ -41,7 +41,7 @@ namespace vellaro.logiVis.ControlLib
 
         }
 
-        [LCategory("PropCatConnectionProperties"), DefaultValue(xhmiAccessRights.RD)]
+        [LCategory("PropCatConnectionProperties"), DefaultValue(xhmiAccessRights.OPCRead)]
         public xhmiAccessRights AccessRights
         {
             get { return mAccessRights; }
@@ -62,7 +62,7 @@ namespace vellaro.logiVis.ControlLib
             set { mItemName = value; }
         }
 
-        [DefaultValue(xhmiItemType.LV_ITEM_UNKNOWN)]
+        [DefaultValue(xhmiItemType.undef)]
         [LCategory("PropCatConnectionProperties")]
         public xhmiItemType ItemType
         {

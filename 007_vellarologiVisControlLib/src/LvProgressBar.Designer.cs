@@ -303,7 +303,7 @@ namespace vellaro.logiVis.ControlLib
 		}
 		private void OnNextFrame(object o, EventArgs e)
 		{
-			ImageAnimator.UpdateFrames();
+			System.Drawing.ImageAnimator.UpdateFrames();
 			this.Invalidate();
 		}
 
@@ -316,11 +316,11 @@ namespace vellaro.logiVis.ControlLib
 					lResolvedPath = this.mRefResolver.ResolveLocation(this, lResolvedPath);
 
 				if( this.mBitmapToDraw != null ) 
-					ImageAnimator.StopAnimate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
+					System.Drawing.ImageAnimator.StopAnimate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
 	
 				this.mBitmapToDraw = new LvBitmap(lResolvedPath);
 				if( this.mBitmapToDraw.CanAnimate ) 
-                    ImageAnimator.Animate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
+                    System.Drawing.ImageAnimator.Animate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
 			}
 			this.Invalidate();
 		}

@@ -36,7 +36,7 @@ namespace vellaro.logiVis.ControlLib
                         lPropertyDescriptor.SetValue(Component, ldata.ServerName);
                     }
                 }
-                lPropertyDescriptor = TypeDescriptor.GetProperties(Component)["LabelName"];
+                lPropertyDescriptor = TypeDescriptor.GetProperties(Component)["Caption"];
                 if (lPropertyDescriptor != null)
                 {
                     // The label is set only when it is null or empty, so a user-typed label

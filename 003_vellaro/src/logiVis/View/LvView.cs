@@ -655,8 +655,8 @@ namespace vellaro.logiVis.View
                     {
                         if (!string.IsNullOrEmpty(mSrvNameOverride))
                             tag.SrvName = mSrvNameOverride;
-                        if (tag.AccessRights == LvTagBase.LvAccessRights.ReadOnly ||
-                            tag.AccessRights == LvTagBase.LvAccessRights.ReadWrite)
+                        if (tag.AccessRights == LvTagBase.LvAccessRights.OPCRead ||
+                            tag.AccessRights == LvTagBase.LvAccessRights.OPCReadWrite)
                         {
                             if (!tags.Contains(tag.SrvName + @"." + tag.TagName))
                                 tags.Add(tag.SrvName + @"." + tag.TagName);

@@ -90,6 +90,43 @@ namespace qualelia.IoConfiguration.Xml.CMS {
         
         ZeitfensterGleitenderMittelwert,
     }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("XmlSchemaClassGenerator", "3.0.1243.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(TypeName="SensorMetadataName_CMU2HW", Namespace="")]
+    public enum SensorMetadataName_CMU2HW {
+        
+        Sensitivity,
+        
+        Offset,
+        
+        [System.Xml.Serialization.XmlEnumAttribute("Range Min")]
+        Range_Min,
+        
+        [System.Xml.Serialization.XmlEnumAttribute("Range Max")]
+        Range_Max,
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("XmlSchemaClassGenerator", "3.0.1243.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(TypeName="SignalTyp_CMU2HW", Namespace="")]
+    public enum SignalTyp_CMU2HW {
+        
+        Analog,
+        
+        Digital,
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("XmlSchemaClassGenerator", "3.0.1243.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(TypeName="TypePrefix_CMU2HW", Namespace="")]
+    public enum TypePrefix_CMU2HW {
+        
+        [System.Xml.Serialization.XmlEnumAttribute("")]
+        Empty,
+        
+        CMU,
+    }
     [System.CodeDom.Compiler.GeneratedCodeAttribute("XmlSchemaClassGenerator", "3.0.1243.0")]
     [System.SerializableAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
