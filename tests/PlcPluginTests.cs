@@ -62,7 +62,7 @@ namespace vellaro.logiVis.Tests
             string lFile = Path.Combine(Path.GetTempPath(), "PlcSrvMapping" + Guid.NewGuid().ToString("N") + ".xml");
             File.WriteAllText(lFile, lXml + "</logiVis.ServerMappings>");
             LvDataManager lDm = LvDataManager.Instance();
-            lDm.LoadSrvMapping(AppDomain.CurrentDomain.BaseDirectory, lFile);
+            lDm.LoadSrvMapping(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + "/", lFile);
             File.Delete(lFile);
             lDm.ConnectView();
             return lDm;

@@ -115,7 +115,7 @@ namespace vellaro.logiVis.Comm
                     this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(num2, this.mMaxFaultRecorderEntries - num2));
                     if (this.FaultRangeEvent != null)
                     {
-                        args2 = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - num2, this.mFaultRecorder.GetRange(0, this.mMaxFaultRecorderEntries - num2), FaultTable.OverflowFault);
+                        args2 = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - num2, this.mFaultRecorder.GetRange(num2, this.mMaxFaultRecorderEntries - num2), FaultTable.OverflowFault);
                     }
                     this.mFaultRecorderOverflowBufferEnabled = false;
                 }
@@ -130,7 +130,7 @@ namespace vellaro.logiVis.Comm
                     this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3));
                     if (this.FaultRangeEvent != null)
                     {
-                        args2 = new FaultRangeEventArgs(num3, this.mMaxFaultRecorderEntries - num3, this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3), FaultTable.OverflowFault);
+                        args2 = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - num3, this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3), FaultTable.OverflowFault);
                     }
                     this.mFaultRecorderOverflowBufferEnabled = false;
                 }
@@ -191,7 +191,7 @@ namespace vellaro.logiVis.Comm
                         this.mFaultRecorder.RemoveAt(pIntex);
                         if (this.mFaultRecorder.Count > 0)
                         {
-                            this.mFaultRecorderIdx = this.mFaultRecorder.Count - 1;
+                            this.mFaultRecorderIdx = this.mFaultRecorder.Count;
                         }
                         else
                         {
@@ -639,6 +639,7 @@ namespace vellaro.logiVis.Comm
                             {
                                 string localPath = pMappingFileUri.LocalPath;
                                 pInitString = pInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(localPath));
+                                pInitString = pInitString.Replace("$URI_AUTHORITY$", pMappingFileUri.GetLeftPart(UriPartial.Authority));
                             }
                             if (this.GetSrvMapping(pSrvName, out mapping))
                             {

@@ -207,7 +207,7 @@ namespace vellaro.logiVis.Controls
             this.SuspendLayout();
             try
             {
-                double lRawVal = (double)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.VT_R4);
+                double lRawVal = (double)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
                 // The setter clamps the value, so the comparison below works on the clamped value,
                 // not the raw tag value.
                 this.Value = Convert.ToInt32(lRawVal);
@@ -232,10 +232,10 @@ namespace vellaro.logiVis.Controls
             catch
             {
                 this.ResumeLayout();
-                return LvUpdateViewResult.UpdateErr;
+                return LvUpdateViewResult.Error;
             }
             this.ResumeLayout();
-            return LvUpdateViewResult.UpdateSuccess;
+            return LvUpdateViewResult.Ok;
         }
 
         /// <summary>

@@ -162,7 +162,7 @@ namespace vellaro.logiVis.Controls
         {
             try
             {
-                UInt64 lRawVal = (UInt64)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.VT_Binary);
+                UInt64 lRawVal = (UInt64)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.CY);
                 this.SetValue(lRawVal);
                 // The value field is painted in OnPaint, so the control is redrawn after each
                 // update.
@@ -170,9 +170,9 @@ namespace vellaro.logiVis.Controls
             }
             catch
             {
-                return LvUpdateViewResult.UpdateErr;
+                return LvUpdateViewResult.Error;
             }
-            return LvUpdateViewResult.UpdateSuccess;
+            return LvUpdateViewResult.Ok;
         }
 
         private void SetValue(UInt64 pValue)

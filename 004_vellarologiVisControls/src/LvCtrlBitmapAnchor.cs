@@ -41,7 +41,7 @@ namespace vellaro.logiVis.Controls
             : base()
         {
             // The tag value is read as INT32 and used to select an image.
-            this.ItemType = LvTag.LvValueType.INT32;
+            this.ItemType = LvTag.LvValueType.DOUBLE;
         }
 
         // Liste der dyn. Bilder
@@ -128,7 +128,7 @@ namespace vellaro.logiVis.Controls
             try
             {
                 // Any conversion failure keeps the current image and returns Incomplete.
-                dValueAct = (double)LvTag.ConvertValue(((LvTagBase)pTag).ValueRaw, LvTag.LvValueType.INT32);
+                dValueAct = (double)LvTag.ConvertValue(((LvTagBase)pTag).ValueRaw, LvTag.LvValueType.DOUBLE);
                 iValue = (int)dValueAct;
                 ShowImage(iValue);
             }

@@ -124,7 +124,7 @@ namespace vellaro.logiVis.Controls
         {
             try
             {
-                UInt64 lRawVal = (UInt64)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.VT_Binary);
+                UInt64 lRawVal = (UInt64)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.CY);
                 // Checked is only rewritten when the raw value differs from the last one seen.
                 if (lRawVal != mActValue)
                 {
@@ -135,9 +135,9 @@ namespace vellaro.logiVis.Controls
             }
             catch
             {
-                return LvUpdateViewResult.UpdateErr;
+                return LvUpdateViewResult.Error;
             }
-            return LvUpdateViewResult.UpdateSuccess;
+            return LvUpdateViewResult.Ok;
         }
 
         /// <summary>

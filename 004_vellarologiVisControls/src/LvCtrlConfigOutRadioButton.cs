@@ -133,7 +133,7 @@ namespace vellaro.logiVis.Controls
 				{
                     // Every non-zero value after truncation selects "1": 0.7 gives 0 and selects
                     // "0", while -1 and 2 select "1".
-                    double lValue = (double)LvTagBase.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.Double);
+                    double lValue = (double)LvTagBase.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
 
                     int lVal = (int)lValue;
 					switch (lVal)

@@ -137,7 +137,7 @@ namespace vellaro.logiVis.Controls
                 try
                 {
                     // Every non-zero value after truncation counts as 1.
-                    double lValue = (double)LvTagBase.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.Double);
+                    double lValue = (double)LvTagBase.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
 
                     int lVal = (int)lValue;
                     switch (lVal)

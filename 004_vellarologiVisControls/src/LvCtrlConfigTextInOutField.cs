@@ -107,9 +107,9 @@ namespace vellaro.logiVis.Controls
             {
                 // A value that cannot be formatted shows N/A instead of the previous text.
                 mOutLbl.Text = "N/A";
-                return LvUpdateViewResult.UpdateErr;
+                return LvUpdateViewResult.Error;
             }
-            return LvUpdateViewResult.UpdateSuccess;
+            return LvUpdateViewResult.Ok;
         }
 
         public string FormatString { get; private set; }

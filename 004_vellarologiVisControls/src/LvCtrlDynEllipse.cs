@@ -20,7 +20,7 @@ namespace vellaro.logiVis.Controls
         public LvCtrlDynEllipse()
             : base()
         {
-            base.ItemType = LvTagBase.LvValueType.VT_R4;
+            base.ItemType = LvTagBase.LvValueType.DOUBLE;
         }
         #region IUsrCtrl Member
 
@@ -87,7 +87,7 @@ namespace vellaro.logiVis.Controls
             {
                 // The value is read as float and then rounded by Convert.ToInt32, which rounds
                 // halves to even: 2.5 gives 2, 3.5 gives 4.
-                double lRawVal = (double)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.VT_R4);
+                double lRawVal = (double)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
                 int lVal = Convert.ToInt32(lRawVal);
                 Color lColor;
                 if (GetDynColor(lVal, out lColor))
@@ -105,10 +105,10 @@ namespace vellaro.logiVis.Controls
                 // Any conversion or colour lookup failure is reported as UpdateErr; layout is
                 // resumed on both paths.
                 this.ResumeLayout();
-                return LvUpdateViewResult.UpdateErr;
+                return LvUpdateViewResult.Error;
             }
             this.ResumeLayout();
-            return LvUpdateViewResult.UpdateSuccess;
+            return LvUpdateViewResult.Ok;
         }
 
         protected override void OnResize(EventArgs e)

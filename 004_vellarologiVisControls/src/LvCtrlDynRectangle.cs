@@ -29,7 +29,7 @@ namespace vellaro.logiVis.Controls
             : base()
         {
             // The tag value is read as INT32 and mapped to a fill colour.
-            this.ItemType = LvTag.LvValueType.INT32;
+            this.ItemType = LvTag.LvValueType.DOUBLE;
         }
 
         //-------------------------------
@@ -85,7 +85,7 @@ namespace vellaro.logiVis.Controls
                 // The initial colour is the dynamic colour for value 0. If none matches,
                 // mSolidBrush stays null and nothing is filled until UpdateView finds a match.
                 // This runs only when the element has child nodes.
-                if (base.GetDynColor(0, ref color))
+                if (base.GetDynColor(0, out color))
                 {
                     ActColor = color;
                     mSolidBrush = new SolidBrush(ActColor);
@@ -106,11 +106,11 @@ namespace vellaro.logiVis.Controls
             {
                 // The raw value is converted to INT32, then truncated to int for the colour
                 // lookup. Any failure returns Incomplete and keeps the current colour.
-                dValue = (double)LvTag.ConvertValue(((LvTagBase)pTag).ValueRaw, LvTag.LvValueType.INT32);
+                dValue = (double)LvTag.ConvertValue(((LvTagBase)pTag).ValueRaw, LvTag.LvValueType.DOUBLE);
                 iValue = (int)dValue;
                 // The brush is replaced and a repaint requested only when the colour actually
                 // changes, so repeated equal values cause no redraw.
-                if (base.GetDynColor(iValue, ref color) &&
+                if (base.GetDynColor(iValue, out color) &&
                     (ActColor != color))
                 {
                     ActColor = color;

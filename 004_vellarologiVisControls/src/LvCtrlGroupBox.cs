@@ -21,8 +21,7 @@ namespace vellaro.logiVis.Controls
         // members
         Font mFont;
         /// <summary>
-        /// Both brushes are created in LoadControl only when the element has children; until then
-        /// they are null.
+        /// Both brushes are created at the end of LoadControl.
         /// </summary>
         SolidBrush mSolidBrushText;
         SolidBrush mSolidBrushBackground;
@@ -92,11 +91,11 @@ namespace vellaro.logiVis.Controls
                         }
                     }
                 }
-                // Brushes take a snapshot of ForeColor and BackColor at load. Later colour changes
-                // are not picked up.
-                mSolidBrushText = new SolidBrush(ForeColor);
-                mSolidBrushBackground = new SolidBrush(BackColor);
             }
+            // Brushes take a snapshot of ForeColor and BackColor at load. Later colour changes
+            // are not picked up.
+            mSolidBrushText = new SolidBrush(ForeColor);
+            mSolidBrushBackground = new SolidBrush(BackColor);
             // Outside the if, so the font is refreshed even for an element without children.
             mFont = this.Font;
         }		//LoadControl
@@ -133,7 +132,7 @@ namespace vellaro.logiVis.Controls
 
             // fill with background color
             if (this.BackColor != Color.Transparent)
-                e.Graphics.FillRectangle(mSolidBrushBackground, new Rectangle(Location.X, Location.Y, Width, Height));
+                e.Graphics.FillRectangle(mSolidBrushBackground, ClientRectangle);
 
             // Left, bottom and right edges. Width - 1 and Height - 1 keep the bottom and right
             // lines inside the client area.

@@ -106,13 +106,13 @@ namespace vellaro.logiVis.Controls
       try
       {
         mInText.Text = GetFormattedString(pTag, FormatString);
-        return LvUpdateViewResult.LvUpdateResultOk;
+        return LvUpdateViewResult.Ok;
       }
       catch
       {
         // Any formatting failure replaces the text with N/A instead of keeping the previous value.
         mInText.Text = "N/A";
-        return LvUpdateViewResult.LvUpdateResultFailed;
+        return LvUpdateViewResult.Error;
       }
     }
 

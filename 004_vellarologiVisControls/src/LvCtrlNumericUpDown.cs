@@ -96,7 +96,7 @@ namespace vellaro.logiVis.Controls
   
     public override LvUpdateViewResult UpdateView(LvTag pTag)
     {
-      object val = LvTagBase.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.Decimal);
+      object val = LvTagBase.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
       if ( val != null)
       {
         decimal value = (decimal)Convert.ChangeType(val, typeof(decimal));
@@ -107,16 +107,16 @@ namespace vellaro.logiVis.Controls
           // A changed Value raises ValueChanged, so with a tag configured the incoming value is
           // also passed to SetNewValue.
           mNumUpDown.Value = value;
-          return LvUpdateViewResult.LvUpdateResultOk;
+          return LvUpdateViewResult.Ok;
         }
         else
         {
-          return LvUpdateViewResult.LvUpdateResultOutOfRange;
+          return LvUpdateViewResult.OutOfRange;
         }
       }
       else
       {
-        return LvUpdateViewResult.LvUpdateResultFailed;
+        return LvUpdateViewResult.Error;
       }
     }
     private void ValueChanged(object sender, EventArgs e)

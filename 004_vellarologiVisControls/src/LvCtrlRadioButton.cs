@@ -121,9 +121,9 @@ namespace vellaro.logiVis.Controls
 
       if (valValid)
       {
-        return LvUpdateViewResult.LvUpdateResultOk;
+        return LvUpdateViewResult.Ok;
       }
-      return LvUpdateViewResult.LvUpdateResultOutOfRange;
+      return LvUpdateViewResult.OutOfRange;
     }
     private void RadioButton_Click(Object pSender, EventArgs pEventArgs)
     {
@@ -195,7 +195,7 @@ namespace vellaro.logiVis.Controls
               }
               break;
             case "ItemValue":
-              if (DataTag().TagType != LvTagBase.LvValueType.None)
+              if (DataTag().TagType != LvTagBase.LvValueType.undef)
               {
                 // Without a tag type, the item value stays null.
                 itemValue = LvTagBase.ConvertValue(lXmlElem.GetAttribute("value"), ItemType);

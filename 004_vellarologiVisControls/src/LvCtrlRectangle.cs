@@ -168,7 +168,6 @@ namespace vellaro.logiVis.Controls
                     break;
             }
             bgBrush.Dispose();
-            grOut.Dispose();
         }
 
         /// <summary>

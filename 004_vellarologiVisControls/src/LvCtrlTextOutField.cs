@@ -64,7 +64,7 @@ namespace vellaro.logiVis.Controls
 				{
                     // The value is truncated toward zero for the colour lookup, e.g. 2.9 gives 2
                     // and -1.5 gives -1.
-                    double lValue = (double)LvTagBase.ConvertValue(pTag.ValueRaw, pTag.TagValueType);
+                    double lValue = Convert.ToDouble(LvTagBase.ConvertValue(pTag.ValueRaw, pTag.TagType));
 
                     int lVal = (int)lValue;
 					Color lDynColor;
@@ -83,6 +83,7 @@ namespace vellaro.logiVis.Controls
 			{
 				// BackColor is not reset here, so it keeps its last dynamic colour.
 				this.Text = "N/A";
+				Invalidate();
 				return LvUpdateViewResult.Error;
 			}
 			return LvUpdateViewResult.Ok;
@@ -138,37 +139,36 @@ namespace vellaro.logiVis.Controls
                 SizeF lSize = e.Graphics.MeasureString(Text, this.Font);
                 int lX = 0;
                 int lY = 0;
-                // Any value not listed leaves both offsets at 0, so the text starts at the top
-                // left.
+                // TopLeft is not listed: it leaves both offsets at 0.
                 switch (mAlignment)
                 {
-                    case LvContentAlignment.BottomCenter: // 6,
-                        lX = (int)((Width - lSize.Width) / 2);
-                        break;
-                    case LvContentAlignment.BottomRight: // 8,
-                        lX = (int)(Width - lSize.Width);
-                        break;
-                    case LvContentAlignment.MiddleCenter: // 4,
-                        lY = (int)((Height - lSize.Height) / 2);
-                        break;
-                    case LvContentAlignment.MiddleLeft: // 3,
-                        lX = (int)((Width - lSize.Width) / 2);
-                        lY = (int)((Height - lSize.Height) / 2);
-                        break;
-                    case LvContentAlignment.MiddleRight: // 5,
-                        lX = (int)(Width - lSize.Width);
-                        lY = (int)((Height - lSize.Height) / 2);
-                        break;
-                    case LvContentAlignment.TopCenter: // 1,
-                        lY = (int)(Height - lSize.Height);
-                        break;
-                    case LvContentAlignment.TopLeft: // 0,
+                    case LvContentAlignment.BottomCenter:
                         lX = (int)((Width - lSize.Width) / 2);
                         lY = (int)(Height - lSize.Height);
                         break;
-                    case LvContentAlignment.TopRight: // 2,
+                    case LvContentAlignment.BottomLeft:
+                        lY = (int)(Height - lSize.Height);
+                        break;
+                    case LvContentAlignment.BottomRight:
                         lX = (int)(Width - lSize.Width);
                         lY = (int)(Height - lSize.Height);
+                        break;
+                    case LvContentAlignment.MiddleCenter:
+                        lX = (int)((Width - lSize.Width) / 2);
+                        lY = (int)((Height - lSize.Height) / 2);
+                        break;
+                    case LvContentAlignment.MiddleLeft:
+                        lY = (int)((Height - lSize.Height) / 2);
+                        break;
+                    case LvContentAlignment.MiddleRight:
+                        lX = (int)(Width - lSize.Width);
+                        lY = (int)((Height - lSize.Height) / 2);
+                        break;
+                    case LvContentAlignment.TopCenter:
+                        lX = (int)((Width - lSize.Width) / 2);
+                        break;
+                    case LvContentAlignment.TopRight:
+                        lX = (int)(Width - lSize.Width);
                         break;
                     default:
                         break;

@@ -17,10 +17,15 @@ namespace vellaro.logiVis.ControlLib
     {
         protected override void OnDragDrop(DragEventArgs de)
         {
-            base.OnDragDrop(de);
-            // A drop carrying any other data gets only the base handling.
+            // A drop carrying any other data, and a right-button drop (the binding menu), get only
+            // the base handling; a left drop of a tag is handled here alone, so it is bound once,
+            // in one transaction.
             DragConnectionData ldata = de.Data.GetData(typeof(DragConnectionData)) as DragConnectionData;
-            if (ldata != null)
+            if (ldata == null || MouseButton == MouseButtons.Right)
+            {
+                base.OnDragDrop(de);
+            }
+            else
             {
                 IDesignerHost host = GetService(typeof(IDesignerHost)) as IDesignerHost;
                 DesignerTransaction lTransaction = null;
@@ -97,6 +102,7 @@ namespace vellaro.logiVis.ControlLib
                     ss_collection.SetSelectedComponents(objects);
                 }
                 lTransaction.Commit();
+                EndFlashing();
             }
         }
 

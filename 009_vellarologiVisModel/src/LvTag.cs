@@ -20,7 +20,7 @@ namespace vellaro.logiVis.Model
 		public LvTag.ValueChanged	mValueChanged;
 		private vellaro.logiVis.Model.LvTagGrp		mTagGroup = null;
 		/// <summary>
-		/// Counts attached views for ViewsConnected. RmvView never lets it drop below zero.
+		/// Counts attached views for ViewsConnected. RmvView lowers it only for a view that was attached.
 		/// </summary>
 		private int mValueChangedHandlers = 0;
 		private object mValueChangedLock = new object();
@@ -74,8 +74,9 @@ namespace vellaro.logiVis.Model
         {
             lock(this.mValueChangedLock)
             {
+                LvTag.ValueChanged vOldHandlers = this.mValueChanged;
                 this.mValueChanged -= pTagView.ValueChanged;
-                if (this.mValueChangedHandlers > 0)
+                if (this.mValueChanged != vOldHandlers && this.mValueChangedHandlers > 0)
                     this.mValueChangedHandlers -= 1;
             }
         }

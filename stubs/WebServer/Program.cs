@@ -14,6 +14,8 @@
 // or be empty). type is an XML schema type name sent as xsi:type: int, short, long, byte,
 // unsignedByte, unsignedShort, unsignedInt, float, double, boolean, string, dateTime.
 // Empty lines and lines starting with '#' are skipped. Writes change the table in memory only.
+// The target (aTarget) is not used to look names up; it is only written to the console log, one
+// line per call ("GetValues TARGET name,name" / "WriteString TARGET name = value -> result").
 
 using System;
 using System.Collections.Generic;
@@ -333,6 +335,7 @@ namespace WebServerStandIn
                 }
             }
             sb.Append("</Result></tns:GetValuesResponse>");
+            Console.WriteLine("GetValues " + pTarget + " " + string.Join(",", names.ToArray()));
             return Envelope(true, sb.ToString());
         }
 
@@ -359,7 +362,7 @@ namespace WebServerStandIn
                     }
                 }
             }
-            Console.WriteLine("WriteString " + pName + " = " + pValue + " -> " + result);
+            Console.WriteLine("WriteString " + pTarget + " " + pName + " = " + pValue + " -> " + result);
             return Envelope(true, "<tns:WriteStringResponse><Result xsi:type=\"xsd:short\">" + result + "</Result></tns:WriteStringResponse>");
         }
 

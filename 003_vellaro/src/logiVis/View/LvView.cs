@@ -626,7 +626,7 @@ namespace vellaro.logiVis.View
 
             // unregister old page from data manager
             LvPage oldPage = mPanel.Tag as LvPage;
-            if (oldPage != null && oldPage != pPage)
+            if (oldPage != null)
             {
                 UnRegisterTagViews(oldPage.TagViewList);
                 oldPage.ControlContainer.Visible = false;
@@ -775,7 +775,7 @@ namespace vellaro.logiVis.View
                 string error_str = String.Format(
                     CultureInfo.CurrentCulture,
                     Properties.Resources.SetTagValueError,
-                    pTag.TagName);
+                    pTag.TagName, pTag.SrvName, pValue);
 
                 ShowErrorMessage(error_str + "\n" + commErrStr);
                 return false;
