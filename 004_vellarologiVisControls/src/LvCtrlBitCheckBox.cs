@@ -350,7 +350,9 @@ namespace vellaro.logiVis.Controls
                 if (this.mValueLbl != null)
                 {
                     lTextDimension = pEventArgs.Graphics.MeasureString(this.ValueLbl.Text, this.ValueLbl.Font);
-                    pEventArgs.Graphics.DrawString(this.ValueLbl.Text, this.ValueLbl.Font, brush, new RectangleF(this.ValueLbl.Location.X, (base.Height - lTextDimension.Height) / 2, lTextDimension.Width, lTextDimension.Height));
+                    // Centred in the 100 px field, as its TextAlign says; at the field's left edge
+                    // the first character would lie under the box of bit 0.
+                    pEventArgs.Graphics.DrawString(this.ValueLbl.Text, this.ValueLbl.Font, brush, new RectangleF(this.ValueLbl.Location.X + (this.ValueLbl.Width - lTextDimension.Width) / 2, (base.Height - lTextDimension.Height) / 2, lTextDimension.Width, lTextDimension.Height));
                 }
             }
         }

@@ -164,6 +164,7 @@ namespace vellaro.logiVis.Controls
                 // value always counts as a change.
                 mBitmapToDraw = null;
                 mLastPictureIndex = -1;
+                this.Invalidate();
             }
             // Runs on every call while an animatable image is shown, not only when the image
             // changes.
@@ -262,8 +263,10 @@ namespace vellaro.logiVis.Controls
         {
 
             vellaro.logiVis.Common.AnimateEventArgs argv = e as vellaro.logiVis.Common.AnimateEventArgs;
-            // Frame events for any other image, such as one no longer shown, are ignored.
-            if ((argv == null) || (argv.Img != BitmapToDraw.Bitmap))
+            // Frame events for any other image, such as one no longer shown, are ignored. They
+            // come on the animation thread, so a throw here would end the program.
+            LvBitmap lBitmap = BitmapToDraw;
+            if ((argv == null) || (lBitmap == null) || (argv.Img != lBitmap.Bitmap))
             {
                 return;
             }

@@ -17,6 +17,8 @@ namespace vellaro.logiVis.Controls
   {
     private NumericUpDown mNumUpDown;
     private ILvControlHost mControlHost;
+    // True while UpdateView sets the value read from the tag, so it is not written back.
+    private bool mUpdating;
 
     public LvCtrlNumericUpDown()
     {
@@ -104,9 +106,9 @@ namespace vellaro.logiVis.Controls
         // previous value.
         if ((value >= mNumUpDown.Minimum) && (value <= mNumUpDown.Maximum))
         {
-          // A changed Value raises ValueChanged, so with a tag configured the incoming value is
-          // also passed to SetNewValue.
+          mUpdating = true;
           mNumUpDown.Value = value;
+          mUpdating = false;
           return LvUpdateViewResult.Ok;
         }
         else
@@ -121,7 +123,8 @@ namespace vellaro.logiVis.Controls
     }
     private void ValueChanged(object sender, EventArgs e)
     {
-      SetNewValue(mNumUpDown.Value);
+      if (!mUpdating)
+        SetNewValue(mNumUpDown.Value);
     }
   }
 }

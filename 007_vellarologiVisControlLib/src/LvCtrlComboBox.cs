@@ -399,7 +399,7 @@ namespace vellaro.logiVis.ControlLib
 		private IContainer mComponents;
 		/// <summary>
 		/// -1 means no entry is selected. Otherwise it holds the index last set from a process
-		/// value.
+		/// value or chosen by the user.
 		/// </summary>
 		private int mSelectedIndex = -1;
 		private System.Windows.Forms.ComboBox mComboBox;
@@ -514,11 +514,11 @@ namespace vellaro.logiVis.ControlLib
             //highlight the item
             if (vIsFound)
             {
-                // Setting SelectedIndex raises SelectedIndexChanged, which writes the matched
-                // value back to listeners. Skipping unchanged indexes avoids repeating that write.
+                // mSelectedIndex is set first, so the SelectedIndexChanged that follows is
+                // recognised as the tag's own value and not written back.
                 if ((mSelectedIndex != loopCounter))
                 {
-                    mSelectedIndex = mComboBox.SelectedIndex = loopCounter;
+                    mComboBox.SelectedIndex = mSelectedIndex = loopCounter;
                 }
             }
             else
@@ -532,16 +532,17 @@ namespace vellaro.logiVis.ControlLib
 
         #endregion
         /// <summary>
-        /// Forwards only real selections to DataChanged. Nothing is sent with no subscribers or
-        /// with index -1.
+        /// Forwards only selections that differ from the tag's last value to DataChanged. Nothing
+        /// is sent with no subscribers or with index -1.
         /// </summary>
         private void mComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			if(mListeners == null)
 				return;
 
-			if ((mComboBox.SelectedIndex >= 0) && (mComboBox.SelectedIndex < Items.Count))
+			if ((mComboBox.SelectedIndex >= 0) && (mComboBox.SelectedIndex < Items.Count) && (mComboBox.SelectedIndex != mSelectedIndex))
 			{
+				mSelectedIndex = mComboBox.SelectedIndex;
 				DataChangedEventHandler loops = mListeners;
 				// Sends ItemValue, not the displayed ItemName.
 				object lNewItemValue = ((ComboBoxItem)Items[mComboBox.SelectedIndex]).ItemValue;

@@ -426,6 +426,7 @@ namespace vellaro.logiVis.ControlLib
 						double lDblValue = (double)LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
                         mColorValue = (int)lDblValue;
 						UpdateBarColor();
+						Invalidate();
 					}
 
 					catch (Exception e)

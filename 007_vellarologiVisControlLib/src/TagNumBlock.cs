@@ -216,9 +216,9 @@ namespace vellaro.logiVis.ControlLib
 			try
 			{
 
-				// This parses with the current culture. Text that does not parse throws, and the
-				// exception is logged below, so the keypad does not open.
-				double	value = Convert.ToDouble(mValueString, CultureInfo.CurrentCulture);
+				// The shown value is kept in the invariant culture. Text that does not parse throws,
+				// and the exception is logged below, so the keypad does not open.
+				double	value = Convert.ToDouble(mValueString, CultureInfo.InvariantCulture);
 				NumBlock dlg = new NumBlock(value, mButtonWidth, mButtonHeight, mSpace, mButtonTextSize);
 
 				// Position des NumBlock's verändern und ansschließen 
@@ -322,7 +322,7 @@ namespace vellaro.logiVis.ControlLib
 			// tag.
 			if (pDataTag.TagName == mItemName)
 			{
-				mValueString = pDataTag.ValueRaw.ToString();
+				mValueString = Convert.ToString(pDataTag.ValueRaw, CultureInfo.InvariantCulture);
 			}
 
 			SetValue(this, pDataTag.TagName, pDataTag.ValueRaw.ToString());

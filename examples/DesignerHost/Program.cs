@@ -86,24 +86,21 @@ static class Program
         return (ContextMenuStrip)pType.GetField(pField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pOwner);
     }
 
-    // Prints the offered items (submenus indented) and clicks the first one whose text starts with pChoice.
-    static bool Choose(ToolStripItemCollection pItems, string pChoice, string pIndent = "    ")
+    // Prints the offered items (submenus indented) and clicks the one whose text starts with pChoice.
+    static void Choose(ToolStripItemCollection pItems, string pChoice, string pIndent = "    ")
     {
-        bool lDone = false;
         foreach (ToolStripItem lItem in pItems)
         {
             Console.WriteLine(pIndent + lItem.Text);
             if (lItem is ToolStripMenuItem && ((ToolStripMenuItem)lItem).HasDropDownItems)
             {
-                lDone |= Choose(((ToolStripMenuItem)lItem).DropDownItems, lDone ? "\0" : pChoice, pIndent + "  ");
+                Choose(((ToolStripMenuItem)lItem).DropDownItems, pChoice, pIndent + "  ");
             }
-            else if (!lDone && lItem.Text.StartsWith(pChoice))
+            else if (lItem.Text.StartsWith(pChoice, StringComparison.Ordinal))
             {
                 Console.WriteLine(pIndent + "-> chosen");
                 lItem.PerformClick();
-                lDone = true;
             }
         }
-        return lDone;
     }
 }

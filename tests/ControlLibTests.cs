@@ -1,0 +1,460 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using vellaro.logiVis.Comm;
+using vellaro.logiVis.ControlLib;
+using vellaro.logiVis.Model;
+using vellaro.logiVis.View;
+using Xunit;
+
+namespace vellaro.logiVis.Tests
+{
+    /// <summary>
+    /// The ControlLib controls (007) on a page as the viewer runs them: LvPage reads the page XML,
+    /// creates each control from the shipped control mapping, wraps it in an LvCtrlWrapper and sets
+    /// its properties through LvCtrlReader; the tag views are registered as ShowPage does, against
+    /// an in-memory server plug-in loaded from a server mapping.
+    /// </summary>
+    public class ControlLibTests : IDisposable
+    {
+        /// <summary>Server plug-in over a dictionary: reads give the stored value, writes store the sent one.</summary>
+        public class MemoryServer : LvSrvConnection
+        {
+            public static readonly ConcurrentDictionary<string, object> Values = new ConcurrentDictionary<string, object>();
+            public static readonly ConcurrentQueue<string> Writes = new ConcurrentQueue<string>();
+
+            public override void Initialize() { Initialized = true; }
+            public override void Terminate() { }
+            public override string GetErrorMsg(LvTagFault pFault, CultureInfo pCulture) { return null; }
+
+            public override void HandleRequest(LvDataRequest pRequest)
+            {
+                foreach (LvTag lTag in pRequest.Tags)
+                {
+                    string lKey = SrvName + "/" + lTag.TagName;
+                    object lValue;
+                    if (pRequest.Direction == LvDataRequest.LvDirection.SEND)
+                    {
+                        Values[lKey] = lTag.ValueRaw;
+                        Writes.Enqueue(lKey + "=" + lTag.ValueRaw);
+                    }
+                    else
+                    {
+                        lTag.ValueRaw = Values.TryGetValue(lKey, out lValue) ? LvTagBase.ConvertValue(lValue, lTag.TagType) : null;
+                        lTag.TagQuality = LvTag.Quality.Good;
+                    }
+                }
+                if (pRequest.Direction == LvDataRequest.LvDirection.RECEIVE)
+                    RequestHandled(pRequest);
+            }
+        }
+
+        private static int sCount;
+        private readonly string mSrv = "CL" + Interlocked.Increment(ref sCount);
+        private readonly string mDir = Path.Combine(Path.GetTempPath(), "cl" + Guid.NewGuid().ToString("N")) + "/";
+        private readonly LvView mView = new LvView(LvView.LvMessagingType.Exceptions);
+
+        public ControlLibTests()
+        {
+            Directory.CreateDirectory(mDir);
+            mView.LoadCtrlMapping("CtrlMapping.xml");
+            mView.LoadSrvMappingString("<SrvMappings><logiVis.ServerMapping><ServerName value=\"" + mSrv + "\"/><ServerPlugin value=\"" +
+                typeof(MemoryServer).AssemblyQualifiedName + "\"/><Component value=\"\"/><InitString value=\"\"/></logiVis.ServerMapping></SrvMappings>");
+            mView.ProjURLBase = mDir;
+        }
+
+        public void Dispose()
+        {
+            mView.Dispose();
+            Directory.Delete(mDir, true);
+        }
+
+        /// <summary>Binding elements of a control or a dynamic property.</summary>
+        private string Bind(string pItem, string pType, string pRights = "OPCRead")
+        {
+            return "<ServerName value=\"" + mSrv + "\"/><ItemName value=\"" + pItem + "\"/><ItemType value=\"" + pType +
+                   "\"/><AccessRights value=\"" + pRights + "\"/><ScanRate value=\"50\"/>";
+        }
+
+        private void Set(string pItem, object pValue)
+        {
+            MemoryServer.Values[mSrv + "/" + pItem] = pValue;
+        }
+
+        private string[] Written(string pItem)
+        {
+            return MemoryServer.Writes.Where(w => w.StartsWith(mSrv + "/" + pItem + "=")).Select(w => w.Substring(w.IndexOf('=') + 1)).ToArray();
+        }
+
+        /// <summary>Writes the page, loads it and registers its tag views as ShowPage does.</summary>
+        private LvPage Load(string pControls, string pFile = "Page.xml")
+        {
+            File.WriteAllText(mDir + pFile, "<Page><ClientSize value=\"600, 400\"/><Controls>" + pControls + "</Controls></Page>");
+            LvPage lPage = mView.GetPage(pFile);
+            lPage.LoadPage(false);
+            lPage.Container.Visible = true;
+            mView.RegisterTagViews(lPage.TagViewList);
+            return lPage;
+        }
+
+        private static T Ctrl<T>(LvPage pPage)
+        {
+            return pPage.TagViewList.Select(v => v.GetControl()).OfType<T>().First();
+        }
+
+        private static bool WaitFor(Func<bool> pCondition)
+        {
+            for (int i = 0; i < 100 && !pCondition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return pCondition();
+        }
+
+        private static object Field(object pObject, string pName)
+        {
+            return pObject.GetType().GetField(pName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pObject);
+        }
+
+        private static Color Pixel(Control pControl, int pX, int pY)
+        {
+            using (Bitmap lBitmap = new Bitmap(pControl.Width, pControl.Height))
+            {
+                pControl.DrawToBitmap(lBitmap, new Rectangle(0, 0, pControl.Width, pControl.Height));
+                return lBitmap.GetPixel(pX, pY);
+            }
+        }
+
+        private void Picture(string pFile, int pSize, Color pColor, ImageFormat pFormat = null)
+        {
+            using (Bitmap lBitmap = new Bitmap(pSize, pSize))
+            {
+                using (Graphics g = Graphics.FromImage(lBitmap))
+                    g.Clear(pColor);
+                lBitmap.Save(mDir + pFile, pFormat ?? ImageFormat.Png);
+            }
+        }
+
+        /// <summary>Clicks the keypad's "..." button and, once the keypad is open, its keys.</summary>
+        private static void Keypad(TagNumBlock pBlock, params string[] pKeys)
+        {
+            using (System.Windows.Forms.Timer lTimer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                lTimer.Tick += delegate
+                {
+                    NumBlock lPad = Application.OpenForms.OfType<NumBlock>().FirstOrDefault();
+                    if (lPad != null)
+                    {
+                        lTimer.Stop();
+                        foreach (string lKey in pKeys)
+                            lPad.Controls.OfType<Button>().First(b => b.Text == lKey).PerformClick();
+                    }
+                };
+                lTimer.Start();
+                pBlock.Controls.OfType<Button>().First().PerformClick();
+            }
+        }
+
+        [Fact]
+        public void TagNumBlockShowsValueAndKeypadOkWritesTypedValue()
+        {
+            CultureInfo lCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Set("Setpoint", 12.5);
+                TagNumBlock lBlock = Ctrl<TagNumBlock>(Load("<TagNumBlock>" + Bind("Setpoint", "DOUBLE", "OPCReadWrite") + "</TagNumBlock>"));
+                Assert.True(WaitFor(() => "12.5".Equals(Field(lBlock, "mValueString"))));
+
+                Keypad(lBlock, "2", ",", "5", "OK");
+                // Reopened on the value just typed, before it is read back: OK sends it unchanged.
+                Keypad(lBlock, "OK");
+                Assert.True(WaitFor(() => Written("Setpoint").Length == 2));
+                Assert.Equal(new[] { "2.5", "2.5" }, Written("Setpoint"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = lCulture;
+            }
+        }
+
+        [Fact]
+        public void ComboBoxSelectsTheTagsEntryAndWritesOnlyTheUsersChoice()
+        {
+            Set("Mode", 1);
+            string lItems = string.Concat(new[] { "Manual", "Auto", "Service" }.Select((n, i) =>
+                "<vellaro.logiVis.ControlLib.ComboBoxItem><ItemName value=\"" + n + "\"/><ItemValue value=\"" + i + "\"/></vellaro.logiVis.ControlLib.ComboBoxItem>"));
+            LvCtrlComboBox lCombo = Ctrl<LvCtrlComboBox>(Load("<LvCtrlComboBox>" + Bind("Mode", "LONG", "OPCReadWrite") + "<Items>" + lItems + "</Items></LvCtrlComboBox>"));
+            ComboBox lInner = lCombo.Controls.OfType<ComboBox>().First();
+            Assert.True(WaitFor(() => lInner.SelectedIndex == 1));
+
+            lInner.SelectedIndex = 2;
+            Assert.True(WaitFor(() => Written("Mode").Length == 1));
+            Set("Mode", 0);
+            Assert.True(WaitFor(() => lInner.SelectedIndex == 0));
+            Set("Mode", 7);
+            Assert.True(WaitFor(() => lInner.SelectedIndex == -1));
+            Assert.Equal(new[] { "2" }, Written("Mode"));
+        }
+
+        [Fact]
+        public void IndicatorsShowBitsTagsColourRangeRangePictureAndBar()
+        {
+            Set("Bits", 10); Set("Level", 85); Set("Alarm", 1); Set("Pump", 2);
+            Picture("off.png", 10, Color.Gray); Picture("alarm.png", 30, Color.Red); Picture("unknown.png", 40, Color.Blue);
+            LvPage lPage = Load(
+                "<LvBitCheckBox><BitChoice value=\"Bit_4\"/>" + Bind("Bits", "LONG") + "</LvBitCheckBox>" +
+                "<TagListView>" + Bind("Counter", "LONG") + "</TagListView>" +
+                "<LineControl><Size value=\"40, 20\"/><LineWidth value=\"10\"/>" + Bind("Level", "LONG") + "<DynamicColors>" +
+                "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Green\"/><Max value=\"79\"/><Min value=\"0\"/></vellaro.logiVis.ControlLib.DynColorCollection>" +
+                "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Red\"/><Max value=\"100\"/><Min value=\"80\"/></vellaro.logiVis.ControlLib.DynColorCollection></DynamicColors></LineControl>" +
+                "<BitmapAnchor><DefaultPicture value=\"unknown.png\"/>" + Bind("Pump", "LONG") + "<Pictures>" +
+                "<vellaro.logiVis.ControlLib.BitmapAnchorImage><Path value=\"off.png\"/><Min value=\"0\"/><Max value=\"0\"/></vellaro.logiVis.ControlLib.BitmapAnchorImage>" +
+                "<vellaro.logiVis.ControlLib.BitmapAnchorImage><Path value=\"alarm.png\"/><Min value=\"2\"/><Max value=\"9\"/></vellaro.logiVis.ControlLib.BitmapAnchorImage></Pictures></BitmapAnchor>" +
+                "<LvProgressBar><Size value=\"100, 10\"/><BackColor value=\"White\"/>" + Bind("Level", "LONG") +
+                "<ColorServerName value=\"" + mSrv + "\"/><ColorItemName value=\"Alarm\"/><ColorItemType value=\"LONG\"/><ColorAccessRights value=\"OPCRead\"/><ColorScanRate value=\"50\"/><DynColorCollection>" +
+                "<vellaro.logiVis.ControlLib.Collections.DynamicColor><Minimum value=\"1\"/><Maximum value=\"1\"/><Color value=\"Red\"/></vellaro.logiVis.ControlLib.Collections.DynamicColor></DynColorCollection></LvProgressBar>");
+            LvBitCheckBox lBits = Ctrl<LvBitCheckBox>(lPage);
+            LineControl lLine = Ctrl<LineControl>(lPage);
+            BitmapAnchor lAnchor = Ctrl<BitmapAnchor>(lPage);
+            LvProgressBar lBar = Ctrl<LvProgressBar>(lPage);
+
+            Assert.True(WaitFor(() => ((bool[])Field(lBits, "mCheckBoxes")).Take(4).SequenceEqual(new[] { false, true, false, true })));
+            Assert.Equal("Counter", Ctrl<TagListView>(lPage).Controls.OfType<ListView>().First().Items[0].Text);
+            Assert.True(WaitFor(() => Pixel(lLine, 20, 10).ToArgb() == Color.Red.ToArgb()));
+            Assert.True(WaitFor(() => lAnchor.BitmapToDraw.Bitmap.Width == 30));
+            Assert.True(WaitFor(() => Pixel(lBar, 80, 5).ToArgb() == Color.Red.ToArgb() && Pixel(lBar, 90, 5).ToArgb() == Color.White.ToArgb()));
+            // The colour item alone changes: the bar is repainted in the default colour.
+            bool lRepainted = false;
+            IntPtr lHandle = lBar.Handle;
+            lBar.Invalidated += delegate { lRepainted = true; };
+            Set("Alarm", 0);
+            Assert.True(WaitFor(() => lRepainted && Pixel(lBar, 80, 5).ToArgb() == Color.Blue.ToArgb()));
+        }
+
+        [Fact]
+        public void DynamicPropertiesMoveResizeAndHideTheControl()
+        {
+            Set("X", 150); Set("W", 60); Set("Show", true);
+            Func<string, string, string> lDyn = (p, b) => "<vellaro.logiVis.ControlLib.CollDynProperties><PropertyName value=\"" + p + "\"/>" + b + "</vellaro.logiVis.ControlLib.CollDynProperties>";
+            BitmapView lView = Ctrl<BitmapView>(Load("<BitmapView><Location value=\"10, 10\"/><DynProp_Collection>" +
+                lDyn("Left", Bind("X", "LONG")) + lDyn("Width", Bind("W", "FLOAT")) + lDyn("Visible", Bind("Show", "VARIANT_BOOL")) + "</DynProp_Collection></BitmapView>"));
+            Assert.True(WaitFor(() => lView.Left == 150 && lView.Width == 60 && lView.Visible));
+
+            Set("X", 20); Set("W", 80.9f); Set("Show", false);
+            Assert.True(WaitFor(() => lView.Left == 20 && lView.Width == 80 && !lView.Visible));
+        }
+
+        [Fact]
+        public void NavigationButtonOpensItsPageAndExtLinkStartsItsCommand()
+        {
+            File.WriteAllText(mDir + "start.sh", "#!/bin/sh\ntouch '" + mDir + "started'\n");
+            Process.Start("chmod", "+x " + mDir + "start.sh").WaitForExit();
+            File.WriteAllText(mDir + "Target.xml", "<Page><Controls/></Page>");
+            LvPage lPage = Load("<NavigationButton><ButtonText value=\"Go\"/><Navigation value=\"Target.xml\"/></NavigationButton>" +
+                                "<ExtLink><ButtonName value=\"Run\"/><Command value=\"" + mDir + "start.sh\"/></ExtLink>");
+            LvPage lTarget = mView.GetPage("Target.xml");
+            lTarget.PopupDlg = false;
+
+            Ctrl<NavigationButton>(lPage).Controls.OfType<Button>().First(b => b.Text == "Go").PerformClick();
+            Assert.True(lTarget.PageLoaded);
+            Assert.NotNull(lTarget.Container.Parent);
+            Ctrl<ExtLink>(lPage).Controls.OfType<Button>().First(b => b.Text == "Run").PerformClick();
+            Assert.True(WaitFor(() => File.Exists(mDir + "started")));
+        }
+
+        [Fact]
+        public void BitmapViewShowsItsPictureAndDynPictureViewReloadsIt()
+        {
+            Picture("tank.png", 40, Color.Blue);
+            Picture("live.png", 20, Color.Red);
+            LvPage lPage = Load("<BitmapView><PicturePath value=\"tank.png\"/></BitmapView>" +
+                                "<DynPictureView><Size value=\"20, 20\"/><PicturePathCategory value=\"RelativeToProjectDirectory\"/><PicturePath value=\"live.png\"/><RefreshRate value=\"200\"/></DynPictureView>" +
+                                "<Browser><Website value=\"http://127.0.0.1:1/\"/></Browser>");
+            DynPictureView lLive = Ctrl<DynPictureView>(lPage);
+            Assert.Equal(40, Ctrl<BitmapView>(lPage).BitmapToDraw.Bitmap.Width);
+            Assert.Equal(Color.Red.ToArgb(), Pixel(lLive, 5, 5).ToArgb());
+
+            Picture("live.png", 20, Color.Lime);
+            Assert.True(WaitFor(() => Pixel(lLive, 5, 5).ToArgb() == Color.Lime.ToArgb()));
+        }
+
+        /// <summary>
+        /// An MJPEG camera on a free local port: /video.mjpg streams the given JPEG frames; every
+        /// other path is taken as a command and answered OK.
+        /// </summary>
+        private sealed class Camera : IDisposable
+        {
+            public readonly int Port;
+            public readonly ConcurrentQueue<string> Commands = new ConcurrentQueue<string>();
+            private readonly HttpListener mListener = new HttpListener();
+
+            public Camera(string pBoundaryParameter, string pBoundary, params Color[] pFrames)
+            {
+                TcpListener lFree = new TcpListener(IPAddress.Loopback, 0);
+                lFree.Start();
+                Port = ((IPEndPoint)lFree.LocalEndpoint).Port;
+                lFree.Stop();
+                mListener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+                mListener.Start();
+                new Thread(() => Serve(pBoundaryParameter, pBoundary, pFrames)) { IsBackground = true }.Start();
+            }
+
+            private void Serve(string pBoundaryParameter, string pBoundary, Color[] pFrames)
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext lContext = mListener.GetContext();
+                        new Thread(() => Answer(lContext, pBoundaryParameter, pBoundary, pFrames)) { IsBackground = true }.Start();
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            private void Answer(HttpListenerContext pContext, string pBoundaryParameter, string pBoundary, Color[] pFrames)
+            {
+                try
+                {
+                    if (pContext.Request.Url.AbsolutePath != "/video.mjpg")
+                    {
+                        Commands.Enqueue(pContext.Request.Url.PathAndQuery);
+                        pContext.Response.Close(Encoding.ASCII.GetBytes("OK"), false);
+                        return;
+                    }
+                    pContext.Response.ContentType = "multipart/x-mixed-replace; boundary=" + pBoundaryParameter;
+                    Stream lOut = pContext.Response.OutputStream;
+                    // Each frame goes out in 7-byte pieces, 200 ms apart; the last one repeats until the
+                    // client goes away.
+                    for (int f = 0; ; f = Math.Min(f + 1, pFrames.Length - 1))
+                    {
+                        using (Bitmap lFrame = new Bitmap(16, 16))
+                        using (MemoryStream lPart = new MemoryStream())
+                        {
+                            using (Graphics g = Graphics.FromImage(lFrame))
+                                g.Clear(pFrames[f]);
+                            byte[] lHead = Encoding.ASCII.GetBytes(pBoundary + "\r\nContent-Type: image/jpeg\r\n\r\n");
+                            lPart.Write(lHead, 0, lHead.Length);
+                            lFrame.Save(lPart, ImageFormat.Jpeg);
+                            lPart.Write(new byte[] { 13, 10 }, 0, 2);
+                            byte[] lBytes = lPart.ToArray();
+                            for (int i = 0; i < lBytes.Length; i += 7)
+                            {
+                                lOut.Write(lBytes, i, Math.Min(7, lBytes.Length - i));
+                                lOut.Flush();
+                            }
+                        }
+                        Thread.Sleep(200);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            public void Dispose()
+            {
+                mListener.Close();
+            }
+        }
+
+        private static PictureBox Press(WebCamIndicator pIndicator, string pButton)
+        {
+            pIndicator.Controls.OfType<Button>().First(b => b.Text == pButton).PerformClick();
+            return pIndicator.Controls.OfType<PictureBox>().First();
+        }
+
+        private static Color FramePixel(PictureBox pBox)
+        {
+            Image lImage = pBox.Image;
+            return lImage == null ? Color.Empty : ((Bitmap)lImage).GetPixel(8, 8);
+        }
+
+        private static bool Near(Color pColor, Color pExpected)
+        {
+            return Math.Abs(pColor.R - pExpected.R) + Math.Abs(pColor.G - pExpected.G) + Math.Abs(pColor.B - pExpected.B) < 40;
+        }
+
+        [Fact]
+        public void WebCamIndicatorShowsTheStreamUntilStopAndWebCamControlSendsItsCommands()
+        {
+            using (Camera lCamera = new Camera("frame", "--frame", Color.Red, Color.Blue))
+            {
+                LvPage lPage = Load("<WebCamIndicator><URL value=\"http://127.0.0.1:" + lCamera.Port + "/video.mjpg\"/></WebCamIndicator>" +
+                                    "<WebCamControl><URL value=\"127.0.0.1:" + lCamera.Port + "\"/></WebCamControl>");
+                WebCamIndicator lIndicator = Ctrl<WebCamIndicator>(lPage);
+                PictureBox lBox = Press(lIndicator, "Start");
+                Assert.True(WaitFor(() => Near(FramePixel(lBox), Color.Blue)));
+                Press(lIndicator, "Stop");
+                lBox.Image = null;
+                Thread.Sleep(300);
+                Assert.Null(lBox.Image);
+
+                WebCamControl lControl = Ctrl<WebCamControl>(lPage);
+                Button lUp = (Button)Field(lControl, "mButtonU");
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lUp, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lUp, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                ((Button)Field(lControl, "mButtonPositHome")).PerformClick();
+                Assert.Equal(new[] { "/pt/ptctrl.cgi?mv=U,5", "/pt/ptctrl.cgi?mv=H,5" }, lCamera.Commands.ToArray());
+            }
+        }
+
+        [Theory]
+        [InlineData("cam", "--cam")]
+        [InlineData("\"--cam\"", "--cam")]
+        public void MjpegFramesSplitAcrossReadsAreShownInOrder(string pBoundaryParameter, string pBoundary)
+        {
+            using (Camera lCamera = new Camera(pBoundaryParameter, pBoundary, Color.Red, Color.Lime, Color.Blue))
+            {
+                WebCamIndicator lIndicator = Ctrl<WebCamIndicator>(Load("<WebCamIndicator><URL value=\"http://127.0.0.1:" + lCamera.Port + "/video.mjpg\"/></WebCamIndicator>"));
+                List<Color> lSeen = new List<Color>();
+                PictureBox lBox = lIndicator.Controls.OfType<PictureBox>().First();
+                Press(lIndicator, "Start");
+                WaitFor(() =>
+                {
+                    Color lColor = FramePixel(lBox);
+                    if (lColor != Color.Empty && (lSeen.Count == 0 || !Near(lSeen.Last(), lColor)))
+                        lSeen.Add(lColor);
+                    return Near(lColor, Color.Blue);
+                });
+                Press(lIndicator, "Stop");
+                Assert.Equal(3, lSeen.Count);
+                Assert.True(Near(lSeen[0], Color.Red) && Near(lSeen[1], Color.Lime) && Near(lSeen[2], Color.Blue));
+            }
+        }
+
+        [Theory]
+        [InlineData(-5, "Black")]
+        [InlineData(0, "Green")]
+        [InlineData(49.9, "Green")]
+        [InlineData(50, "Orange")]
+        [InlineData(100, "Orange")]
+        [InlineData(120, "Black")]
+        public void LineControlTakesTheColourOfTheFirstRangeHoldingTheValue(double pValue, string pColour)
+        {
+            LineControl lLine = Ctrl<LineControl>(Load("<LineControl><Size value=\"40, 20\"/><LineWidth value=\"10\"/><ItemName value=\"Level\"/><DynamicColors>" +
+                "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Green\"/><Max value=\"49\"/><Min value=\"0\"/></vellaro.logiVis.ControlLib.DynColorCollection>" +
+                "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Orange\"/><Max value=\"100\"/><Min value=\"50\"/></vellaro.logiVis.ControlLib.DynColorCollection>" +
+                "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Red\"/><Max value=\"100\"/><Min value=\"50\"/></vellaro.logiVis.ControlLib.DynColorCollection></DynamicColors></LineControl>"));
+            LvTag lTag = new LvTag(new LvTagBase { TagName = "Level" }) { ValueRaw = pValue };
+            mView.Pages.Last().TagViewList[0].ValueChanged(lTag);
+            Assert.Equal(Color.FromName(pColour).ToArgb(), Pixel(lLine, 20, 10).ToArgb());
+        }
+    }
+}
