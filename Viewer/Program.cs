@@ -75,10 +75,10 @@ namespace vellaro.logiVis.Viewer
                     Console.WriteLine("Compliance check: " + myView.DoComplianceChecks(myView.BasePath));
                 if (myProject != null)
                 {
-                    Uri myUri;
-                    if (!Uri.TryCreate(myProject, UriKind.Absolute, out myUri))
-                        myUri = new Uri(Path.GetFullPath(myProject));
-                    myView.LoadProject(myUri.AbsoluteUri, mySrvOverride);
+                    // A local project goes as its full path, which is an absolute URI too.
+                    if (myProject.IndexOf("://", StringComparison.Ordinal) < 0)
+                        myProject = Path.GetFullPath(myProject);
+                    myView.LoadProject(myProject, mySrvOverride);
                 }
             };
             Application.Run(myForm);

@@ -138,13 +138,13 @@ namespace vellaro.logiVis.Tests
             }
         }
 
-        private void Picture(string pFile, int pSize, Color pColor, ImageFormat pFormat = null)
+        private void Picture(string pFile, int pSize, Color pColor)
         {
             using (Bitmap lBitmap = new Bitmap(pSize, pSize))
             {
                 using (Graphics g = Graphics.FromImage(lBitmap))
                     g.Clear(pColor);
-                lBitmap.Save(mDir + pFile, pFormat ?? ImageFormat.Png);
+                lBitmap.Save(mDir + pFile, ImageFormat.Png);
             }
         }
 
@@ -283,7 +283,7 @@ namespace vellaro.logiVis.Tests
             Picture("live.png", 20, Color.Red);
             LvPage lPage = Load("<BitmapView><PicturePath value=\"tank.png\"/></BitmapView>" +
                                 "<DynPictureView><Size value=\"20, 20\"/><PicturePathCategory value=\"RelativeToProjectDirectory\"/><PicturePath value=\"live.png\"/><RefreshRate value=\"200\"/></DynPictureView>" +
-                                "<Browser><Website value=\"http://127.0.0.1:1/\"/></Browser>");
+                                "<Browser><Website value=\"" + mDir + "live.png\"/></Browser>");
             DynPictureView lLive = Ctrl<DynPictureView>(lPage);
             Assert.Equal(40, Ctrl<BitmapView>(lPage).BitmapToDraw.Bitmap.Width);
             Assert.Equal(Color.Red.ToArgb(), Pixel(lLive, 5, 5).ToArgb());
@@ -340,7 +340,7 @@ namespace vellaro.logiVis.Tests
                     }
                     pContext.Response.ContentType = "multipart/x-mixed-replace; boundary=" + pBoundaryParameter;
                     Stream lOut = pContext.Response.OutputStream;
-                    // Each frame goes out in 7-byte pieces, 200 ms apart; the last one repeats until the
+                    // Each frame goes out in 7-byte pieces, 300 ms apart; the last one repeats until the
                     // client goes away.
                     for (int f = 0; ; f = Math.Min(f + 1, pFrames.Length - 1))
                     {
@@ -360,7 +360,7 @@ namespace vellaro.logiVis.Tests
                                 lOut.Flush();
                             }
                         }
-                        Thread.Sleep(200);
+                        Thread.Sleep(300);
                     }
                 }
                 catch (Exception)
@@ -403,7 +403,7 @@ namespace vellaro.logiVis.Tests
                 Assert.True(WaitFor(() => Near(FramePixel(lBox), Color.Blue)));
                 Press(lIndicator, "Stop");
                 lBox.Image = null;
-                Thread.Sleep(300);
+                Thread.Sleep(800);
                 Assert.Null(lBox.Image);
 
                 WebCamControl lControl = Ctrl<WebCamControl>(lPage);

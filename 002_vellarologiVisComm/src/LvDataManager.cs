@@ -564,6 +564,7 @@ namespace vellaro.logiVis.Comm
                 document.XmlResolver = null;
                 Stream document1 = new WebClient().OpenRead(uriString);
                 document.Load(document1);
+                document1.Close();
                 XmlElement documentElement = document.DocumentElement;
                 this.LoadSrvMappingFromXml(documentElement, new Uri(uriString));
             }

@@ -40,7 +40,7 @@ namespace vellaro.logiVis.Controls
         public LvCtrlBitmapAnchor()
             : base()
         {
-            // The tag value is read as INT32 and used to select an image.
+            // The tag value is read as a number and used to select an image.
             this.ItemType = LvTag.LvValueType.DOUBLE;
         }
 

@@ -85,7 +85,7 @@ namespace vellaro.logiVis.Controls
             this.SuspendLayout();
             try
             {
-                // The value is read as float and then rounded by Convert.ToInt32, which rounds
+                // The value is read as double and then rounded by Convert.ToInt32, which rounds
                 // halves to even: 2.5 gives 2, 3.5 gives 4.
                 double lRawVal = (double)LvTag.ConvertValue(pTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
                 int lVal = Convert.ToInt32(lRawVal);
@@ -102,7 +102,7 @@ namespace vellaro.logiVis.Controls
             }
             catch
             {
-                // Any conversion or colour lookup failure is reported as UpdateErr; layout is
+                // Any conversion or colour lookup failure is reported as Error; layout is
                 // resumed on both paths.
                 this.ResumeLayout();
                 return LvUpdateViewResult.Error;

@@ -28,7 +28,7 @@ namespace vellaro.logiVis.Controls
         public LvCtrlDynRectangle()
             : base()
         {
-            // The tag value is read as INT32 and mapped to a fill colour.
+            // The tag value is read as a number and mapped to a fill colour.
             this.ItemType = LvTag.LvValueType.DOUBLE;
         }
 
@@ -104,7 +104,7 @@ namespace vellaro.logiVis.Controls
             Color color = default(Color);
             try
             {
-                // The raw value is converted to INT32, then truncated to int for the colour
+                // The raw value is converted to a double, then truncated to int for the colour
                 // lookup. Any failure returns Incomplete and keeps the current colour.
                 dValue = (double)LvTag.ConvertValue(((LvTagBase)pTag).ValueRaw, LvTag.LvValueType.DOUBLE);
                 iValue = (int)dValue;

@@ -10,8 +10,8 @@ using vellaro.logiVis.Model;
 namespace vellaro.logiVis.Controls
 {
   /// <summary>
-  /// Spinner bound to a tag as a decimal value. Every value change is written back when a tag is
-  /// configured.
+  /// Spinner bound to a tag as a decimal value. Every change made in the spinner is written back
+  /// when a tag is configured.
   /// </summary>
   class LvCtrlNumericUpDown : LvCtrlBase
   {
