@@ -765,10 +765,14 @@ namespace vellaro.logiVis.ControlLib
 		/// </summary>
 		protected override void OnDragDrop (DragEventArgs de) 
 		{
-			base.OnDragDrop (de);
-
+			// Other data and a right-button drop (the binding menu) get only the base handling; a
+			// left drop of a tag is bound here alone, once, in one transaction.
 			DragConnectionData data = de.Data.GetData(typeof(DragConnectionData)) as DragConnectionData;
-			if ( data != null) 
+			if (data == null || MouseButton == MouseButtons.Right)
+			{
+				base.OnDragDrop (de);
+			}
+			else
 			{
 
 				//transaction begin
@@ -820,6 +824,7 @@ namespace vellaro.logiVis.ControlLib
 				}
 				tr.Commit();
 				//transaction end
+				EndFlashing();
 
 			}
 
