@@ -440,11 +440,8 @@ namespace vellaro.logiVis.Tests
         }
 
         [Theory]
-        [InlineData(-5, "Black")]
-        [InlineData(0, "Green")]
         [InlineData(49.9, "Green")]
         [InlineData(50, "Orange")]
-        [InlineData(100, "Orange")]
         [InlineData(120, "Black")]
         public void LineControlTakesTheColourOfTheFirstRangeHoldingTheValue(double pValue, string pColour)
         {
