@@ -235,8 +235,9 @@ namespace vellaro.logiVis.Comm
         /// <param name="pLvListView">LvListView</param>
         public void BeginUpdateLvView(LvListView pLvListView)
         {
-            // Invoke blocks the calling thread until the UI thread has run the call.
-            if (pLvListView.InvokeRequired)
+            // Invoke blocks the calling thread until the UI thread has run the call. A closed dialog
+            // has no handle, so its lists are then updated directly.
+            if (pLvListView.IsHandleCreated && pLvListView.InvokeRequired)
             {
                 UpdateView lUpdateView = new UpdateView(pLvListView.BeginUpdate);
                 Invoke(lUpdateView);
@@ -253,7 +254,7 @@ namespace vellaro.logiVis.Comm
         /// <param name="pLvListView">LvListView</param>
         public void EndUpdateLvView(LvListView pLvListView)
         {
-            if (pLvListView.InvokeRequired)
+            if (pLvListView.IsHandleCreated && pLvListView.InvokeRequired)
             {
                 UpdateView lUpdateView = new UpdateView(pLvListView.EndUpdate);
                 Invoke(lUpdateView);
@@ -327,7 +328,7 @@ namespace vellaro.logiVis.Comm
                     case LvDataManager.FaultTable.NormalFault:
                         // From a worker thread the add is marshalled with Invoke, which blocks
                         // until the row exists, so the auto-scroll below finds it.
-                        if (mFaultStore.InvokeRequired)
+                        if (mFaultStore.IsHandleCreated && mFaultStore.InvokeRequired)
                         {
                             if (mFaultStore != null)
                             {
@@ -360,7 +361,7 @@ namespace vellaro.logiVis.Comm
                         // Each list follows its own auto-scroll checkbox.
                         if (mFaultStore.AutoScrollListViewEnabled)
                         {
-                            if (mFaultStore.InvokeRequired)
+                            if (mFaultStore.IsHandleCreated && mFaultStore.InvokeRequired)
                             {
                                 if (mFaultStore != null)
                                 {
@@ -378,7 +379,7 @@ namespace vellaro.logiVis.Comm
                     case LvDataManager.FaultTable.OverflowFault:
                         // Here Invoke has no catch, so a failure propagates to the thread that
                         // raised the fault event.
-                        if (mOverflowBuffer.InvokeRequired)
+                        if (mOverflowBuffer.IsHandleCreated && mOverflowBuffer.InvokeRequired)
                         {
                             if (mOverflowBuffer != null)
                             {
@@ -393,7 +394,7 @@ namespace vellaro.logiVis.Comm
 
                         if (mOverflowBuffer.AutoScrollListViewEnabled)
                         {
-                            if (mOverflowBuffer.InvokeRequired)
+                            if (mOverflowBuffer.IsHandleCreated && mOverflowBuffer.InvokeRequired)
                             {
                                 if (mOverflowBuffer != null)
                                 {

@@ -194,7 +194,7 @@ namespace vellaro.logiVis.View
                 mLogger = LcLogging.GetLogger(pLoggingParams, out type, out level, out server, out port);
                 if (mLogger != null)
                 {
-                    mLogger.Log(this.ToString(), "INF", "Started logging (" + "Type={0}, Level={1}, Server={2}, Port={3}", type, level, server, port);
+                    mLogger.Log(this.ToString(), "INF", "Started logging (" + "Type={0}, Level={1}, Server={2}, Port={3})", type, level, server, port);
                 }
             }
             else
