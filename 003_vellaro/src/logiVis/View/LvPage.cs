@@ -474,7 +474,7 @@ namespace vellaro.logiVis.View {
             if (myIndex > 0 && myIndex + 2 <= pReference.Length) {
                string myFilename = pReference.Remove(0, myIndex + 2);
                string myFolderAlias = pReference.Substring(1, myIndex - 1);
-               string myDestFolder = MyLvView.GetDestFolder(this.PageURL, myFolderAlias);
+               string myDestFolder = MyLvView.GetDestFolder(PageURLPath(), myFolderAlias);
                if (myDestFolder == null) {
                   return Path.Combine(mURLBase, myFilename);
                } else {
