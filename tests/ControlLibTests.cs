@@ -259,6 +259,17 @@ namespace vellaro.logiVis.Tests
         }
 
         [Fact]
+        public void DynamicPropertyTagIsRegisteredOnceHoweverOftenThePageIsShown()
+        {
+            LvPage lPage = Load("<BitmapView><DynProp_Collection><vellaro.logiVis.ControlLib.CollDynProperties><PropertyName value=\"Left\"/>" +
+                Bind("X", "LONG") + "</vellaro.logiVis.ControlLib.CollDynProperties></DynProp_Collection></BitmapView>");
+            mView.UnRegisterTagViews(lPage.TagViewList);
+            mView.RegisterTagViews(lPage.TagViewList);
+            List<LvTagBase> lTags;
+            Assert.Equal(1u, lPage.TagViewList[0].GetTags(out lTags));
+        }
+
+        [Fact]
         public void NavigationButtonOpensItsPageAndExtLinkStartsItsCommand()
         {
             File.WriteAllText(mDir + "start.sh", "#!/bin/sh\ntouch '" + mDir + "started'\n");

@@ -53,6 +53,9 @@ namespace vellaro.logiVis.ControlLib
         /// </summary>
         public ArrayList collectionArrayList = new ArrayList();
 
+        // The tags built from collectionArrayList by the first GetDynCollectionTags call.
+        private List<LvTagBase> mDynTags;
+
         /// <summary>
         /// Costruttore del controllo
         /// </summary>
@@ -270,7 +273,19 @@ namespace vellaro.logiVis.ControlLib
         public void GetDynCollectionTags(ref List<LvTagBase> pTags)
         {
 
-            // Tags are appended to pTags and the list is not cleared first. A null list throws.
+            // Tags are appended to pTags and the list is not cleared first. A null list throws. They
+            // are built on the first call; later calls (every registration of the page) add the same
+            // tags again, and only those pTags does not hold yet, so each is registered once.
+            if (mDynTags != null)
+            {
+                foreach (LvTagBase lDynTag in mDynTags)
+                {
+                    if (!pTags.Contains(lDynTag))
+                        pTags.Add(lDynTag);
+                }
+                return;
+            }
+            mDynTags = new List<LvTagBase>();
             for (int i = 0; i < collectionArrayList.Count; i++)
             {
                 LvTagBase lLvTag = new LvTagBase();
@@ -285,6 +300,7 @@ namespace vellaro.logiVis.ControlLib
                 // LvValueType.
                 lLvTag.TagType = (LvTagBase.LvValueType)Enum.Parse(typeof(LvTagBase.LvValueType), ((xhmiItemType)lCollDynProperties.ItemType).ToString());
                 pTags.Add(lLvTag);
+                mDynTags.Add(lLvTag);
             }
         }
 
