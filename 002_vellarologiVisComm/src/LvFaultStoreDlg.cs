@@ -230,14 +230,22 @@ namespace vellaro.logiVis.Comm
         }
 
         /// <summary>
+        /// True when a call from this thread must be marshalled to the list's thread. A closed dialog
+        /// has no handle (Mono still reports InvokeRequired then), so its lists are updated directly.
+        /// </summary>
+        private static bool MustInvoke(Control pControl)
+        {
+            return pControl.IsHandleCreated && pControl.InvokeRequired;
+        }
+
+        /// <summary>
         /// Updating the ListView
         /// </summary>
         /// <param name="pLvListView">LvListView</param>
         public void BeginUpdateLvView(LvListView pLvListView)
         {
-            // Invoke blocks the calling thread until the UI thread has run the call. A closed dialog
-            // has no handle, so its lists are then updated directly.
-            if (pLvListView.IsHandleCreated && pLvListView.InvokeRequired)
+            // Invoke blocks the calling thread until the UI thread has run the call.
+            if (MustInvoke(pLvListView))
             {
                 UpdateView lUpdateView = new UpdateView(pLvListView.BeginUpdate);
                 Invoke(lUpdateView);
@@ -254,7 +262,7 @@ namespace vellaro.logiVis.Comm
         /// <param name="pLvListView">LvListView</param>
         public void EndUpdateLvView(LvListView pLvListView)
         {
-            if (pLvListView.IsHandleCreated && pLvListView.InvokeRequired)
+            if (MustInvoke(pLvListView))
             {
                 UpdateView lUpdateView = new UpdateView(pLvListView.EndUpdate);
                 Invoke(lUpdateView);
@@ -328,7 +336,7 @@ namespace vellaro.logiVis.Comm
                     case LvDataManager.FaultTable.NormalFault:
                         // From a worker thread the add is marshalled with Invoke, which blocks
                         // until the row exists, so the auto-scroll below finds it.
-                        if (mFaultStore.IsHandleCreated && mFaultStore.InvokeRequired)
+                        if (MustInvoke(mFaultStore))
                         {
                             if (mFaultStore != null)
                             {
@@ -361,7 +369,7 @@ namespace vellaro.logiVis.Comm
                         // Each list follows its own auto-scroll checkbox.
                         if (mFaultStore.AutoScrollListViewEnabled)
                         {
-                            if (mFaultStore.IsHandleCreated && mFaultStore.InvokeRequired)
+                            if (MustInvoke(mFaultStore))
                             {
                                 if (mFaultStore != null)
                                 {
@@ -379,7 +387,7 @@ namespace vellaro.logiVis.Comm
                     case LvDataManager.FaultTable.OverflowFault:
                         // Here Invoke has no catch, so a failure propagates to the thread that
                         // raised the fault event.
-                        if (mOverflowBuffer.IsHandleCreated && mOverflowBuffer.InvokeRequired)
+                        if (MustInvoke(mOverflowBuffer))
                         {
                             if (mOverflowBuffer != null)
                             {
@@ -394,7 +402,7 @@ namespace vellaro.logiVis.Comm
 
                         if (mOverflowBuffer.AutoScrollListViewEnabled)
                         {
-                            if (mOverflowBuffer.IsHandleCreated && mOverflowBuffer.InvokeRequired)
+                            if (MustInvoke(mOverflowBuffer))
                             {
                                 if (mOverflowBuffer != null)
                                 {
