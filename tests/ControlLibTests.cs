@@ -129,15 +129,6 @@ namespace vellaro.logiVis.Tests
             return pObject.GetType().GetField(pName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pObject);
         }
 
-        private static Color Pixel(Control pControl, int pX, int pY)
-        {
-            using (Bitmap lBitmap = new Bitmap(pControl.Width, pControl.Height))
-            {
-                pControl.DrawToBitmap(lBitmap, new Rectangle(0, 0, pControl.Width, pControl.Height));
-                return lBitmap.GetPixel(pX, pY);
-            }
-        }
-
         private void Picture(string pFile, int pSize, Color pColor)
         {
             using (Bitmap lBitmap = new Bitmap(pSize, pSize))
@@ -234,15 +225,15 @@ namespace vellaro.logiVis.Tests
 
             Assert.True(WaitFor(() => ((bool[])Field(lBits, "mCheckBoxes")).Take(4).SequenceEqual(new[] { false, true, false, true })));
             Assert.Equal("Counter", Ctrl<TagListView>(lPage).Controls.OfType<ListView>().First().Items[0].Text);
-            Assert.True(WaitFor(() => Pixel(lLine, 20, 10).ToArgb() == Color.Red.ToArgb()));
+            Assert.True(WaitFor(() => ControlsTests.Pixel(lLine, 20, 10).ToArgb() == Color.Red.ToArgb()));
             Assert.True(WaitFor(() => lAnchor.BitmapToDraw.Bitmap.Width == 30));
-            Assert.True(WaitFor(() => Pixel(lBar, 80, 5).ToArgb() == Color.Red.ToArgb() && Pixel(lBar, 90, 5).ToArgb() == Color.White.ToArgb()));
+            Assert.True(WaitFor(() => ControlsTests.Pixel(lBar, 80, 5).ToArgb() == Color.Red.ToArgb() && ControlsTests.Pixel(lBar, 90, 5).ToArgb() == Color.White.ToArgb()));
             // The colour item alone changes: the bar is repainted in the default colour.
             bool lRepainted = false;
             IntPtr lHandle = lBar.Handle;
             lBar.Invalidated += delegate { lRepainted = true; };
             Set("Alarm", 0);
-            Assert.True(WaitFor(() => lRepainted && Pixel(lBar, 80, 5).ToArgb() == Color.Blue.ToArgb()));
+            Assert.True(WaitFor(() => lRepainted && ControlsTests.Pixel(lBar, 80, 5).ToArgb() == Color.Blue.ToArgb()));
         }
 
         [Fact]
@@ -297,10 +288,10 @@ namespace vellaro.logiVis.Tests
                                 "<Browser><Website value=\"" + mDir + "live.png\"/></Browser>");
             DynPictureView lLive = Ctrl<DynPictureView>(lPage);
             Assert.Equal(40, Ctrl<BitmapView>(lPage).BitmapToDraw.Bitmap.Width);
-            Assert.Equal(Color.Red.ToArgb(), Pixel(lLive, 5, 5).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), ControlsTests.Pixel(lLive, 5, 5).ToArgb());
 
             Picture("live.png", 20, Color.Lime);
-            Assert.True(WaitFor(() => Pixel(lLive, 5, 5).ToArgb() == Color.Lime.ToArgb()));
+            Assert.True(WaitFor(() => ControlsTests.Pixel(lLive, 5, 5).ToArgb() == Color.Lime.ToArgb()));
         }
 
         /// <summary>
@@ -462,7 +453,7 @@ namespace vellaro.logiVis.Tests
                 "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Red\"/><Max value=\"100\"/><Min value=\"50\"/></vellaro.logiVis.ControlLib.DynColorCollection></DynamicColors></LineControl>"));
             LvTag lTag = new LvTag(new LvTagBase { TagName = "Level" }) { ValueRaw = pValue };
             mView.Pages.Last().TagViewList[0].ValueChanged(lTag);
-            Assert.Equal(Color.FromName(pColour).ToArgb(), Pixel(lLine, 20, 10).ToArgb());
+            Assert.Equal(Color.FromName(pColour).ToArgb(), ControlsTests.Pixel(lLine, 20, 10).ToArgb());
         }
     }
 }

@@ -114,7 +114,8 @@ namespace vellaro.logiVis.Tests
             return new MouseEventArgs(MouseButtons.Left, 1, pX, pY, 0);
         }
 
-        private static Color Pixel(Control pControl, int pX, int pY)
+        /// <summary>The colour of one pixel of the control as it draws itself.</summary>
+        internal static Color Pixel(Control pControl, int pX, int pY)
         {
             using (Bitmap lBitmap = new Bitmap(pControl.Width, pControl.Height))
             {
