@@ -19,6 +19,7 @@ namespace vellaro.logiVis.Comm
         private int mMaxRequestQueueEntries;
         private LvScheduler mScheduler;
         private object mFaultRecorderLock;
+        private readonly object mAddFaultLock = new object();
         private int mFaultRecorderIdx;
         private int mMaxFaultRecorderEntries;
         private int mMaxFaultRecorderOverflowBufferEntries;
@@ -60,7 +61,20 @@ namespace vellaro.logiVis.Comm
         {
         }
 
+        /// <summary>
+        /// Each server's thread adds its faults here. One fault at a time, so each gets its own index
+        /// and the events follow the order of the indices. Only this method takes mAddFaultLock, so the
+        /// UI thread, which the dialog's handler invokes, never waits for it.
+        /// </summary>
         public void AddFault(LvSrvConnection pPlugin, int pCode, DateTime pTimestamp, params object[] pParams)
+        {
+            lock (this.mAddFaultLock)
+            {
+                this.AddFaultInOrder(pPlugin, pCode, pTimestamp, pParams);
+            }
+        }
+
+        private void AddFaultInOrder(LvSrvConnection pPlugin, int pCode, DateTime pTimestamp, params object[] pParams)
         {
             LvTagFault item;
             lock (this.mFaultRecorderLock)

@@ -26,6 +26,8 @@ namespace vellaro.logiVis.View {
       private LvLimitRange mLimitRange;
       private List<KeyValuePair<LvLimitRange, Color>> mDynColors = new List<KeyValuePair<LvLimitRange, Color>>();
       private Dictionary<string, string> mDescriptions = new Dictionary<string, string>();
+      private object mShownValue;
+      private LvTag.Quality? mShownQuality;
       #endregion
 
       public event LvDataExchange.DataChangedEventHandler DataChanged;
@@ -198,13 +200,19 @@ namespace vellaro.logiVis.View {
       }
 
       /// <summary>
-      /// Values arrive on a worker thread; UpdateView runs on the control's thread.
+      /// Values arrive on a worker thread after every request; UpdateView runs on the control's
+      /// thread, only when the value or quality differs from the one shown last.
       /// </summary>
       public void ValueChanged(LvTag pDataTag) {
          if (InvokeRequired) {
             BeginInvoke(new LvTag.ValueChanged(ValueChanged), pDataTag);
             return;
          }
+         if (mShownQuality == pDataTag.TagQuality && Equals(mShownValue, pDataTag.ValueRaw)) {
+            return;
+         }
+         mShownValue = pDataTag.ValueRaw;
+         mShownQuality = pDataTag.TagQuality;
          try {
             switch (UpdateView(pDataTag)) {
                case LvUpdateViewResult.Ok:

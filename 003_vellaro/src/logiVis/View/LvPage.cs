@@ -216,11 +216,9 @@ namespace vellaro.logiVis.View {
                            this.PageSize = LvCtrlBase.GetClientSizeFromString(myProperty.GetAttribute("value"));
                         }
                         if (myProperty.Name == "BackgroundImageFile") {
-                           // The path is taken relative to the page's folder, or through the
-                           // RefMappings for "%alias%/file", and backslashes are turned into
-                           // forward slashes.
-                           string myBgImagePath = myProperty.GetAttribute("value");
-                           myBgImagePath = myBgImagePath.StartsWith("%", StringComparison.Ordinal) ? ResolveLocation(myBgImagePath) : PageURLPath() + Path.DirectorySeparatorChar + myBgImagePath;
+                           // The path is taken relative to the page's folder, and backslashes are
+                           // turned into forward slashes.
+                           string myBgImagePath = PageURLPath() + Path.DirectorySeparatorChar + myProperty.GetAttribute("value");
                            // This sets the Control property. Drawing follows
                            // BackgroundImagePageLayout, which stays empty (tiled) unless a
                            // BackgroundImageLayout element is read.
