@@ -730,6 +730,11 @@ namespace vellaro.logiVis.ControlLib
 
         void ILvTagView.ValueChanged(LvTag pDataTag)
         {
+            // Only the control's own item drives the picture; the other tags are dynamic properties.
+            if (pDataTag.TagName != mItemName) {
+                SetValue(this, pDataTag.TagName, pDataTag.ValueRaw.ToString());
+                return;
+            }
             // Stays -1 when the raw value cannot be converted.
             int newValue = -1;
             object objVal = LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.LONG);

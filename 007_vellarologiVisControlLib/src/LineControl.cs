@@ -318,6 +318,9 @@ namespace vellaro.logiVis.ControlLib
 			// The raw value is passed on before conversion, so it is forwarded even when it is not
 			// numeric.
 			SetValue(this, pDataTag.TagName, pDataTag.ValueRaw.ToString());
+			// Only the control's own item drives the colour; the other tags are dynamic properties.
+			if(pDataTag.TagName != mItemName)
+				return;
 
 			object valueConverted = LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
 			if(valueConverted == null)
@@ -693,10 +696,12 @@ namespace vellaro.logiVis.ControlLib
 			base.PreFilterProperties (properties);
 
 			// Hides these properties from the property grid; ItemType is filled in from
-			// drag-and-drop data.
+			// drag-and-drop data, so it stays as a non-browsable copy that OnDragDrop sets.
 			properties.Remove ("Font");
 			properties.Remove ("ForeColor");
-			properties.Remove ("ItemType");
+			PropertyDescriptor lItemType = (PropertyDescriptor)properties["ItemType"];
+			if (lItemType != null)
+				properties["ItemType"] = TypeDescriptor.CreateProperty(lItemType.ComponentType, lItemType, BrowsableAttribute.No);
 			properties.Remove ("BorderStyle");
 		}
 

@@ -335,6 +335,9 @@ namespace vellaro.logiVis.ControlLib
         public void ValueChanged(LvTag pDataTag)
         {                
             SetValue(this, pDataTag.TagName, pDataTag.ValueRaw.ToString());
+            // Only the control's own item drives the bits; the other tags are dynamic properties.
+            if (pDataTag.TagName != mItemName)
+                return;
             double val =  (double) LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
             // Truncates toward zero before the bits are taken: 5.9 becomes 5 and -2.7 becomes -2.
             int resVal = (int) val;

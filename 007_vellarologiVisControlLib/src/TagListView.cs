@@ -108,8 +108,16 @@ namespace vellaro.logiVis.ControlLib
 		void ILvTagView.ValueChanged(LvTag pDataTag)
 		{
 			// The raw value is forwarded as text, keyed by the tag name. A null ValueRaw throws
-			// here.
+			// here. The control's own item also fills the value column of its row.
 			SetValue(this, pDataTag.TagName, pDataTag.ValueRaw.ToString());
+			if (pDataTag.TagName == mItemName && mListView.Items.Count > 0)
+			{
+				// The row gets its description and value columns with the first value.
+				ListViewItem.ListViewSubItemCollection lSubItems = mListView.Items[0].SubItems;
+				while (lSubItems.Count < mListView.Columns.Count)
+					lSubItems.Add("");
+				lSubItems[mValue.Index].Text = pDataTag.ValueRaw.ToString();
+			}
 		}
 
 		#endregion

@@ -306,8 +306,7 @@ namespace vellaro.logiVis.ControlLib
 
 		uint ILvTagView.GetTags(out List<vellaro.logiVis.Model.LvTagBase> pTags)
 		{
-			// Unlike the other views, this one does not call GetDynCollectionTags. It hands out
-			// its own list instance.
+			GetDynCollectionTags(ref mTags);
 			pTags = mTags;
 			return (uint)mTags.Count;
 		}

@@ -222,9 +222,9 @@ namespace vellaro.logiVis.ControlLib
             mPictureBox.Image = (System.Drawing.Image)mRefreshedImg.Clone();
             if (this.RefreshRate > 0)
             {
-                // The elapsed time is measured from mDTStart, which is set when Start is clicked.
-                // For example, with RefreshRate 500 and a frame arriving 120 ms after start, the
-                // stream stops, sleeps 380 ms and starts again.
+                // The elapsed time is measured from mDTStart, which is set when the stream is
+                // started. For example, with RefreshRate 500 and a frame arriving 120 ms after start,
+                // the stream stops, sleeps 380 ms and starts again.
                 TimeSpan mTS = mDTEnd - mDTStart;
 
                 if (mTS.TotalMilliseconds < this.RefreshRate)
@@ -233,6 +233,7 @@ namespace vellaro.logiVis.ControlLib
                     // The remainder is always positive here because the elapsed time was checked
                     // to be below RefreshRate. Convert.ToInt32 rounds the fractional milliseconds.
                     System.Threading.Thread.Sleep(Convert.ToInt32(this.mRefreshRate - (mDTEnd - mDTStart).TotalMilliseconds));
+                    mDTStart = DateTime.Now;
                     mStream.Start();
                 }
             }
