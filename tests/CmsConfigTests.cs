@@ -5,7 +5,7 @@ using qualelia.IoConfiguration.Xml.CMS;
 using velleNex.Config.Properties;
 using Xunit;
 
-namespace logiVis.Tests
+namespace vellaro.logiVis.Tests
 {
     // Issue 8: the CMS configuration classes (008) read and write their documents through XmlSerializer.
     public class CmsConfigTests

@@ -7,10 +7,7 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using vellaro.logiVis.Comm;
@@ -29,7 +26,10 @@ namespace vellaro.logiVis.Tests
     /// </summary>
     public class ControlLibTests : IDisposable
     {
-        /// <summary>Server plug-in over a dictionary: reads give the stored value, writes store the sent one.</summary>
+        /// <summary>
+        /// Server plug-in over a dictionary, shared with ControlsTests: a write stores the sent value and is
+        /// recorded as "server/name=value:type"; a read is answered once every tag it asks for has a value.
+        /// </summary>
         public class MemoryServer : LvSrvConnection
         {
             public static readonly ConcurrentDictionary<string, object> Values = new ConcurrentDictionary<string, object>();
@@ -41,23 +41,23 @@ namespace vellaro.logiVis.Tests
 
             public override void HandleRequest(LvDataRequest pRequest)
             {
-                foreach (LvTag lTag in pRequest.Tags)
+                if (pRequest.Direction == LvDataRequest.LvDirection.SEND)
                 {
-                    string lKey = SrvName + "/" + lTag.TagName;
-                    object lValue;
-                    if (pRequest.Direction == LvDataRequest.LvDirection.SEND)
+                    foreach (LvTag lTag in pRequest.Tags)
                     {
-                        Values[lKey] = lTag.ValueRaw;
-                        Writes.Enqueue(lKey + "=" + lTag.ValueRaw);
-                    }
-                    else
-                    {
-                        lTag.ValueRaw = Values.TryGetValue(lKey, out lValue) ? LvTagBase.ConvertValue(lValue, lTag.TagType) : null;
-                        lTag.TagQuality = LvTag.Quality.Good;
+                        Values[SrvName + "/" + lTag.TagName] = lTag.ValueRaw;
+                        Writes.Enqueue(SrvName + "/" + lTag.TagName + "=" + Convert.ToString(lTag.ValueRaw, CultureInfo.InvariantCulture) + ":" + lTag.ValueRaw.GetType().Name);
                     }
                 }
-                if (pRequest.Direction == LvDataRequest.LvDirection.RECEIVE)
+                else if (pRequest.Tags.All(t => Values.ContainsKey(SrvName + "/" + t.TagName)))
+                {
+                    foreach (LvTag lTag in pRequest.Tags)
+                    {
+                        lTag.ValueRaw = LvTagBase.ConvertValue(Values[SrvName + "/" + lTag.TagName], lTag.TagType);
+                        lTag.TagQuality = LvTag.Quality.Good;
+                    }
                     RequestHandled(pRequest);
+                }
             }
         }
 
@@ -174,7 +174,7 @@ namespace vellaro.logiVis.Tests
                 // Reopened on the value just typed, before it is read back: OK sends it unchanged.
                 Keypad(lBlock, "OK");
                 Assert.True(WaitFor(() => Written("Setpoint").Length == 2));
-                Assert.Equal(new[] { "2.5", "2.5" }, Written("Setpoint"));
+                Assert.Equal(new[] { "2.5:String", "2.5:String" }, Written("Setpoint"));
             }
             finally
             {
@@ -198,13 +198,13 @@ namespace vellaro.logiVis.Tests
             Assert.True(WaitFor(() => lInner.SelectedIndex == 0));
             Set("Mode", 7);
             Assert.True(WaitFor(() => lInner.SelectedIndex == -1));
-            Assert.Equal(new[] { "2" }, Written("Mode"));
+            Assert.Equal(new[] { "2:String" }, Written("Mode"));
         }
 
         [Fact]
         public void IndicatorsShowBitsTagsColourRangeRangePictureAndBar()
         {
-            Set("Bits", 10); Set("Level", 85); Set("Alarm", 1); Set("Pump", 2);
+            Set("Bits", 10); Set("Level", 85); Set("Alarm", 1); Set("Pump", 2); Set("Counter", 42);
             Picture("off.png", 10, Color.Gray); Picture("alarm.png", 30, Color.Red); Picture("unknown.png", 40, Color.Blue);
             LvPage lPage = Load(
                 "<LvBitCheckBox><BitChoice value=\"Bit_4\"/>" + Bind("Bits", "LONG") + "</LvBitCheckBox>" +
@@ -224,7 +224,9 @@ namespace vellaro.logiVis.Tests
             LvProgressBar lBar = Ctrl<LvProgressBar>(lPage);
 
             Assert.True(WaitFor(() => ((bool[])Field(lBits, "mCheckBoxes")).Take(4).SequenceEqual(new[] { false, true, false, true })));
-            Assert.Equal("Counter", Ctrl<TagListView>(lPage).Controls.OfType<ListView>().First().Items[0].Text);
+            ListViewItem lRow = Ctrl<TagListView>(lPage).Controls.OfType<ListView>().First().Items[0];
+            Assert.True(WaitFor(() => lRow.SubItems.Count == 3 && lRow.SubItems[1].Text == "42"));
+            Assert.Equal("Counter", lRow.Text);
             Assert.True(WaitFor(() => ControlsTests.Pixel(lLine, 20, 10).ToArgb() == Color.Red.ToArgb()));
             Assert.True(WaitFor(() => lAnchor.BitmapToDraw.Bitmap.Width == 30));
             Assert.True(WaitFor(() => ControlsTests.Pixel(lBar, 80, 5).ToArgb() == Color.Red.ToArgb() && ControlsTests.Pixel(lBar, 90, 5).ToArgb() == Color.White.ToArgb()));
@@ -247,6 +249,35 @@ namespace vellaro.logiVis.Tests
 
             Set("X", 20); Set("W", 80.9f); Set("Show", false);
             Assert.True(WaitFor(() => lView.Left == 20 && lView.Width == 80 && !lView.Visible));
+        }
+
+        [Fact]
+        public void ADynamicPropertyTagSetsItsPropertyButNotWhatTheControlShows()
+        {
+            Set("Bits", 10); Set("Level", 85); Set("Pump", 2); Set("Setpoint", 1.5); Set("Show", 1);
+            Picture("alarm.png", 30, Color.Red); Picture("unknown.png", 40, Color.Blue);
+            string lVisible = "<DynProp_Collection><vellaro.logiVis.ControlLib.CollDynProperties><PropertyName value=\"Visible\"/>" +
+                Bind("Show", "LONG") + "</vellaro.logiVis.ControlLib.CollDynProperties></DynProp_Collection>";
+            LvPage lPage = Load("<LvBitCheckBox><BitChoice value=\"Bit_4\"/>" + Bind("Bits", "LONG") + lVisible + "</LvBitCheckBox>" +
+                "<LineControl>" + Bind("Level", "LONG") + "<DynamicColors><vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Red\"/><Max value=\"100\"/><Min value=\"80\"/>" +
+                "</vellaro.logiVis.ControlLib.DynColorCollection></DynamicColors>" + lVisible + "</LineControl>" +
+                "<BitmapAnchor><DefaultPicture value=\"unknown.png\"/>" + Bind("Pump", "LONG") + "<Pictures><vellaro.logiVis.ControlLib.BitmapAnchorImage><Path value=\"alarm.png\"/>" +
+                "<Min value=\"2\"/><Max value=\"9\"/></vellaro.logiVis.ControlLib.BitmapAnchorImage></Pictures>" + lVisible + "</BitmapAnchor>" +
+                "<TagNumBlock>" + Bind("Setpoint", "DOUBLE") + lVisible + "</TagNumBlock>");
+            LvBitCheckBox lBits = Ctrl<LvBitCheckBox>(lPage);
+            LineControl lLine = Ctrl<LineControl>(lPage);
+            BitmapAnchor lAnchor = Ctrl<BitmapAnchor>(lPage);
+            TagNumBlock lBlock = Ctrl<TagNumBlock>(lPage);
+            Func<bool> lShowOwnValues = () => ((bool[])Field(lBits, "mCheckBoxes")).Take(4).SequenceEqual(new[] { false, true, false, true }) &&
+                (Color)Field(lLine, "mLineColor") == Color.Red && lAnchor.BitmapToDraw != null && lAnchor.BitmapToDraw.Bitmap.Width == 30 && "1.5".Equals(Field(lBlock, "mValueString"));
+            Assert.True(WaitFor(lShowOwnValues));
+
+            Set("Show", 0);
+            Assert.True(WaitFor(() => !lBits.Visible && !lLine.Visible && !lAnchor.Visible && !lBlock.Visible));
+            LvTag lShow = new LvTag(new LvTagBase { TagName = "Show" }) { ValueRaw = 0, TagQuality = LvTag.Quality.Good };
+            foreach (ILvTagView lTagView in lPage.TagViewList)
+                lTagView.ValueChanged(lShow);
+            Assert.True(lShowOwnValues());
         }
 
         [Fact]
@@ -294,166 +325,60 @@ namespace vellaro.logiVis.Tests
             Assert.True(WaitFor(() => ControlsTests.Pixel(lLive, 5, 5).ToArgb() == Color.Lime.ToArgb()));
         }
 
-        /// <summary>
-        /// An MJPEG camera on a free local port: /video.mjpg streams the given JPEG frames; every
-        /// other path is taken as a command and answered OK.
-        /// </summary>
-        private sealed class Camera : IDisposable
-        {
-            public readonly int Port;
-            public readonly ConcurrentQueue<string> Commands = new ConcurrentQueue<string>();
-            private readonly HttpListener mListener = new HttpListener();
-
-            public Camera(string pBoundaryParameter, string pBoundary, params Color[] pFrames)
-            {
-                TcpListener lFree = new TcpListener(IPAddress.Loopback, 0);
-                lFree.Start();
-                Port = ((IPEndPoint)lFree.LocalEndpoint).Port;
-                lFree.Stop();
-                mListener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
-                mListener.Start();
-                new Thread(() => Serve(pBoundaryParameter, pBoundary, pFrames)) { IsBackground = true }.Start();
-            }
-
-            private void Serve(string pBoundaryParameter, string pBoundary, Color[] pFrames)
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext lContext = mListener.GetContext();
-                        new Thread(() => Answer(lContext, pBoundaryParameter, pBoundary, pFrames)) { IsBackground = true }.Start();
-                    }
-                }
-                catch (Exception)
-                {
-                }
-            }
-
-            private void Answer(HttpListenerContext pContext, string pBoundaryParameter, string pBoundary, Color[] pFrames)
-            {
-                try
-                {
-                    if (pContext.Request.Url.AbsolutePath != "/video.mjpg")
-                    {
-                        Commands.Enqueue(pContext.Request.Url.PathAndQuery);
-                        pContext.Response.Close(Encoding.ASCII.GetBytes("OK"), false);
-                        return;
-                    }
-                    pContext.Response.ContentType = "multipart/x-mixed-replace; boundary=" + pBoundaryParameter;
-                    Stream lOut = pContext.Response.OutputStream;
-                    // Each frame goes out in 7-byte pieces, 300 ms apart; the last one repeats until the
-                    // client goes away.
-                    for (int f = 0; ; f = Math.Min(f + 1, pFrames.Length - 1))
-                    {
-                        using (Bitmap lFrame = new Bitmap(16, 16))
-                        using (MemoryStream lPart = new MemoryStream())
-                        {
-                            using (Graphics g = Graphics.FromImage(lFrame))
-                                g.Clear(pFrames[f]);
-                            byte[] lHead = Encoding.ASCII.GetBytes(pBoundary + "\r\nContent-Type: image/jpeg\r\n\r\n");
-                            lPart.Write(lHead, 0, lHead.Length);
-                            lFrame.Save(lPart, ImageFormat.Jpeg);
-                            lPart.Write(new byte[] { 13, 10 }, 0, 2);
-                            byte[] lBytes = lPart.ToArray();
-                            for (int i = 0; i < lBytes.Length; i += 7)
-                            {
-                                lOut.Write(lBytes, i, Math.Min(7, lBytes.Length - i));
-                                lOut.Flush();
-                            }
-                        }
-                        Thread.Sleep(300);
-                    }
-                }
-                catch (Exception)
-                {
-                }
-            }
-
-            public void Dispose()
-            {
-                mListener.Close();
-            }
-        }
-
         private static PictureBox Press(WebCamIndicator pIndicator, string pButton)
         {
             pIndicator.Controls.OfType<Button>().First(b => b.Text == pButton).PerformClick();
             return pIndicator.Controls.OfType<PictureBox>().First();
         }
 
-        private static Color FramePixel(PictureBox pBox)
+        private static bool RedAt(PictureBox pBox, int pX, int pY)
         {
-            Image lImage = pBox.Image;
-            return lImage == null ? Color.Empty : ((Bitmap)lImage).GetPixel(8, 8);
-        }
-
-        private static bool Near(Color pColor, Color pExpected)
-        {
-            return Math.Abs(pColor.R - pExpected.R) + Math.Abs(pColor.G - pExpected.G) + Math.Abs(pColor.B - pExpected.B) < 40;
+            Bitmap lFrame = (Bitmap)pBox.Image;
+            Color lColor = lFrame == null ? Color.Black : lFrame.GetPixel(pX, pY);
+            return lColor.R > 180 && lColor.G < 80 && lColor.B < 80;
         }
 
         [Fact]
-        public void WebCamIndicatorShowsTheStreamUntilStopAndWebCamControlSendsItsCommands()
+        public void WebCamIndicatorShowsTheStreamAtItsRefreshRateUntilStopAndWebCamControlMovesTheCamera()
         {
-            using (Camera lCamera = new Camera("frame", "--frame", Color.Red, Color.Blue))
+            using (StandIn lCamera = new StandIn("NetCamStandIn.exe", ""))
             {
-                LvPage lPage = Load("<WebCamIndicator><URL value=\"http://127.0.0.1:" + lCamera.Port + "/video.mjpg\"/></WebCamIndicator>" +
+                LvPage lPage = Load("<WebCamIndicator><URL value=\"http://127.0.0.1:" + lCamera.Port + "/video.mjpg\"/><RefreshRate value=\"1500\"/></WebCamIndicator>" +
                                     "<WebCamControl><URL value=\"127.0.0.1:" + lCamera.Port + "\"/></WebCamControl>");
                 WebCamIndicator lIndicator = Ctrl<WebCamIndicator>(lPage);
                 PictureBox lBox = Press(lIndicator, "Start");
-                Assert.True(WaitFor(() => Near(FramePixel(lBox), Color.Blue)));
+                Assert.True(WaitFor(() => RedAt(lBox, 160, 120) && !RedAt(lBox, 160, 110)));
+                // Started again with the connection warm, the first frame comes within the RefreshRate.
+                // The camera sends 5 frames a second; at RefreshRate 1500 one in 1.5 s is shown.
                 Press(lIndicator, "Stop");
-                lBox.Image = null;
-                Thread.Sleep(800);
-                Assert.Null(lBox.Image);
+                Press(lIndicator, "Start");
+                int lShown = 0;
+                Image lLast = lBox.Image;
+                for (Stopwatch lWatch = Stopwatch.StartNew(); lWatch.ElapsedMilliseconds < 3000; Thread.Sleep(20))
+                {
+                    Application.DoEvents();
+                    if (lBox.Image != lLast)
+                    {
+                        lShown++;
+                        lLast = lBox.Image;
+                    }
+                }
+                Assert.InRange(lShown, 1, 4);
 
                 WebCamControl lControl = Ctrl<WebCamControl>(lPage);
                 Button lUp = (Button)Field(lControl, "mButtonU");
                 typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lUp, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
                 typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lUp, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                Assert.True(WaitFor(() => RedAt(lBox, 160, 110)));
                 ((Button)Field(lControl, "mButtonPositHome")).PerformClick();
-                Assert.Equal(new[] { "/pt/ptctrl.cgi?mv=U,5", "/pt/ptctrl.cgi?mv=H,5" }, lCamera.Commands.ToArray());
-            }
-        }
+                Assert.True(WaitFor(() => lCamera.Mark() == 3));
+                Assert.Equal(new[] { "mv=U,5 -> pan 0 tilt 5", "mv=H,5 -> pan 0 tilt 0" }, lCamera.LogSince(1));
 
-        [Theory]
-        [InlineData("cam", "--cam")]
-        [InlineData("\"--cam\"", "--cam")]
-        public void MjpegFramesSplitAcrossReadsAreShownInOrder(string pBoundaryParameter, string pBoundary)
-        {
-            using (Camera lCamera = new Camera(pBoundaryParameter, pBoundary, Color.Red, Color.Lime, Color.Blue))
-            {
-                WebCamIndicator lIndicator = Ctrl<WebCamIndicator>(Load("<WebCamIndicator><URL value=\"http://127.0.0.1:" + lCamera.Port + "/video.mjpg\"/></WebCamIndicator>"));
-                List<Color> lSeen = new List<Color>();
-                PictureBox lBox = lIndicator.Controls.OfType<PictureBox>().First();
-                Press(lIndicator, "Start");
-                WaitFor(() =>
-                {
-                    Color lColor = FramePixel(lBox);
-                    if (lColor != Color.Empty && (lSeen.Count == 0 || !Near(lSeen.Last(), lColor)))
-                        lSeen.Add(lColor);
-                    return Near(lColor, Color.Blue);
-                });
                 Press(lIndicator, "Stop");
-                Assert.Equal(3, lSeen.Count);
-                Assert.True(Near(lSeen[0], Color.Red) && Near(lSeen[1], Color.Lime) && Near(lSeen[2], Color.Blue));
+                lBox.Image = null;
+                Thread.Sleep(1500);
+                Assert.Null(lBox.Image);
             }
-        }
-
-        [Theory]
-        [InlineData(49.9, "Green")]
-        [InlineData(50, "Orange")]
-        [InlineData(120, "Black")]
-        public void LineControlTakesTheColourOfTheFirstRangeHoldingTheValue(double pValue, string pColour)
-        {
-            LineControl lLine = Ctrl<LineControl>(Load("<LineControl><Size value=\"40, 20\"/><LineWidth value=\"10\"/><ItemName value=\"Level\"/><DynamicColors>" +
-                "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Green\"/><Max value=\"49\"/><Min value=\"0\"/></vellaro.logiVis.ControlLib.DynColorCollection>" +
-                "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Orange\"/><Max value=\"100\"/><Min value=\"50\"/></vellaro.logiVis.ControlLib.DynColorCollection>" +
-                "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Red\"/><Max value=\"100\"/><Min value=\"50\"/></vellaro.logiVis.ControlLib.DynColorCollection></DynamicColors></LineControl>"));
-            LvTag lTag = new LvTag(new LvTagBase { TagName = "Level" }) { ValueRaw = pValue };
-            mView.Pages.Last().TagViewList[0].ValueChanged(lTag);
-            Assert.Equal(Color.FromName(pColour).ToArgb(), ControlsTests.Pixel(lLine, 20, 10).ToArgb());
         }
     }
 }

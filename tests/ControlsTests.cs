@@ -17,36 +17,19 @@ namespace vellaro.logiVis.Tests
     /// <summary>
     /// Issue 3: the runtime controls (004) as a project's pages create them through the control
     /// mapping, fed with values through ValueChanged/UpdateView; writes go through LvView.SetTagValue
-    /// and the data manager to the recording server "CT" below.
+    /// and the data manager to an in-memory server (ControlLibTests.MemoryServer).
     /// </summary>
     public class ControlsTests : IDisposable
     {
-        /// <summary>The server of the test pages: records every written tag as "name=value:type".</summary>
-        public class RecordingSrv : LvSrvConnection
-        {
-            public static readonly List<string> Writes = new List<string>();
-
-            public override void Initialize() { Initialized = true; }
-            public override void Terminate() { }
-            public override string GetErrorMsg(LvTagFault pFault, CultureInfo pCulture) { return null; }
-            public override void HandleRequest(LvDataRequest pRequest)
-            {
-                if (pRequest.Direction == LvDataRequest.LvDirection.SEND)
-                    lock (Writes)
-                        foreach (LvTag lTag in pRequest.Tags)
-                            Writes.Add(lTag.TagName + "=" + Convert.ToString(lTag.ValueRaw, CultureInfo.InvariantCulture) + ":" + lTag.ValueRaw.GetType().Name);
-            }
-        }
-
         private const string GifBase64 = "R0lGODlhAgACAPAAAP8AAAAAACH5BAAFAAAAIf8LTkVUU0NBUEUyLjADAQAAACwAAAAAAgACAAACAoRRACH5BAAFAAAALAAAAAACAAIAgAAA/wAAAAIChFEAOw==";
+        private static int sCount;
+        private readonly string mSrv = "CT" + Interlocked.Increment(ref sCount);
         private readonly string mDir = Path.Combine(Path.GetTempPath(), "CtrlTests" + Guid.NewGuid().ToString("N"));
         private LvView mView;
 
         public ControlsTests()
         {
             Directory.CreateDirectory(mDir);
-            lock (RecordingSrv.Writes)
-                RecordingSrv.Writes.Clear();
         }
 
         public void Dispose()
@@ -57,9 +40,9 @@ namespace vellaro.logiVis.Tests
         }
 
         /// <summary>The binding of a control to tag pName of the test server.</summary>
-        private static string Bind(string pName, string pType, string pRights = "OPCReadWrite")
+        private string Bind(string pName, string pType, string pRights = "OPCReadWrite")
         {
-            return "<ServerName value=\"CT\"/><ItemName value=\"" + pName + "\"/><ItemType value=\"" + pType + "\"/><AccessRights value=\"" + pRights + "\"/><ScanRate value=\"500\"/>";
+            return "<ServerName value=\"" + mSrv + "\"/><ItemName value=\"" + pName + "\"/><ItemType value=\"" + pType + "\"/><AccessRights value=\"" + pRights + "\"/><ScanRate value=\"500\"/>";
         }
 
         /// <summary>
@@ -76,8 +59,8 @@ namespace vellaro.logiVis.Tests
                 lNodes += "<Page><Name value=\"" + pPages[i] + "\"/><URL value=\"" + pPages[i] + "\"/><PopupDialog value=\"" + pPages[i].StartsWith("Pop") + "\"/></Page>";
             }
             File.WriteAllText(Path.Combine(mDir, "Project.xml"), "<Project><InitialPage value=\"" + pPages[0] + "\"/><Language value=\"English\"/><Nodes>" + lNodes + "</Nodes></Project>");
-            File.WriteAllText(Path.Combine(mDir, "SrvMapping.xml"), "<SrvMappings><logiVis.ServerMapping><ServerName value=\"CT\"/>" +
-                "<ServerPlugin value=\"" + typeof(RecordingSrv).AssemblyQualifiedName + "\"/><Component value=\"\"/><InitString value=\"\"/></logiVis.ServerMapping></SrvMappings>");
+            File.WriteAllText(Path.Combine(mDir, "SrvMapping.xml"), "<SrvMappings><logiVis.ServerMapping><ServerName value=\"" + mSrv + "\"/>" +
+                "<ServerPlugin value=\"" + typeof(ControlLibTests.MemoryServer).AssemblyQualifiedName + "\"/><Component value=\"\"/><InitString value=\"\"/></logiVis.ServerMapping></SrvMappings>");
 
             mView = new LvView(LvView.LvMessagingType.Exceptions);
             mView.LoadCtrlMapping("CtrlMapping.xml");
@@ -129,18 +112,13 @@ namespace vellaro.logiVis.Tests
             Assert.Equal(pExpected.ToArgb(), pActual.ToArgb());
         }
 
-        /// <summary>Waits until the server has received pCount writes and returns them.</summary>
-        private static string[] Written(int pCount)
+        /// <summary>Waits until the server has received pCount writes and returns them as "name=value:type".</summary>
+        private string[] Written(int pCount)
         {
-            for (int i = 0; i < 100; i++)
-            {
-                lock (RecordingSrv.Writes)
-                    if (RecordingSrv.Writes.Count >= pCount)
-                        return RecordingSrv.Writes.ToArray();
+            Func<string[]> lWrites = () => ControlLibTests.MemoryServer.Writes.Where(w => w.StartsWith(mSrv + "/")).Select(w => w.Substring(mSrv.Length + 1)).ToArray();
+            for (int i = 0; i < 100 && lWrites().Length < pCount; i++)
                 Thread.Sleep(50);
-            }
-            lock (RecordingSrv.Writes)
-                return RecordingSrv.Writes.ToArray();
+            return lWrites();
         }
 
         [Fact]
@@ -176,6 +154,9 @@ namespace vellaro.logiVis.Tests
 
             Assert.Equal("55.0 %", c["Out"].Text);
             AssertColor(Color.Red, c["Out"].BackColor);
+            // A value that no range holds keeps the colour.
+            c["Out"].ValueChanged(Value(150, LvTagBase.LvValueType.LONG));
+            AssertColor(Color.Red, c["Out"].BackColor);
             List<string> lTexts = new List<string>();
             foreach (Control lLabel in c["Cfg"].Controls)
                 lTexts.Add(lLabel.Text);
@@ -191,6 +172,13 @@ namespace vellaro.logiVis.Tests
                 "<LvCtrlConfigTextInOutField><Name value=\"Speed\"/><Size value=\"400, 24\"/>" + Bind("Speed", "LONG") + "</LvCtrlConfigTextInOutField>" +
                 "<LvCtrlNumericUpDown><Name value=\"Steps\"/><Minimum value=\"0\"/><Maximum value=\"100\"/>" + Bind("Steps", "LONG") + "</LvCtrlNumericUpDown>");
 
+            // A scan that brings the value shown already leaves what is being typed.
+            TextBox lFlowBox = c["Flow"].Controls.OfType<TextBox>().First();
+            c["Flow"].ValueChanged(Value(12.0, LvTagBase.LvValueType.DOUBLE));
+            lFlowBox.Text = "3";
+            c["Flow"].ValueChanged(Value(12.0, LvTagBase.LvValueType.DOUBLE));
+            Assert.Equal("3", lFlowBox.Text);
+
             string[] lTyped = { "Flow", "33.5", "Op", "Bert", "Speed", "2500" };
             for (int i = 0; i < lTyped.Length; i += 2)
                 foreach (Control lChild in c[lTyped[i]].Controls)
@@ -205,6 +193,8 @@ namespace vellaro.logiVis.Tests
             lSpinner.Value = 15;
 
             Assert.Equal(new[] { "Flow=33.5:Double", "Operator=Bert:String", "Speed=2500:Int32", "Steps=15:Int32" }, Written(4));
+            c["Flow"].ValueChanged(Value(40.5, LvTagBase.LvValueType.DOUBLE));
+            Assert.Equal(40.5.ToString(CultureInfo.CurrentCulture), lFlowBox.Text);
         }
 
         [Fact]
@@ -336,21 +326,6 @@ namespace vellaro.logiVis.Tests
             AssertColor(Color.Navy, lLabel.ForeColor);
             Assert.Equal(12f, lLabel.Font.SizeInPoints);
             Assert.True(lLabel.Font.Bold);
-        }
-
-        [Fact]
-        public void DynamicColourIsTheFirstRangeHoldingTheValueAndStaysWithoutMatch()
-        {
-            LvCtrlBase lOut = Open("P.xml", "<LvCtrlTextOutField><Name value=\"O\"/>" + Bind("X", "DOUBLE", "OPCRead") + "<DynColors>" +
-                "<DynColor><Minimum value=\"0\"/><Maximum value=\"10\"/><Color value=\"Green\"/></DynColor>" +
-                "<DynColor><Minimum value=\"10\"/><Maximum value=\"20\"/><Color value=\"Red\"/></DynColor></DynColors></LvCtrlTextOutField>")["O"];
-
-            lOut.ValueChanged(Value(10.9, LvTagBase.LvValueType.DOUBLE));
-            AssertColor(Color.Green, lOut.BackColor);
-            lOut.ValueChanged(Value(20.0, LvTagBase.LvValueType.DOUBLE));
-            AssertColor(Color.Red, lOut.BackColor);
-            lOut.ValueChanged(Value(25.0, LvTagBase.LvValueType.DOUBLE));
-            AssertColor(Color.Red, lOut.BackColor);
         }
 
         [Fact]

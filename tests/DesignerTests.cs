@@ -37,7 +37,12 @@ namespace vellaro.logiVis.Tests
 
         private T Create<T>() where T : Control
         {
-            T lControl = (T)mHost.CreateComponent(typeof(T), typeof(T).Name + "1");
+            return (T)Create(typeof(T));
+        }
+
+        private Control Create(Type pType)
+        {
+            Control lControl = (Control)mHost.CreateComponent(pType, pType.Name + "1");
             ((Form)mHost.RootComponent).Controls.Add(lControl);
             ((DefaultControlDesigner)mHost.GetDesigner(lControl)).EnableDragDrop(true);
             return lControl;
@@ -73,11 +78,12 @@ namespace vellaro.logiVis.Tests
             return lTexts;
         }
 
-        [Fact]
-        public void LeftDropBindsTheTagInOneTransaction()
+        [Theory]
+        [InlineData(typeof(LvBitCheckBox))]
+        [InlineData(typeof(LineControl))]
+        public void LeftDropBindsTheTagInOneTransaction(Type pType)
         {
-            LvBitCheckBox lBox = Create<LvBitCheckBox>();
-            Drop(lBox, "Level", 3, 1);
+            Drop(Create(pType), "Level", 3, 1);
 
             Assert.Equal(new[] { "ServerName=vellaro.webSERVER", "ItemName=Level[]", "AccessRights=OPCReadWrite", "ItemType=ARRAYFLOAT", "commit" }, mLog);
         }
@@ -138,6 +144,7 @@ namespace vellaro.logiVis.Tests
                 }
             }
             Assert.NotNull(TypeDescriptor.GetProperties(lControls[3])["Font"]);
+            Assert.False(TypeDescriptor.GetProperties(Create<LineControl>())["ItemType"].IsBrowsable);
         }
     }
 }

@@ -97,11 +97,8 @@ namespace vellaro.logiVis.Tests
             Assert.Equal(Color.White.ToArgb(), lValues.ContainerBackground.GetPixel(lValues.Width - 1, lValues.Height - 1).ToArgb());
         }
 
-        /// <summary>
-        /// Runs in a domain of its own, with its own data manager: under Mono the fault store dialog,
-        /// once shown and closed, refuses faults from other threads, and the other tests share it.
-        /// </summary>
-        private static void OpenFaultStoreFromTheMenu()
+        [Fact]
+        public void Job4_OpenFaultstackShowsTheFaultStoreDialog()
         {
             using (LvView lView = new LvView(LvView.LvMessagingType.Exceptions))
             {
@@ -119,22 +116,7 @@ namespace vellaro.logiVis.Tests
                 lCloser.Start();
                 typeof(LvView).GetMethod("displayFaultStoreToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lView, new object[] { null, EventArgs.Empty });
                 lCloser.Dispose();
-                AppDomain.CurrentDomain.SetData("shown", lShown);
-            }
-        }
-
-        [Fact]
-        public void Job4_OpenFaultstackShowsTheFaultStoreDialog()
-        {
-            AppDomain lDomain = AppDomain.CreateDomain("faultstack", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                lDomain.DoCallBack(OpenFaultStoreFromTheMenu);
-                Assert.Equal("LvFaultStoreDlg:Fault Store", lDomain.GetData("shown"));
-            }
-            finally
-            {
-                AppDomain.Unload(lDomain);
+                Assert.Equal("LvFaultStoreDlg:Fault Store", lShown);
             }
         }
 

@@ -14,70 +14,70 @@ namespace CmsConfig
 {
     internal static class Program
     {
-        private static int Main(string[] args)
+        private static int Main(string[] pArgs)
         {
-            byte[] pData = args.Length > 0 ? File.ReadAllBytes(args[0]) : velleNex.Config.Properties.Resources.Hardware;
-            string mRoot;
-            using (XmlReader pReader = XmlReader.Create(new MemoryStream(pData)))
+            byte[] lData = pArgs.Length > 0 ? File.ReadAllBytes(pArgs[0]) : velleNex.Config.Properties.Resources.Hardware;
+            string lRoot;
+            using (XmlReader lReader = XmlReader.Create(new MemoryStream(lData)))
             {
-                mRoot = pReader.MoveToContent() == XmlNodeType.Element ? pReader.LocalName : "";
+                lRoot = lReader.MoveToContent() == XmlNodeType.Element ? lReader.LocalName : "";
             }
-            Type pType = mRoot == "HardwareKonfiguration" ? typeof(HardwareKonfiguration_CMU2HW)
-                : mRoot == "AnalyseKonfiguration" ? typeof(AnalysisConfiguration_CMU2AN)
-                : mRoot == "MessbedingungKonfiguration" ? typeof(MeasuringConditionKonfiguration_CMU2MC) : null;
-            if (pType == null)
+            Type lType = lRoot == "HardwareKonfiguration" ? typeof(HardwareKonfiguration_CMU2HW)
+                : lRoot == "AnalyseKonfiguration" ? typeof(AnalysisConfiguration_CMU2AN)
+                : lRoot == "MessbedingungKonfiguration" ? typeof(MeasuringConditionKonfiguration_CMU2MC) : null;
+            if (lType == null)
             {
-                Console.Error.WriteLine("Unknown root element '" + mRoot + "'");
+                Console.Error.WriteLine("Unknown root element '" + lRoot + "'");
                 return 1;
             }
-            XmlSerializer pSerializer = new XmlSerializer(pType);
-            object pConfig = pSerializer.Deserialize(new MemoryStream(pData));
-            Print(mRoot, pConfig, "");
+            XmlSerializer lSerializer = new XmlSerializer(lType);
+            object lConfig = lSerializer.Deserialize(new MemoryStream(lData));
+            Print(lRoot, lConfig, "");
 
-            XmlSerializerNamespaces pNamespaces = new XmlSerializerNamespaces();
-            pNamespaces.Add("", "");
-            TextWriter pWriter = args.Length > 1 ? new StreamWriter(args[1]) : Console.Out;
-            pSerializer.Serialize(pWriter, pConfig, pNamespaces);
-            pWriter.WriteLine();
-            pWriter.Flush();
-            if (args.Length > 1)
+            XmlSerializerNamespaces lNamespaces = new XmlSerializerNamespaces();
+            lNamespaces.Add("", "");
+            TextWriter lWriter = pArgs.Length > 1 ? new StreamWriter(pArgs[1]) : Console.Out;
+            lSerializer.Serialize(lWriter, lConfig, lNamespaces);
+            lWriter.WriteLine();
+            lWriter.Flush();
+            if (pArgs.Length > 1)
             {
-                pWriter.Close();
+                lWriter.Close();
             }
             return 0;
         }
 
         // Prints the values an object holds; child objects and collections indented below it.
-        private static void Print(string name, object value, string indent)
+        private static void Print(string pName, object pValue, string pIndent)
         {
-            Console.WriteLine(indent + name + ": " + value.GetType().Name);
-            foreach (PropertyInfo pProp in value.GetType().GetProperties())
+            Console.WriteLine(pIndent + pName + ": " + pValue.GetType().Name);
+            foreach (PropertyInfo lProp in pValue.GetType().GetProperties())
             {
-                EditorBrowsableAttribute pBrowsable = pProp.GetCustomAttribute<EditorBrowsableAttribute>();
-                if (pProp.Name.EndsWith("Specified") || (pBrowsable != null && pBrowsable.State == EditorBrowsableState.Never))
+                EditorBrowsableAttribute lBrowsable = lProp.GetCustomAttribute<EditorBrowsableAttribute>();
+                if (lProp.Name.EndsWith("Specified") || (lBrowsable != null && lBrowsable.State == EditorBrowsableState.Never))
                 {
                     continue;
                 }
-                object pValue = pProp.GetValue(value);
-                if (pValue == null)
+                object lValue = lProp.GetValue(pValue);
+                if (lValue == null)
                 {
                     continue;
                 }
-                if (pValue is string || pValue.GetType().IsValueType)
+                if (lValue is string || lValue.GetType().IsValueType)
                 {
-                    Console.WriteLine(indent + "  " + pProp.Name + " = " + pValue);
+                    Console.WriteLine(pIndent + "  " + lProp.Name + " = " + lValue);
                 }
-                else if (pValue is IEnumerable pItems)
+                else if (lValue is IEnumerable lItems)
                 {
-                    int mIndex = 0;
-                    foreach (object pItem in pItems)
+                    int lIndex = 0;
+                    foreach (object lItem in lItems)
                     {
-                        Print(pProp.Name + "[" + mIndex++ + "]", pItem, indent + "  ");
+                        Print(lProp.Name + "[" + lIndex++ + "]", lItem, pIndent + "  ");
                     }
                 }
                 else
                 {
-                    Print(pProp.Name, pValue, indent + "  ");
+                    Print(lProp.Name, lValue, pIndent + "  ");
                 }
             }
         }

@@ -4,7 +4,7 @@
 // type multipart/x-mixed-replace whose parts are JPEG images) on its own background thread and raises
 // NewFrame for every image. Login/Password go out as Basic credentials. Start returns at once. Stop
 // may be called from inside a NewFrame handler: it then only signals the reader, which ends once the
-// handler has returned. A failed or broken connection is retried every second until Stop.
+// handler has returned. A failed or broken connection ends the reader; it is not retried.
 namespace AForge.Video
 {
     using System;
@@ -16,9 +16,8 @@ namespace AForge.Video
 
     public class MJPEGStream
     {
-        private const int mBufferSize = 512 * 1024;
-        private const int mRetryDelay = 1000; // ms
-        private static readonly byte[] mJpegStart = new byte[] { 0xFF, 0xD8, 0xFF };
+        private const int BufferSize = 512 * 1024;
+        private static readonly byte[] JpegStart = new byte[] { 0xFF, 0xD8, 0xFF };
 
         private string mSource;
         private string mLogin;
@@ -50,14 +49,14 @@ namespace AForge.Video
         }
 
         /// <summary>
-        /// Starts a reader thread unless one is running already or a Stop is waiting for the
-        /// readers (a NewFrame handler's Start then starts nothing).
+        /// Starts a reader thread with a new connection unless one is running already or a Stop is
+        /// waiting for the readers (a NewFrame handler's Start then starts nothing).
         /// </summary>
         public void Start()
         {
             lock (mSync)
             {
-                if (mThread != null || mStopping > 0)
+                if ((mThread != null && mThread.IsAlive) || mStopping > 0)
                 {
                     return;
                 }
@@ -119,36 +118,32 @@ namespace AForge.Video
 
         private void WorkerThread(ManualResetEvent pStopEvent)
         {
-            while (!pStopEvent.WaitOne(0))
+            try
             {
-                try
+                HttpWebRequest lRequest = (HttpWebRequest)WebRequest.Create(mSource);
+                if (!string.IsNullOrEmpty(mLogin))
                 {
-                    HttpWebRequest lRequest = (HttpWebRequest)WebRequest.Create(mSource);
-                    if (!string.IsNullOrEmpty(mLogin))
-                    {
-                        lRequest.Headers[HttpRequestHeader.Authorization] = "Basic " +
-                            Convert.ToBase64String(Encoding.UTF8.GetBytes(mLogin + ":" + mPassword));
-                    }
-                    lock (mSync)
-                    {
-                        if (pStopEvent.WaitOne(0))
-                        {
-                            return;
-                        }
-                        mRequest = lRequest;
-                    }
-                    using (WebResponse lResponse = lRequest.GetResponse())
-                    using (Stream lStream = lResponse.GetResponseStream())
-                    {
-                        ReadFrames(lStream, GetBoundary(lResponse.ContentType), pStopEvent);
-                    }
+                    lRequest.Headers[HttpRequestHeader.Authorization] = "Basic " +
+                        Convert.ToBase64String(Encoding.UTF8.GetBytes(mLogin + ":" + mPassword));
                 }
-                catch (Exception)
+                lock (mSync)
                 {
-                    // Refused, broken or aborted connection, bad content or a failing handler:
-                    // try again after a pause unless stopped.
+                    if (pStopEvent.WaitOne(0))
+                    {
+                        return;
+                    }
+                    mRequest = lRequest;
                 }
-                pStopEvent.WaitOne(mRetryDelay);
+                using (WebResponse lResponse = lRequest.GetResponse())
+                using (Stream lStream = lResponse.GetResponseStream())
+                {
+                    ReadFrames(lStream, GetBoundary(lResponse.ContentType), pStopEvent);
+                }
+            }
+            catch (Exception)
+            {
+                // Refused, broken or aborted connection, bad content or a failing handler: the
+                // reader ends.
             }
         }
 
@@ -179,7 +174,7 @@ namespace AForge.Video
         /// </summary>
         private void ReadFrames(Stream pStream, byte[] pBoundary, ManualResetEvent pStopEvent)
         {
-            byte[] lBuffer = new byte[mBufferSize];
+            byte[] lBuffer = new byte[BufferSize];
             int lTotal = 0;
             while (!pStopEvent.WaitOne(0))
             {
@@ -196,7 +191,7 @@ namespace AForge.Video
 
                 int lStart;
                 int lEnd;
-                while ((lStart = ByteArrayUtils.Find(lBuffer, mJpegStart, 0, lTotal)) >= 0 &&
+                while ((lStart = ByteArrayUtils.Find(lBuffer, JpegStart, 0, lTotal)) >= 0 &&
                        (lEnd = ByteArrayUtils.Find(lBuffer, pBoundary, lStart, lTotal - lStart)) >= 0)
                 {
                     byte[] lFrame = new byte[lEnd - lStart];
