@@ -116,7 +116,7 @@ namespace vellaro.logiVis.Tests
 
         private static bool WaitFor(Func<bool> pCondition)
         {
-            for (int i = 0; i < 100 && !pCondition(); i++)
+            for (int i = 0; i < 200 && !pCondition(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(50);

@@ -97,8 +97,12 @@ namespace vellaro.logiVis.Tests
             Assert.Equal(Color.White.ToArgb(), lValues.ContainerBackground.GetPixel(lValues.Width - 1, lValues.Height - 1).ToArgb());
         }
 
-        [Fact]
-        public void Job4_OpenFaultstackShowsTheFaultStoreDialog()
+        /// <summary>
+        /// Runs in a domain of its own, with its own data manager: once shown, the fault store dialog
+        /// keeps its window, so the faults of later tests would be invoked onto this test's thread,
+        /// which pumps no messages after it.
+        /// </summary>
+        private static void OpenFaultStoreFromTheMenu()
         {
             using (LvView lView = new LvView(LvView.LvMessagingType.Exceptions))
             {
@@ -116,7 +120,22 @@ namespace vellaro.logiVis.Tests
                 lCloser.Start();
                 typeof(LvView).GetMethod("displayFaultStoreToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lView, new object[] { null, EventArgs.Empty });
                 lCloser.Dispose();
-                Assert.Equal("LvFaultStoreDlg:Fault Store", lShown);
+                AppDomain.CurrentDomain.SetData("shown", lShown);
+            }
+        }
+
+        [Fact]
+        public void Job4_OpenFaultstackShowsTheFaultStoreDialog()
+        {
+            AppDomain lDomain = AppDomain.CreateDomain("faultstack", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                lDomain.DoCallBack(OpenFaultStoreFromTheMenu);
+                Assert.Equal("LvFaultStoreDlg:Fault Store", lDomain.GetData("shown"));
+            }
+            finally
+            {
+                AppDomain.Unload(lDomain);
             }
         }
 

@@ -19,7 +19,8 @@ namespace vellaro.logiVis.Comm
         private int mMaxRequestQueueEntries;
         private LvScheduler mScheduler;
         private object mFaultRecorderLock;
-        private readonly object mAddFaultLock = new object();
+        private readonly Queue<EventArgs> mFaultEvents = new Queue<EventArgs>();
+        private bool mRaisingFaultEvents;
         private int mFaultRecorderIdx;
         private int mMaxFaultRecorderEntries;
         private int mMaxFaultRecorderOverflowBufferEntries;
@@ -62,15 +63,65 @@ namespace vellaro.logiVis.Comm
         }
 
         /// <summary>
-        /// Each server's thread adds its faults here. One fault at a time, so each gets its own index
-        /// and the events follow the order of the indices. Only this method takes mAddFaultLock, so the
-        /// UI thread, which the dialog's handler invokes, never waits for it.
+        /// Each server's thread, and the UI thread for a full queue, adds its faults here. A fault is
+        /// stored and its events are queued under the lock, so each gets its own index and the queue
+        /// holds the events in the order of the indices. They are raised outside the lock.
         /// </summary>
         public void AddFault(LvSrvConnection pPlugin, int pCode, DateTime pTimestamp, params object[] pParams)
         {
-            lock (this.mAddFaultLock)
+            lock (this.mFaultRecorderLock)
             {
                 this.AddFaultInOrder(pPlugin, pCode, pTimestamp, pParams);
+            }
+            this.RaiseFaultEvents();
+        }
+
+        /// <summary>
+        /// One thread at a time raises the queued events, in order; a thread that finds another one
+        /// raising leaves its events to it and returns at once, so it never waits for the dialog,
+        /// which invokes the UI thread.
+        /// </summary>
+        private void RaiseFaultEvents()
+        {
+            lock (this.mFaultRecorderLock)
+            {
+                if (this.mRaisingFaultEvents)
+                {
+                    return;
+                }
+                this.mRaisingFaultEvents = true;
+            }
+            try
+            {
+                while (true)
+                {
+                    EventArgs lArgs;
+                    lock (this.mFaultRecorderLock)
+                    {
+                        if (this.mFaultEvents.Count == 0)
+                        {
+                            this.mRaisingFaultEvents = false;
+                            return;
+                        }
+                        lArgs = this.mFaultEvents.Dequeue();
+                    }
+                    if (lArgs is FaultEventArgs)
+                    {
+                        this.FaultEvent?.Invoke(this, (FaultEventArgs)lArgs);
+                    }
+                    else
+                    {
+                        this.FaultRangeEvent?.Invoke(this, (FaultRangeEventArgs)lArgs);
+                    }
+                }
+            }
+            catch
+            {
+                lock (this.mFaultRecorderLock)
+                {
+                    this.mRaisingFaultEvents = false;
+                }
+                throw;
             }
         }
 
@@ -155,11 +206,11 @@ namespace vellaro.logiVis.Comm
             }
             if (e != null)
             {
-                this.FaultEvent(this, e);
+                this.mFaultEvents.Enqueue(e);
             }
             if (args2 != null)
             {
-                this.FaultRangeEvent(this, args2);
+                this.mFaultEvents.Enqueue(args2);
             }
         }
 
