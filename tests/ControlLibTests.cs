@@ -114,16 +114,6 @@ namespace vellaro.logiVis.Tests
             return pPage.TagViewList.Select(v => v.GetControl()).OfType<T>().First();
         }
 
-        private static bool WaitFor(Func<bool> pCondition)
-        {
-            for (int i = 0; i < 200 && !pCondition(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return pCondition();
-        }
-
         private static object Field(object pObject, string pName)
         {
             return pObject.GetType().GetField(pName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pObject);
@@ -168,12 +158,12 @@ namespace vellaro.logiVis.Tests
             {
                 Set("Setpoint", 12.5);
                 TagNumBlock lBlock = Ctrl<TagNumBlock>(Load("<TagNumBlock>" + Bind("Setpoint", "DOUBLE", "OPCReadWrite") + "</TagNumBlock>"));
-                Assert.True(WaitFor(() => "12.5".Equals(Field(lBlock, "mValueString"))));
+                Assert.True(WebServerTests.WaitFor(() => "12.5".Equals(Field(lBlock, "mValueString"))));
 
                 Keypad(lBlock, "2", ",", "5", "OK");
                 // Reopened on the value just typed, before it is read back: OK sends it unchanged.
                 Keypad(lBlock, "OK");
-                Assert.True(WaitFor(() => Written("Setpoint").Length == 2));
+                Assert.True(WebServerTests.WaitFor(() => Written("Setpoint").Length == 2));
                 Assert.Equal(new[] { "2.5:String", "2.5:String" }, Written("Setpoint"));
             }
             finally
@@ -190,14 +180,14 @@ namespace vellaro.logiVis.Tests
                 "<vellaro.logiVis.ControlLib.ComboBoxItem><ItemName value=\"" + n + "\"/><ItemValue value=\"" + i + "\"/></vellaro.logiVis.ControlLib.ComboBoxItem>"));
             LvCtrlComboBox lCombo = Ctrl<LvCtrlComboBox>(Load("<LvCtrlComboBox>" + Bind("Mode", "LONG", "OPCReadWrite") + "<Items>" + lItems + "</Items></LvCtrlComboBox>"));
             ComboBox lInner = lCombo.Controls.OfType<ComboBox>().First();
-            Assert.True(WaitFor(() => lInner.SelectedIndex == 1));
+            Assert.True(WebServerTests.WaitFor(() => lInner.SelectedIndex == 1));
 
             lInner.SelectedIndex = 2;
-            Assert.True(WaitFor(() => Written("Mode").Length == 1));
+            Assert.True(WebServerTests.WaitFor(() => Written("Mode").Length == 1));
             Set("Mode", 0);
-            Assert.True(WaitFor(() => lInner.SelectedIndex == 0));
+            Assert.True(WebServerTests.WaitFor(() => lInner.SelectedIndex == 0));
             Set("Mode", 7);
-            Assert.True(WaitFor(() => lInner.SelectedIndex == -1));
+            Assert.True(WebServerTests.WaitFor(() => lInner.SelectedIndex == -1));
             Assert.Equal(new[] { "2:String" }, Written("Mode"));
         }
 
@@ -223,19 +213,19 @@ namespace vellaro.logiVis.Tests
             BitmapAnchor lAnchor = Ctrl<BitmapAnchor>(lPage);
             LvProgressBar lBar = Ctrl<LvProgressBar>(lPage);
 
-            Assert.True(WaitFor(() => ((bool[])Field(lBits, "mCheckBoxes")).Take(4).SequenceEqual(new[] { false, true, false, true })));
+            Assert.True(WebServerTests.WaitFor(() => ((bool[])Field(lBits, "mCheckBoxes")).Take(4).SequenceEqual(new[] { false, true, false, true })));
             ListViewItem lRow = Ctrl<TagListView>(lPage).Controls.OfType<ListView>().First().Items[0];
-            Assert.True(WaitFor(() => lRow.SubItems.Count == 3 && lRow.SubItems[1].Text == "42"));
+            Assert.True(WebServerTests.WaitFor(() => lRow.SubItems.Count == 3 && lRow.SubItems[1].Text == "42"));
             Assert.Equal("Counter", lRow.Text);
-            Assert.True(WaitFor(() => ControlsTests.Pixel(lLine, 20, 10).ToArgb() == Color.Red.ToArgb()));
-            Assert.True(WaitFor(() => lAnchor.BitmapToDraw.Bitmap.Width == 30));
-            Assert.True(WaitFor(() => ControlsTests.Pixel(lBar, 80, 5).ToArgb() == Color.Red.ToArgb() && ControlsTests.Pixel(lBar, 90, 5).ToArgb() == Color.White.ToArgb()));
+            Assert.True(WebServerTests.WaitFor(() => ControlsTests.Pixel(lLine, 20, 10).ToArgb() == Color.Red.ToArgb()));
+            Assert.True(WebServerTests.WaitFor(() => lAnchor.BitmapToDraw.Bitmap.Width == 30));
+            Assert.True(WebServerTests.WaitFor(() => ControlsTests.Pixel(lBar, 80, 5).ToArgb() == Color.Red.ToArgb() && ControlsTests.Pixel(lBar, 90, 5).ToArgb() == Color.White.ToArgb()));
             // The colour item alone changes: the bar is repainted in the default colour.
             bool lRepainted = false;
             IntPtr lHandle = lBar.Handle;
             lBar.Invalidated += delegate { lRepainted = true; };
             Set("Alarm", 0);
-            Assert.True(WaitFor(() => lRepainted && ControlsTests.Pixel(lBar, 80, 5).ToArgb() == Color.Blue.ToArgb()));
+            Assert.True(WebServerTests.WaitFor(() => lRepainted && ControlsTests.Pixel(lBar, 80, 5).ToArgb() == Color.Blue.ToArgb()));
         }
 
         [Fact]
@@ -245,10 +235,10 @@ namespace vellaro.logiVis.Tests
             Func<string, string, string> lDyn = (p, b) => "<vellaro.logiVis.ControlLib.CollDynProperties><PropertyName value=\"" + p + "\"/>" + b + "</vellaro.logiVis.ControlLib.CollDynProperties>";
             BitmapView lView = Ctrl<BitmapView>(Load("<BitmapView><Location value=\"10, 10\"/><DynProp_Collection>" +
                 lDyn("Left", Bind("X", "LONG")) + lDyn("Width", Bind("W", "FLOAT")) + lDyn("Visible", Bind("Show", "VARIANT_BOOL")) + "</DynProp_Collection></BitmapView>"));
-            Assert.True(WaitFor(() => lView.Left == 150 && lView.Width == 60 && lView.Visible));
+            Assert.True(WebServerTests.WaitFor(() => lView.Left == 150 && lView.Width == 60 && lView.Visible));
 
             Set("X", 20); Set("W", 80.9f); Set("Show", false);
-            Assert.True(WaitFor(() => lView.Left == 20 && lView.Width == 80 && !lView.Visible));
+            Assert.True(WebServerTests.WaitFor(() => lView.Left == 20 && lView.Width == 80 && !lView.Visible));
         }
 
         [Fact]
@@ -270,10 +260,10 @@ namespace vellaro.logiVis.Tests
             TagNumBlock lBlock = Ctrl<TagNumBlock>(lPage);
             Func<bool> lShowOwnValues = () => ((bool[])Field(lBits, "mCheckBoxes")).Take(4).SequenceEqual(new[] { false, true, false, true }) &&
                 (Color)Field(lLine, "mLineColor") == Color.Red && lAnchor.BitmapToDraw != null && lAnchor.BitmapToDraw.Bitmap.Width == 30 && "1.5".Equals(Field(lBlock, "mValueString"));
-            Assert.True(WaitFor(lShowOwnValues));
+            Assert.True(WebServerTests.WaitFor(lShowOwnValues));
 
             Set("Show", 0);
-            Assert.True(WaitFor(() => !lBits.Visible && !lLine.Visible && !lAnchor.Visible && !lBlock.Visible));
+            Assert.True(WebServerTests.WaitFor(() => !lBits.Visible && !lLine.Visible && !lAnchor.Visible && !lBlock.Visible));
             LvTag lShow = new LvTag(new LvTagBase { TagName = "Show" }) { ValueRaw = 0, TagQuality = LvTag.Quality.Good };
             foreach (ILvTagView lTagView in lPage.TagViewList)
                 lTagView.ValueChanged(lShow);
@@ -306,7 +296,7 @@ namespace vellaro.logiVis.Tests
             Assert.True(lTarget.PageLoaded);
             Assert.NotNull(lTarget.Container.Parent);
             Ctrl<ExtLink>(lPage).Controls.OfType<Button>().First(b => b.Text == "Run").PerformClick();
-            Assert.True(WaitFor(() => File.Exists(mDir + "started")));
+            Assert.True(WebServerTests.WaitFor(() => File.Exists(mDir + "started")));
         }
 
         [Fact]
@@ -322,7 +312,7 @@ namespace vellaro.logiVis.Tests
             Assert.Equal(Color.Red.ToArgb(), ControlsTests.Pixel(lLive, 5, 5).ToArgb());
 
             Picture("live.png", 20, Color.Lime);
-            Assert.True(WaitFor(() => ControlsTests.Pixel(lLive, 5, 5).ToArgb() == Color.Lime.ToArgb()));
+            Assert.True(WebServerTests.WaitFor(() => ControlsTests.Pixel(lLive, 5, 5).ToArgb() == Color.Lime.ToArgb()));
         }
 
         private static PictureBox Press(WebCamIndicator pIndicator, string pButton)
@@ -347,7 +337,7 @@ namespace vellaro.logiVis.Tests
                                     "<WebCamControl><URL value=\"127.0.0.1:" + lCamera.Port + "\"/></WebCamControl>");
                 WebCamIndicator lIndicator = Ctrl<WebCamIndicator>(lPage);
                 PictureBox lBox = Press(lIndicator, "Start");
-                Assert.True(WaitFor(() => RedAt(lBox, 160, 120) && !RedAt(lBox, 160, 110)));
+                Assert.True(WebServerTests.WaitFor(() => RedAt(lBox, 160, 120) && !RedAt(lBox, 160, 110)));
                 // Started again with the connection warm, the first frame comes within the RefreshRate.
                 // The camera sends 5 frames a second; at RefreshRate 1500 one in 1.5 s is shown.
                 Press(lIndicator, "Stop");
@@ -369,9 +359,9 @@ namespace vellaro.logiVis.Tests
                 Button lUp = (Button)Field(lControl, "mButtonU");
                 typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lUp, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
                 typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lUp, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
-                Assert.True(WaitFor(() => RedAt(lBox, 160, 110)));
+                Assert.True(WebServerTests.WaitFor(() => RedAt(lBox, 160, 110)));
                 ((Button)Field(lControl, "mButtonPositHome")).PerformClick();
-                Assert.True(WaitFor(() => lCamera.Mark() == 3));
+                Assert.True(WebServerTests.WaitFor(() => lCamera.Mark() == 3));
                 Assert.Equal(new[] { "mv=U,5 -> pan 0 tilt 5", "mv=H,5 -> pan 0 tilt 0" }, lCamera.LogSince(1));
 
                 Press(lIndicator, "Stop");

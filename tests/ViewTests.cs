@@ -34,10 +34,7 @@ namespace vellaro.logiVis.Tests
 
         private static string Example(string pFile)
         {
-            string lDir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(lDir, "logiVis.slnx")))
-                lDir = Path.GetDirectoryName(lDir.TrimEnd('/'));
-            return Path.Combine(lDir, "example", pFile);
+            return WebServerTests.InRepository(Path.Combine("example", pFile));
         }
 
         private LvView Start(string pProject, Action<LvView> pOptions = null)
