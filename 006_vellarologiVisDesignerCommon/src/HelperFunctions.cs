@@ -22,6 +22,7 @@ namespace vellaro.logiVis.Designer.Common
 			} while (leng > 0);
 			fs.Close();
 			ms.ToArray();
+			ms.Position = 0;
 			return new Bitmap(ms);
 		}
 	}

@@ -109,14 +109,11 @@ namespace vellaro.logiVis.Model
                         return;
                     }
                 }
-            }
 
-            LvTag vDataTag = new LvTag(pTag, this);
-            lock (mTagListLock)
-            {
+                LvTag vDataTag = new LvTag(pTag, this);
                 this.DataTags.Add(vDataTag);
+                vDataTag.AddView(pTagView);
             }
-            vDataTag.AddView(pTagView);
         }
 
         /// <summary>
