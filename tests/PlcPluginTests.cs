@@ -68,10 +68,18 @@ namespace vellaro.logiVis.Tests
             return lDm;
         }
 
+        /// <summary>The driver object that the plug-in of server pSrv keeps in its field pField.</summary>
+        private static object Driver(LvDataManager pDm, string pSrv, string pField)
+        {
+            var lConns = (List<LvSrvConnection>)typeof(LvDataManager).GetField("mSrvConnections", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pDm);
+            LvSrvConnection lConn = lConns.Find(c => c.SrvName == pSrv);
+            return lConn.GetType().GetField(pField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lConn);
+        }
+
         [Theory]
-        [InlineData("PlcVIEW", PlcDriver)]
-        [InlineData("LCITargetCommDriver", TcDriver)]
-        public void WrittenValueIsReadBackAndNeverWrittenTagIsBad(string pPlugin, string pDriver)
+        [InlineData("PlcVIEW", PlcDriver, "mPLCDriver")]
+        [InlineData("LCITargetCommDriver", TcDriver, "mTargetCommDriver")]
+        public void WrittenValueIsReadBackAndNeverWrittenTagIsBad(string pPlugin, string pDriver, string pDriverField)
         {
             string lSrv = "Rw" + pPlugin;
             LvDataManager lDm = OpenView(lSrv, pPlugin, pDriver + "|" + lSrv);
@@ -83,6 +91,18 @@ namespace vellaro.logiVis.Tests
                 Assert.Equal("42/Good", lSpeed.WaitShown("42/Good"));
                 Assert.Equal("42/Good", lSpeedLabel.WaitShown("42/Good"));
                 Assert.Equal("N/A/Bad", lNever.WaitShown("N/A/Bad"));
+
+                // The PLC connection drops: a write that fails is recorded in the fault store.
+                object lDriver = Driver(lDm, lSrv, pDriverField);
+                lDriver.GetType().GetMethod("Disconnect").Invoke(lDriver, null);
+                string lWriteFault = null;
+                LvDataManager.FaultEventHandler lOnFault = (s, e) => { if (lDm.GetFault(null, e.TagFault).Contains("\tSpeed\t4711\t")) lWriteFault = e.TagFault.PluginID; };
+                lDm.FaultEvent += lOnFault;
+                Assert.True(lDm.SetTagValue(lSpeed.Tag, 4711));
+                for (int i = 0; i < 100 && lWriteFault == null; i++)
+                    Thread.Sleep(50);
+                lDm.FaultEvent -= lOnFault;
+                Assert.Equal(lSrv, lWriteFault);
             }
             finally
             {
@@ -116,10 +136,8 @@ namespace vellaro.logiVis.Tests
             LvDataManager lDm = OpenView("EndPlc", "PlcVIEW", PlcDriver + "|EndPlc", "EndTc", "LCITargetCommDriver", TcDriver + "|EndTc");
             List<ILvTagView> lViews = new List<ILvTagView> { new TagView("EndPlc", "A"), new TagView("EndTc", "A") };
             lDm.RegisterTagViews(lViews);
-            var lConns = (List<LvSrvConnection>)typeof(LvDataManager).GetField("mSrvConnections", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lDm);
-            Func<string, string, object> lDriver = (pSrv, pField) => { var c = lConns.Find(x => x.SrvName == pSrv); return c.GetType().GetField(pField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c); };
-            LCICommDriver lPlc = (LCICommDriver)lDriver("EndPlc", "mPLCDriver");
-            LCIResourceCommunication3 lTc = (LCIResourceCommunication3)lDriver("EndTc", "mTargetCommDriver");
+            LCICommDriver lPlc = (LCICommDriver)Driver(lDm, "EndPlc", "mPLCDriver");
+            LCIResourceCommunication3 lTc = (LCIResourceCommunication3)Driver(lDm, "EndTc", "mTargetCommDriver");
             lTc.SetValue("A", 1);
 
             lDm.UnRegisterTagViews(lViews);

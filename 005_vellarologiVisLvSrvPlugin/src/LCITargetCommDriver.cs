@@ -104,6 +104,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     } catch (Exception ex) {
                         LvException lvex = new LvException(ex.Message);
                         lvex.DataDict["LvCommError"] = LvCommError.PluginTagWriteError;
+                        this.FaultRecorder.AddFault(this, (int)LvCommError.PluginTagWriteError, DateTime.Now, tag.TagName, tag.ValueRaw, lvex.Message);
                     }
                 }
             }

@@ -74,8 +74,8 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
                 // use a group for subscription to ensure stability!
                 try {
-                    // HandleRequest does nothing while this group is null, so it must exist before
-                    // requests arrive.
+                    // HandleRequest hands requests back untouched while this group is null, so it
+                    // must exist before requests arrive.
                     mMyGroup = mPLCDriver.ItemGroups.Add("VisTags");
                 } catch {
                     LvException lvex = new LvException("");
@@ -114,7 +114,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
                 // Called after the lock is released, following Disconnect.
                 mPLCDriver.Terminate();
-                // A null group makes later HandleRequest calls return immediately.
+                // A null group makes later HandleRequest calls hand the request back immediately.
                 mMyGroup = null;
                 mPLCDriver = null;
             } catch (Exception ex) {
@@ -125,8 +125,8 @@ namespace vellaro.logiVis.LvSrvPlugin {
         }
 
         public override void HandleRequest(LvDataRequest pRequest) {
-            // Returns before any tag is touched and without calling RequestHandled.
-            if (mMyGroup == null) return; // tag subscription group has been removed. CIR has been unloaded.
+            // Hands the request back before any tag is touched.
+            if (mMyGroup == null) { RequestHandled(pRequest); return; } // tag subscription group has been removed. CIR has been unloaded.
 
             //PostDataRequest
             if (pRequest.Direction == LvDataRequest.LvDirection.SEND) {
@@ -141,9 +141,15 @@ namespace vellaro.logiVis.LvSrvPlugin {
                                 myITem = mMyGroup.Items.Item(tag.TagName);
                         }
                     } catch {
-                        lock (mDriverConnectedLock) {
-                            if (mDriverConnected)
-                                myITem = mMyGroup.Items.AddItem(tag.TagName);
+                        try {
+                            lock (mDriverConnectedLock) {
+                                if (mDriverConnected)
+                                    myITem = mMyGroup.Items.AddItem(tag.TagName);
+                            }
+                        } catch (Exception ex) {
+                            // The driver refuses the tag: recorded as a failed write.
+                            FaultRecorder.AddFault(this, (int)LvCommError.PluginTagWriteError, DateTime.Now, tag.TagName, tag.ValueRaw, ex.Message);
+                            continue;
                         }
                     } // retrieve item from group
                     
@@ -154,6 +160,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     } catch (Exception ex) {
                         LvException lvex = new LvException(ex.Message);
                         lvex.DataDict["LvCommError"] = LvCommError.PluginTagWriteError;
+                        FaultRecorder.AddFault(this, (int)LvCommError.PluginTagWriteError, DateTime.Now, tag.TagName, tag.ValueRaw, lvex.Message);
                     }
                 }
             }
@@ -183,9 +190,17 @@ namespace vellaro.logiVis.LvSrvPlugin {
                                     lITem = mMyGroup.Items.Item(lTagName);
                             }
                         } catch {
-                            lock (mDriverConnectedLock) {
-                                if (mDriverConnected)
-                                    lITem = mMyGroup.Items.AddItem(lTagName);
+                            try {
+                                lock (mDriverConnectedLock) {
+                                    if (mDriverConnected)
+                                        lITem = mMyGroup.Items.AddItem(lTagName);
+                                }
+                            } catch {
+                                // The driver refuses the tag: it turns BAD and the later tags are
+                                // still read.
+                                FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorInvalidTagID, DateTime.Now, lTagName);
+                                pRequest.Tags[lTagIndex].TagQuality = LvTag.Quality.Bad;
+                                continue;
                             }
                         } // retrieve item from group
                         
