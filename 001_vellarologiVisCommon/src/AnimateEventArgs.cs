@@ -33,7 +33,8 @@ namespace vellaro.logiVis.Common
         }
 
         /// <summary>
-        /// The live list is returned, so callers add and remove handlers on it directly.
+        /// The live list is returned, so callers add and remove handlers on it directly, under a
+        /// lock on the list once the WorkerThread runs.
         /// </summary>
         public List<EventHandler> EventHandlers
         {
@@ -112,7 +113,12 @@ namespace vellaro.logiVis.Common
                     // Sleeps before each tick, so the first handler call comes after delay[0].
                     Thread.Sleep(delay[i++]);
 
-                    foreach (EventHandler handler in animateEventArgs.EventHandlers)
+                    EventHandler[] handlers;
+                    lock (animateEventArgs.EventHandlers)
+                    {
+                        handlers = animateEventArgs.EventHandlers.ToArray();
+                    }
+                    foreach (EventHandler handler in handlers)
                     {
                         // Sender is always null, and every handler gets the same shared args.
                         handler(null, animateEventArgs);

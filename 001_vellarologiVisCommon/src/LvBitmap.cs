@@ -74,6 +74,7 @@ namespace vellaro.logiVis.Common
         {
             // Goes through the property so that CanAnimate follows the given bitmap.
             Bitmap = pBitmap;
+            mImageAttributes = pImageAttributes;
         }
 
         /// <summary>

@@ -55,6 +55,7 @@ namespace vellaro.logiVis.Common
             // Second diagonal. For the 100 by 100 placeholder, both lines run corner to corner
             // with the shared 5 pixel red pen.
             lGraphics.DrawLine(mPen, pBitmapRectangle.Width, 0, 0, pBitmapRectangle.Height);
+            lGraphics.Dispose();
 
             return lBitmap;
         }

@@ -48,6 +48,12 @@ namespace vellaro.logiVis.Common
         private Int64 mSizeLocalColorTable;
 
         /// <summary>
+        /// Where the search for the next block starts: after the global colour table, then after
+        /// the graphic control extension
+        /// </summary>
+        private int mBlockStart;
+
+        /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="pByteArray">Bytearray containing the GIF picture</param>
@@ -92,7 +98,8 @@ namespace vellaro.logiVis.Common
                 }
             }
 
-            // The transparent index is always looked up in the global table.
+            // The transparent index is looked up in the global table, or in the image's local
+            // table where it has one.
             mActiveColorTableList = mGlobalColorTableList;
 
             if (ReadGraphicsControlExtension() == LvColorKey.StateEnum.Errors)
@@ -111,9 +118,13 @@ namespace vellaro.logiVis.Common
                 return false;
             }
 
-            // With no global table, or an index past its end, the list indexer throws rather than
-            // returning false.
-            if (mTransparentColorFlag)
+            if (mLocalColorTableExist)
+            {
+                mActiveColorTableList = mLocalColorTableList;
+            }
+
+            // With no colour table, or an index past its end, no colour is reported.
+            if (mTransparentColorFlag && mTransparentColorIndex < mActiveColorTableList.Count)
             {
                 mTransparentColor = mActiveColorTableList[mTransparentColorIndex];
                 pRefTransparenColor = mTransparentColor;
@@ -172,6 +183,7 @@ namespace vellaro.logiVis.Common
                 lPackedField = lPackedField & 0x07;
                 // The low three bits n give 2^(n+1) entries; n = 7 gives 256 entries, 768 bytes.
                 mSizeGlobalColorTable = Convert.ToInt64(Math.Pow(Convert.ToDouble(2), Convert.ToDouble(lPackedField + 1)));
+                mBlockStart = mGlobalColorTableExist ? 13 + 3 * (int)mSizeGlobalColorTable : 13;
             }
             catch
             {
@@ -219,8 +231,8 @@ namespace vellaro.logiVis.Common
             try
             {
                 // Only the first pair of extension introducer 0x21 and graphic control label 0xF9
-                // is read, wherever it occurs.
-                for (int i = 0; i < mByteArray.Length; i++)
+                // after the global colour table is read.
+                for (int i = mBlockStart; i < mByteArray.Length; i++)
                 {
                     try
                     {
@@ -246,6 +258,8 @@ namespace vellaro.logiVis.Common
 
                             // Reading the transparant color index
                             mTransparentColorIndex = mByteArray[i + 6];
+                            // The image descriptor follows the block and its terminator.
+                            mBlockStart = i + 4 + mBlockSize;
 
                             break;
                         }
@@ -276,9 +290,10 @@ namespace vellaro.logiVis.Common
             int lArrayPos = 0;
             // This loop has no catch, so a separator within the last 9 bytes throws out of
             // GetTransparentColor.
-            for (int i = 0; i < mByteArray.Length; i++)
+            for (int i = mBlockStart; i < mByteArray.Length; i++)
             {
-                // 0x2C is the image separator. Only the first one found is read.
+                // 0x2C is the image separator. Only the first one after the global colour table and
+                // the graphic control extension is read.
                 if (mByteArray[i] == 0x2c)
                 {
                     // Position of the ImageDescriptor
@@ -290,8 +305,8 @@ namespace vellaro.logiVis.Common
                     // First section of the packed field
                     int lPackedField = mByteArray[lArrayPos];
                     // lArrayPos now points at the packed field, 9 bytes after the separator and
-                    // past four 2-byte fields.
-                    mSizeLocalColorTable = (lPackedField & 0x07);
+                    // past four 2-byte fields. The low three bits n give 2^(n+1) entries.
+                    mSizeLocalColorTable = 2 << (lPackedField & 0x07);
 
                     // Determine if there are local color descriptors
                     if ((lPackedField & 0x80) != 0)

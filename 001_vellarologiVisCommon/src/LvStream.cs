@@ -80,7 +80,8 @@ namespace vellaro.logiVis.Common
                         // ToArray copies the whole buffer regardless of the stream position.
                         pByteArray = TempMemStream.ToArray();
                         // GDI+ needs the source stream for the bitmap's lifetime, so TempMemStream
-                        // is not closed here.
+                        // is not closed here. The bitmap is read from the start.
+                        TempMemStream.Position = 0;
                         pBitmap = new Bitmap(TempMemStream);
                         break;
                     case UriHostNameType.Dns:
@@ -106,6 +107,7 @@ namespace vellaro.logiVis.Common
                         webStream.Close();
 
                         pByteArray = TempMemStream.ToArray();
+                        TempMemStream.Position = 0;
                         pBitmap = new Bitmap(TempMemStream);
                         break;
                     default:
@@ -163,7 +165,12 @@ namespace vellaro.logiVis.Common
                         }
                         Response = (HttpWebResponse)Request.GetResponse();
                         s = Response.GetResponseStream();
-                        bitmap = new Bitmap(s);
+                        // GDI+ needs the source stream for the bitmap's lifetime, so the bitmap
+                        // keeps a copy of it and the response stream can be closed.
+                        MemoryStream lCopy = new MemoryStream();
+                        s.CopyTo(lCopy);
+                        lCopy.Position = 0;
+                        bitmap = new Bitmap(lCopy);
                         s.Close();
                         Response.Close();
                     }
