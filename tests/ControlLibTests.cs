@@ -194,10 +194,11 @@ namespace vellaro.logiVis.Tests
         [Fact]
         public void IndicatorsShowBitsTagsColourRangeRangePictureAndBar()
         {
-            Set("Bits", 10); Set("Level", 85); Set("Alarm", 1); Set("Pump", 2); Set("Counter", 42);
+            Set("Bits", 10); Set("Level", 85); Set("Alarm", 1); Set("Pump", 2); Set("Counter", 42); Set("Word", 0xA000000Au);
             Picture("off.png", 10, Color.Gray); Picture("alarm.png", 30, Color.Red); Picture("unknown.png", 40, Color.Blue);
             LvPage lPage = Load(
                 "<LvBitCheckBox><BitChoice value=\"Bit_4\"/>" + Bind("Bits", "LONG") + "</LvBitCheckBox>" +
+                "<LvBitCheckBox><BitChoice value=\"Byte_4\"/>" + Bind("Word", "ULONG") + "</LvBitCheckBox>" +
                 "<TagListView>" + Bind("Counter", "LONG") + "</TagListView>" +
                 "<LineControl><Size value=\"40, 20\"/><LineWidth value=\"10\"/>" + Bind("Level", "LONG") + "<DynamicColors>" +
                 "<vellaro.logiVis.ControlLib.DynColorCollection><DynColor value=\"Green\"/><Max value=\"79\"/><Min value=\"0\"/></vellaro.logiVis.ControlLib.DynColorCollection>" +
@@ -214,6 +215,9 @@ namespace vellaro.logiVis.Tests
             LvProgressBar lBar = Ctrl<LvProgressBar>(lPage);
 
             Assert.True(WebServerTests.WaitFor(() => ((bool[])Field(lBits, "mCheckBoxes")).Take(4).SequenceEqual(new[] { false, true, false, true })));
+            // An unsigned value with the top bit set: bits 1, 3, 29 and 31 of 32.
+            bool[] lWord = (bool[])Field(lPage.TagViewList.Select(v => v.GetControl()).OfType<LvBitCheckBox>().Last(), "mCheckBoxes");
+            Assert.True(WebServerTests.WaitFor(() => Enumerable.Range(0, 32).Where(i => lWord[i]).SequenceEqual(new[] { 1, 3, 29, 31 })));
             ListViewItem lRow = Ctrl<TagListView>(lPage).Controls.OfType<ListView>().First().Items[0];
             Assert.True(WebServerTests.WaitFor(() => lRow.SubItems.Count == 3 && lRow.SubItems[1].Text == "42"));
             Assert.Equal("Counter", lRow.Text);

@@ -252,7 +252,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			for (int i = 0; i < (int) this.BitChoice; i++)
 			{
-				if ((pValue & (1 << i)) > 0)
+				if ((pValue & (1 << i)) != 0)
 				{
 					mCheckBoxes[(int) i] = true;
 				}
@@ -340,7 +340,8 @@ namespace vellaro.logiVis.ControlLib
                 return;
             double val =  (double) LvTagBase.ConvertValue(pDataTag.ValueRaw, LvTagBase.LvValueType.DOUBLE);
             // Truncates toward zero before the bits are taken: 5.9 becomes 5 and -2.7 becomes -2.
-            int resVal = (int) val;
+            // Through long, an unsigned 32-bit value keeps its bits: 0x80000000 gives bit 31.
+            int resVal = (int) (long) val;
 
 			SetValue(resVal);
 			this.Invalidate();			
