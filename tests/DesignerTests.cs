@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing.Design;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using vellaro.logiVis.ControlLib;
 using vellaro.logiVis.Designer.Common;
 using Xunit;
@@ -78,6 +80,42 @@ namespace vellaro.logiVis.Tests
             return lTexts;
         }
 
+        /// <summary>What the property grid hands a type editor: the edited control and an editor service.</summary>
+        private class GridContext : ITypeDescriptorContext, IWindowsFormsEditorService
+        {
+            public object Instance { get; set; }
+            public IContainer Container { get { return null; } }
+            public PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+            public object GetService(Type pType) { return this; }
+            public void CloseDropDown() { }
+            public void DropDownControl(Control pControl) { }
+            public DialogResult ShowDialog(Form pForm) { return pForm.ShowDialog(); }
+        }
+
+        /// <summary>Opens the property's editor, answers its file dialog with pFile and returns what the editor gives the grid.</summary>
+        private static object EditFile(Control pControl, string pProperty, string pFile)
+        {
+            PropertyDescriptor lProperty = TypeDescriptor.GetProperties(pControl)[pProperty];
+            using (Timer lTimer = new Timer { Interval = 50 })
+            {
+                lTimer.Tick += delegate
+                {
+                    Form lDialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Open");
+                    if (lDialog != null)
+                    {
+                        lTimer.Stop();
+                        lDialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = pFile;
+                        lDialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                    }
+                };
+                lTimer.Start();
+                GridContext lContext = new GridContext { Instance = pControl };
+                return ((UITypeEditor)lProperty.GetEditor(typeof(UITypeEditor))).EditValue(lContext, lContext, lProperty.GetValue(pControl));
+            }
+        }
+
         [Theory]
         [InlineData(typeof(LvBitCheckBox))]
         [InlineData(typeof(LineControl))]
@@ -145,6 +183,16 @@ namespace vellaro.logiVis.Tests
             }
             Assert.NotNull(TypeDescriptor.GetProperties(lControls[3])["Font"]);
             Assert.False(TypeDescriptor.GetProperties(Create<LineControl>())["ItemType"].IsBrowsable);
+        }
+
+        [Fact]
+        public void FileEditorsGiveTheChosenFileToTheGrid()
+        {
+            // The grid sets what the editor returns through the property's descriptor.
+            Assert.Equal("/bin/true", EditFile(Create<ExtLink>(), "Command", "/bin/true"));
+            Assert.Equal("/bin/true", EditFile(Create<LvProgressBar>(), "BarPicture", "/bin/true"));
+            Assert.Equal("/bin/true", EditFile(Create<BitmapView>(), "PicturePath", "/bin/true"));
+            Assert.Equal("/bin/true", EditFile(Create<BitmapAnchor>(), "DefaultPicture", "/bin/true"));
         }
     }
 }

@@ -32,7 +32,7 @@ namespace vellaro.logiVis.ControlLib
         #region Public Properties
 
         [System.ComponentModel.Category("Picture")]
-        [System.ComponentModel.DefaultValue(0)]
+        [System.ComponentModel.DefaultValue(null)]
         [System.ComponentModel.Editor(typeof(BitmapAnchorFilenameEditor), typeof(UITypeEditor))]
         public string Path
         {
@@ -143,8 +143,8 @@ namespace vellaro.logiVis.ControlLib
 	    private IWindowsFormsEditorService edSvc = null;
 
 	    /// <summary>
-	    /// Sets the chosen file on the edited instance as a side effect and always returns the
-	    /// incoming value unchanged.
+	    /// Returns the chosen file, so the property grid sets it through the property descriptor.
+	    /// Without a choice the incoming value is returned unchanged.
 	    /// </summary>
 	    public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 	    {
@@ -167,17 +167,13 @@ namespace vellaro.logiVis.ControlLib
                         {
                             // The image gets the unresolved path and is remembered in the static
                             // mLastImage. A BitmapAnchor gets the full dialog path as
-                            // DefaultPicture.
-                            lbmImage.Path = lbmImage.UnresolveLocation(lGraphicsPath);
+                            // DefaultPicture, which its setter unresolves.
+                            lGraphicsPath = lbmImage.UnresolveLocation(lGraphicsPath);
                             BitmapAnchorFilenameEditor.mLastImage = lbmImage;
                         }
-		                BitmapAnchor pc = context.Instance as BitmapAnchor;
-		                if (pc != null)
-		                {
-		                    pc.DefaultPicture = lGraphicsPath;
-		                }
-
+                        value = lGraphicsPath;
                     }
+                    lOpenFileDialog.Dispose();
 	            }
 	        }
 	        return value;

@@ -60,6 +60,10 @@ namespace vellaro.logiVis.ControlLib
 					mWebBrowser.Dispose();
 				}
 			}
+			if( disposing )
+			{
+				mWebBrowserNew.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 

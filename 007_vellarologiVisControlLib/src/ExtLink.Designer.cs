@@ -86,11 +86,13 @@ namespace vellaro.logiVis.ControlLib
                ofd.Filter = "All Files (*.*)|*.*";
                ofd.FilterIndex = 0;
                ofd.RestoreDirectory = true;
+               // The chosen file is returned, so the property grid sets Command on every selected
+               // control through its descriptor and the designer records the change.
                if (ofd.ShowDialog() == DialogResult.OK)
                {
-                  ExtLink lExtLink = context.Instance as ExtLink;
-                  lExtLink.Command = ofd.FileName;
+                  value = ofd.FileName;
                }
+               ofd.Dispose();
             }
          }
 

@@ -10,8 +10,9 @@ namespace vellaro.logiVis.ControlLib
         private IWindowsFormsEditorService edSvc = null;
 
 	    /// <summary>
-	    /// Sets PicturePath directly, which unresolves and loads the picture at once. The incoming
-	    /// value is returned unchanged.
+	    /// Returns the chosen file, so the property grid sets PicturePath through its descriptor;
+	    /// the setter unresolves and loads the picture. Without a choice the incoming value is
+	    /// returned unchanged.
 	    /// </summary>
 	    public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
 	    {
@@ -28,18 +29,9 @@ namespace vellaro.logiVis.ControlLib
                     lOpenFileDialog.RestoreDirectory = true;
                     if (lOpenFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 	                {
-		                BitmapView pc = context.Instance as BitmapView;
-		                if(pc != null)
-		                {
-                            pc.PicturePath = lOpenFileDialog.FileName;
-		                }
-                        NavigationButton lNavigationButton = context.Instance as NavigationButton;
-                        if (lNavigationButton != null)
-                        {
-                            lNavigationButton.PicturePath = lOpenFileDialog.FileName;
-                        }
-
+                        value = lOpenFileDialog.FileName;
                     }
+                    lOpenFileDialog.Dispose();
 	            }
 	        }
 	        return value;

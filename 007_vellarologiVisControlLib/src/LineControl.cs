@@ -116,6 +116,7 @@ namespace vellaro.logiVis.ControlLib
 			set
 			{
 				mLineWidth = value;
+				mLineControlPosit = null;
 				RecreateHandle();
 			}
 		}
@@ -193,7 +194,7 @@ namespace vellaro.logiVis.ControlLib
 		private void LineControl_Resize(object sender, System.EventArgs e)
 		{
 			// Point positions depend on both size and line width and are only rebuilt here or on
-			// first draw.
+			// the first draw after they were dropped (at start or by a new LineWidth).
 			mLineControlPosit =new LineControlPosit(0, 0, Width, Height, true, (int)mLineWidth);
 		}
 

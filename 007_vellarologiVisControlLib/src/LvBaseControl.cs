@@ -403,6 +403,9 @@ namespace vellaro.logiVis.ControlLib
             // Without drag data no menu is shown, because a click could not build a binding.
             if (mDragConnectionData != null)
             {
+                // The previous menu is released before a new one takes its place.
+                if (mContextMenuStrip1 != null)
+                    mContextMenuStrip1.Dispose();
                 mContextMenuStrip1 = new ContextMenuStrip();
                 mContextMenuStrip1.Enabled = true;
                 

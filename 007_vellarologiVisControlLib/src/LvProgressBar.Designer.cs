@@ -693,6 +693,8 @@ namespace vellaro.logiVis.ControlLib
 
 		void ProgressBar_Resize(object sender, System.EventArgs e)
 		{
+			if(this.mBitmapBuffer != null)
+				this.mBitmapBuffer.Dispose();
 			this.mBitmapBuffer = null;
 			this.Invalidate();
 		}

@@ -7,8 +7,9 @@ using System.Drawing;
 namespace vellaro.logiVis.ControlLib
 {
 	/// <summary>
-	/// File chooser for BarPicture. The chosen path is assigned straight to the control, so it
-	/// passes through the reference resolver and the picture reloads.
+	/// File chooser for BarPicture. The chosen path is returned, so the property grid sets it
+	/// through the property descriptor; the setter passes it through the reference resolver and
+	/// the picture reloads.
 	/// </summary>
 	public class LvProgrssBarFilenameEditor : FileNameEditor
 	{
@@ -38,16 +39,13 @@ namespace vellaro.logiVis.ControlLib
 
 					  if (dlg.ShowDialog() == DialogResult.OK)
 					  {
-						  string lFilePath = dlg.FileName;
-						  LvProgressBar lProgressBar = context.Instance as LvProgressBar;
-						  if(lProgressBar != null)
-							  lProgressBar.BarPicture = lFilePath;
+						  value = dlg.FileName;
 					  }
+					  dlg.Dispose();
 				}
 			}
 
-			// Always returns the incoming value unchanged. The new path reaches the control only
-			// through the direct assignment above.
+			// Returns the incoming value unchanged when no file was chosen.
 			return value;
 		}
 	}

@@ -84,6 +84,7 @@ namespace vellaro.logiVis.ControlLib
                     if (mButton != null)
                     {
                         mButton.BackgroundImage = null;
+                        this.UpdateButtonText();
                     }
                 }
                 else
