@@ -69,6 +69,7 @@ namespace vellaro.logiVis.Tests
             Assert.Contains("Popup", lRoot.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Same(mView.GetPage("Main.xml").Container, PagePanel.Controls.Cast<Control>().Single());
             Assert.True(Tree.Visible && Tree.Right <= PagePanel.Left);
+            Assert.Contains("The page URL is invalid.", Assert.Throws<InvalidOperationException>(() => mView.OpenPage("Main")).Message);
         }
 
         [Fact]
@@ -180,6 +181,19 @@ namespace vellaro.logiVis.Tests
                 string lLine = new StreamReader(lClient.GetStream()).ReadLine();
                 lClient.Close();
                 Assert.EndsWith("INFO   ] vellaro.logiVis.View.LvView :: Started logging (Type=TCP, Level=All, Server=127.0.0.1, Port=" + lPort + ")", lLine);
+
+                // The listener dropped the connection: a later entry connects again, also after Dispose.
+                LcTcpLogger lLogger = LcTcpLogger.Instance(0xFF, "127.0.0.1", lPort);
+                for (int i = 0; i < 50 && !lListener.Pending(); i++)
+                {
+                    lLogger.Log("S", "Info", "again");
+                    System.Threading.Thread.Sleep(100);
+                }
+                Assert.True(lListener.Pending(), "no new connection after the server closed the old one");
+                lListener.AcceptTcpClient().Close();
+                lLogger.Dispose();
+                LcTcpLogger.Instance(0xFF, "127.0.0.1", lPort).Log("S", "Info", "after Dispose");
+                Assert.True(lListener.Pending(), "no new connection after Dispose");
             }
             finally
             {
@@ -203,11 +217,21 @@ namespace vellaro.logiVis.Tests
         }
 
         [Fact]
-        public void ProjectLoading_RefMappingAliasesResolveFromTheirRoots_UnmappedControlFailsThePage()
+        public void ProjectLoading_RefMappingAliasesResolveFromTheirRoots_ZoomCentresATallPicture_UnmappedControlFailsThePage()
         {
             Directory.CreateDirectory(mDir);
             File.WriteAllText(Path.Combine(mDir, "P.xml"), "<Page><Controls><NoSuchControl/></Controls></Page>");
-            File.WriteAllText(Path.Combine(mDir, "Project.xml"), "<Project><Nodes><Page><URL value=\"P.xml\"/></Page></Nodes></Project>");
+            File.WriteAllText(Path.Combine(mDir, "Z.xml"), "<Page><ClientSize value=\"20, 20\"/><BackgroundImageFile value=\"tall.png\"/><BackgroundImageLayout value=\"Zoom\"/></Page>");
+            using (Bitmap lTall = new Bitmap(20, 40))
+            {
+                using (Graphics lGraphics = Graphics.FromImage(lTall))
+                {
+                    lGraphics.Clear(Color.Red);
+                    lGraphics.FillRectangle(Brushes.Blue, 0, 20, 20, 20);
+                }
+                lTall.Save(Path.Combine(mDir, "tall.png"));
+            }
+            File.WriteAllText(Path.Combine(mDir, "Project.xml"), "<Project><Nodes><Page><URL value=\"P.xml\"/></Page><Page><URL value=\"Z.xml\"/></Page></Nodes></Project>");
             File.WriteAllText(Path.Combine(mDir, "Project.RefMappings.xml"), "<RefMappings><Mapping>pics\t%PROJECTROOT%/img</Mapping><Mapping>lib\t%LVROOT%/shared</Mapping></RefMappings>");
             Start(Path.Combine(mDir, "Project.xml"));
             LvPage lPage = mView.GetPage("P.xml");
@@ -219,6 +243,11 @@ namespace vellaro.logiVis.Tests
             Assert.Equal(lBase + "d.png", lPage.ResolveLocation("/elsewhere/d.png"));
             Assert.Contains("NoSuchControl", Assert.Throws<InvalidOperationException>(() => lPage.LoadPage(false)).Message);
             Assert.False(lPage.PageLoaded);
+
+            mView.GetPage("Z.xml").LoadPage(false);
+            Bitmap lZoomed = mView.GetPage("Z.xml").Container.ContainerBackground;
+            Assert.Equal(Color.Red.ToArgb(), lZoomed.GetPixel(10, 2).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), lZoomed.GetPixel(10, 17).ToArgb());
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace vellaro.LcCommon.LcTools
         private const string mCRLF = "\r\n";
 
         /// <summary>
-        /// Cleared by Disconnect; the next Log then reconnects.
+        /// Cleared by Disconnect, a failed write and Dispose; the next Log then reconnects.
         /// </summary>
         public bool Connected { get; set; }
 
@@ -92,6 +92,7 @@ namespace vellaro.LcCommon.LcTools
             catch (Exception e)
             {
                 Trace.WriteLine(ToString() + ": Error on putting log entry: " + e.Message);
+                Disconnect();
             }
         }
 
@@ -235,6 +236,7 @@ namespace vellaro.LcCommon.LcTools
                 mTCPClient.Close();
                 mTCPClient = null;
             }
+            Connected = false;
         }
     }
 

@@ -122,7 +122,7 @@ namespace vellaro.logiVis.View
 		
 		/// <summary>
 		/// Creates one list item from an element named after the item type. With a "value"
-		/// attribute, the text is converted by Convert.ChangeType under the current culture.
+		/// attribute, the text is converted by Convert.ChangeType under the invariant culture.
 		/// Otherwise the item is constructed and its child elements are read recursively, and an
 		/// unresolved type gives null.
 		/// </summary>
@@ -142,7 +142,7 @@ namespace vellaro.logiVis.View
 			
 			// test if the element has an attribute "value", this means we have to convert the xml innertext to the objekte type (i.e. string, int, double)
 			if (pXmlElem.Attributes["value"] != null)
-				return Convert.ChangeType(pXmlElem.Attributes["value"].InnerText, lType, null);
+				return Convert.ChangeType(pXmlElem.Attributes["value"].InnerText, lType, System.Globalization.CultureInfo.InvariantCulture);
 			
 			object newObj = null;
 			

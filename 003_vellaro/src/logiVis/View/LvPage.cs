@@ -176,6 +176,9 @@ namespace vellaro.logiVis.View {
 
             #region --- Page Laden ---
             if (!this.PageLoaded) {
+               // A load that failed before left the controls it had created; start without them.
+               mControls.Clear();
+               mContainer.Controls.Clear();
                XmlDocument myDoc = null;
                // Load File and ControlsMapping File
                try {

@@ -553,6 +553,8 @@ namespace vellaro.logiVis.View
                         page = ProjURLBase + pPage;
                     }
                 }
+                else
+                    throw new ArgumentException(Properties.Resources.InvalidPageURL);
 
                 Process.Start(page);
                 return true;
@@ -1341,7 +1343,9 @@ namespace vellaro.logiVis.View
 
                         foreach (XmlNode ctrlTyp in ctrlMap.ChildNodes)
                         {
-                            xmlElem = (XmlElement)ctrlTyp;
+                            xmlElem = ctrlTyp as XmlElement;
+                            if (xmlElem == null)
+                                continue;
                             if (xmlElem.Name == "logiVisName")
                                 ctrlName = xmlElem.GetAttribute("value");
 

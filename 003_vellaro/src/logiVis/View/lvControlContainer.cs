@@ -28,9 +28,7 @@ namespace vellaro.logiVis.View {
          get { return mBackgroundImagePage; }
          set {
             mBackgroundImagePage = value;
-            if (mBackgroundImagePage != null) {
-               BuildBackgroundImage();
-            }
+            BuildBackgroundImage();
          }
       }
       public string BackgroundImagePageLayout {
@@ -144,9 +142,9 @@ namespace vellaro.logiVis.View {
                   case "Zoom":
                      // Scales by the width ratio only and centres vertically. For example, an
                      // 800x600 container with a 400x200 image gives factor 2.0, a destination of
-                     // 800x400 and top = |600 - 400| / 2 = 100.
+                     // 800x400 and top = (600 - 400) / 2 = 100; a taller image gets a negative top.
                      double myZoomfactor = (System.Convert.ToDouble(Width) / System.Convert.ToDouble(BackgroundImagePage.Bitmap.Width));
-                     int myTop = Math.Abs(Height - System.Convert.ToInt32(BackgroundImagePage.Bitmap.Height * myZoomfactor)) / 2;
+                     int myTop = (Height - System.Convert.ToInt32(BackgroundImagePage.Bitmap.Height * myZoomfactor)) / 2;
                      myImageDest = new Rectangle(0, myTop, System.Convert.ToInt32(BackgroundImagePage.Bitmap.Width * myZoomfactor), System.Convert.ToInt32(BackgroundImagePage.Bitmap.Height * myZoomfactor));
 
                      myGr.DrawImage(BackgroundImagePage.Bitmap,
