@@ -7,6 +7,7 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -336,7 +337,11 @@ namespace vellaro.logiVis.Tests
                 LvPage lPage = Load("<WebCamIndicator><URL value=\"http://127.0.0.1:" + lCamera.Port + "/video.mjpg\"/><RefreshRate value=\"1500\"/></WebCamIndicator>" +
                                     "<WebCamControl><URL value=\"127.0.0.1:" + lCamera.Port + "\"/></WebCamControl>");
                 WebCamIndicator lIndicator = Ctrl<WebCamIndicator>(lPage);
+                IntPtr lHandle = lIndicator.Handle;
                 PictureBox lBox = Press(lIndicator, "Start");
+                // Frames reach the picture box through the UI thread only.
+                Thread.Sleep(1000);
+                Assert.Null(lBox.Image);
                 Assert.True(WebServerTests.WaitFor(() => RedAt(lBox, 160, 120) && !RedAt(lBox, 160, 110)));
                 // Started again with the connection warm, the first frame comes within the RefreshRate.
                 // The camera sends 5 frames a second; at RefreshRate 1500 one in 1.5 s is shown.
@@ -349,6 +354,8 @@ namespace vellaro.logiVis.Tests
                     Application.DoEvents();
                     if (lBox.Image != lLast)
                     {
+                        // The frame shown before is released.
+                        Assert.Throws<ArgumentException>(() => lLast.Width);
                         lShown++;
                         lLast = lBox.Image;
                     }
@@ -356,18 +363,33 @@ namespace vellaro.logiVis.Tests
                 Assert.InRange(lShown, 1, 4);
 
                 WebCamControl lControl = Ctrl<WebCamControl>(lPage);
-                Button lUp = (Button)Field(lControl, "mButtonU");
-                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lUp, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
-                typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lUp, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
-                Assert.True(WebServerTests.WaitFor(() => RedAt(lBox, 160, 110)));
+                foreach (string lArrow in new[] { "mButtonU", "mButtonUR" })
+                {
+                    Button lButton = (Button)Field(lControl, lArrow);
+                    // A mouse press reaches an enabled button only.
+                    Assert.True(lButton.Enabled, lArrow);
+                    typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lButton, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                    typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lButton, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                }
+                Assert.True(WebServerTests.WaitFor(() => RedAt(lBox, 168, 108)));
                 ((Button)Field(lControl, "mButtonPositHome")).PerformClick();
-                Assert.True(WebServerTests.WaitFor(() => lCamera.Mark() == 3));
-                Assert.Equal(new[] { "mv=U,5 -> pan 0 tilt 5", "mv=H,5 -> pan 0 tilt 0" }, lCamera.LogSince(1));
+                Assert.True(WebServerTests.WaitFor(() => lCamera.Mark() == 4));
+                Assert.Equal(new[] { "mv=U,5 -> pan 0 tilt 5", "mv=UR,5 -> pan 5 tilt 10", "mv=H,5 -> pan 0 tilt 0" }, lCamera.LogSince(1));
 
+                // Start pressed again while the stream runs: Stop ends every frame.
+                lIndicator.RefreshRate = 0;
+                Press(lIndicator, "Start");
                 Press(lIndicator, "Stop");
+                Application.DoEvents();
                 lBox.Image = null;
-                Thread.Sleep(1500);
-                Assert.Null(lBox.Image);
+                Assert.False(WebServerTests.WaitFor(() => lBox.Image != null, 1500));
+
+                // Disposed while streaming, the indicator leaves no connection to the camera open.
+                Press(lIndicator, "Start");
+                Assert.True(WebServerTests.WaitFor(() => lBox.Image != null));
+                lIndicator.Dispose();
+                Assert.DoesNotContain(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections(),
+                    c => c.RemoteEndPoint.Port == lCamera.Port && c.State == TcpState.Established);
             }
         }
     }

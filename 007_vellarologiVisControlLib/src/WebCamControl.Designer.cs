@@ -111,7 +111,7 @@ namespace vellaro.logiVis.ControlLib
             // 
             this.mButtonUR.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.mButtonUR.UseVisualStyleBackColor = true;
-            this.mButtonUR.Enabled = false;
+            this.mButtonUR.Enabled = true;
             this.mButtonUR.Location = new System.Drawing.Point(95, 3);
             this.mButtonUR.Name = "mButtonUR";
             this.mButtonUR.Size = new System.Drawing.Size(40, 40);

@@ -146,8 +146,6 @@ namespace vellaro.logiVis.ControlLib
             get { return mCommandUpRight; }
             set
             {
-                // The designer creates mButtonUR disabled, and the constructor does not enable it.
-                // Only setting this property to a non-empty value turns it on.
                 mCommandUpRight = value;
                 if (string.IsNullOrEmpty(value))
                 {

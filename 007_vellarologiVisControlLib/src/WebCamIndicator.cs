@@ -17,7 +17,7 @@ namespace vellaro.logiVis.ControlLib
         private const int mMargin = 3;
 
         /// <summary>
-        /// Replaced by a new stream on every Start click.
+        /// Replaced by a new stream on every Start click; the old one is stopped first.
         /// </summary>
         private AForge.Video.MJPEGStream mStream;
 
@@ -178,6 +178,12 @@ namespace vellaro.logiVis.ControlLib
         {
             try
             {
+                // A stream of an earlier Start is stopped and let go, so one stream feeds the box.
+                if (mStream != null)
+                {
+                    mStream.NewFrame -= new AForge.Video.NewFrameEventHandler(video_NewFrame);
+                    mStream.Stop();
+                }
                 // create MJPEG video source
                 mStream = new AForge.Video.MJPEGStream(mURL);
                 mStream.Login = this.mLogin;
@@ -218,13 +224,24 @@ namespace vellaro.logiVis.ControlLib
             System.Drawing.Bitmap mRefreshedImg = eventArgs.Frame;
 
             // Clone the frame because the video source disposes its own frame after notifying
-            // clients. Without the copy, the picture box would hold a disposed bitmap.
-            mPictureBox.Image = (System.Drawing.Image)mRefreshedImg.Clone();
+            // clients. Without the copy, the picture box would hold a disposed bitmap. The box is
+            // set on the UI thread, which disposes the frame it replaces.
+            System.Drawing.Image lImage = (System.Drawing.Image)mRefreshedImg.Clone();
+            this.BeginInvoke(new MethodInvoker(delegate ()
+            {
+                System.Drawing.Image lOldImage = mPictureBox.Image;
+                mPictureBox.Image = lImage;
+                if (lOldImage != null)
+                {
+                    lOldImage.Dispose();
+                }
+            }));
             if (this.RefreshRate > 0)
             {
                 // The elapsed time is measured from mDTStart, which is set when the stream is
-                // started. For example, with RefreshRate 500 and a frame arriving 120 ms after start,
-                // the stream stops, sleeps 380 ms and starts again.
+                // started and when a frame comes after the period. For example, with RefreshRate
+                // 500 and a frame arriving 120 ms after start, the stream stops, sleeps 380 ms and
+                // starts again.
                 TimeSpan mTS = mDTEnd - mDTStart;
 
                 if (mTS.TotalMilliseconds < this.RefreshRate)
@@ -235,6 +252,10 @@ namespace vellaro.logiVis.ControlLib
                     System.Threading.Thread.Sleep(Convert.ToInt32(this.mRefreshRate - (mDTEnd - mDTStart).TotalMilliseconds));
                     mDTStart = DateTime.Now;
                     mStream.Start();
+                }
+                else
+                {
+                    mDTStart = mDTEnd;
                 }
             }
         }
@@ -369,6 +390,11 @@ namespace vellaro.logiVis.ControlLib
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // A running stream would go on writing into the disposed picture box.
+            if (disposing && mStream != null)
+            {
+                mStream.Stop();
             }
             base.Dispose(disposing);
         }
