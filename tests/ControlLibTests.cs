@@ -339,9 +339,6 @@ namespace vellaro.logiVis.Tests
                 WebCamIndicator lIndicator = Ctrl<WebCamIndicator>(lPage);
                 IntPtr lHandle = lIndicator.Handle;
                 PictureBox lBox = Press(lIndicator, "Start");
-                // Frames reach the picture box through the UI thread only.
-                Thread.Sleep(1000);
-                Assert.Null(lBox.Image);
                 Assert.True(WebServerTests.WaitFor(() => RedAt(lBox, 160, 120) && !RedAt(lBox, 160, 110)));
                 // Started again with the connection warm, the first frame comes within the RefreshRate.
                 // The camera sends 5 frames a second; at RefreshRate 1500 one in 1.5 s is shown.
@@ -379,6 +376,10 @@ namespace vellaro.logiVis.Tests
                 // Start pressed again while the stream runs: Stop ends every frame.
                 lIndicator.RefreshRate = 0;
                 Press(lIndicator, "Start");
+                lBox.Image = null;
+                // Frames reach the picture box through the UI thread only.
+                Thread.Sleep(1000);
+                Assert.Null(lBox.Image);
                 Press(lIndicator, "Stop");
                 Application.DoEvents();
                 lBox.Image = null;
