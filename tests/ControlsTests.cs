@@ -273,6 +273,7 @@ namespace vellaro.logiVis.Tests
         {
             Dictionary<string, LvCtrlBase> c = Open("P.xml",
                 "<LvCtrlButton><Name value=\"Jog\"/><ButtonType value=\"Normal\"/><PressedValue value=\"1\"/><ReleasedValue value=\"0\"/>" + Bind("Jog", "LONG") + "</LvCtrlButton>" +
+                "<LvCtrlButton><Name value=\"Pulse\"/><PressedValue value=\"1\"/><ReleasedValue value=\"0\"/><ReleasedValueDelay value=\"200\"/>" + Bind("Pulse", "LONG") + "</LvCtrlButton>" +
                 "<LvCtrlButton><Name value=\"Nav\"/><ButtonType value=\"Navigation\"/><PressedValue value=\"Nav.xml\"/></LvCtrlButton>" +
                 "<LvCtrlButton><Name value=\"Pop\"/><ButtonType value=\"PopupDialog\"/><PressedValue value=\"Pop.xml\"/></LvCtrlButton>",
                 "Nav.xml", "<LvCtrlLabel><Name value=\"NavLabel\"/></LvCtrlLabel>",
@@ -281,6 +282,14 @@ namespace vellaro.logiVis.Tests
             Raise(lJog, "OnMouseDown", At(5, 5));
             Raise(lJog, "OnMouseUp", At(5, 5));
             Assert.Equal(new[] { "Jog=1:Int32", "Jog=0:Int32" }, Written(2));
+            // Pressed again before the delayed release value went out: it waits for the next release.
+            Button lPulse = (Button)c["Pulse"].Controls[0];
+            foreach (string lEvent in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDown" })
+                Raise(lPulse, lEvent, At(5, 5));
+            WebServerTests.WaitFor(() => false, 500);
+            Assert.Equal(new[] { "Jog=1:Int32", "Jog=0:Int32", "Pulse=1:Int32", "Pulse=1:Int32" }, Written(4));
+            Raise(lPulse, "OnMouseUp", At(5, 5));
+            Assert.True(WebServerTests.WaitFor(() => Written(0).Last() == "Pulse=0:Int32"));
 
             string lPopupShown = null;
             System.Windows.Forms.Timer lCloser = new System.Windows.Forms.Timer { Interval = 200 };

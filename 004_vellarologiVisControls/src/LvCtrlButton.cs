@@ -198,6 +198,8 @@ namespace vellaro.logiVis.Controls
       }
       else
       {
+        // A press drops a release value still waiting, so it is not sent while the button is held.
+        mSendValue = null;
         SetNewValue(pValue);
       }
     }
