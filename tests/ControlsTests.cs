@@ -227,7 +227,8 @@ namespace vellaro.logiVis.Tests
             Dictionary<string, LvCtrlBase> c = Open("P.xml",
                 "<LvCtrlRadioButton><Name value=\"Mode\"/><Size value=\"200, 80\"/>" + Bind("Mode", "LONG") + "<Items>" +
                 "<Item><ItemName value=\"Off\"/><ItemValue value=\"0\"/><Location value=\"0, 0\"/><Width value=\"100\"/><Height value=\"20\"/></Item>" +
-                "<Item><ItemName value=\"Service\"/><ItemValue value=\"16#10\"/><Location value=\"0, 20\"/><Width value=\"100\"/><Height value=\"20\"/></Item>" +
+                "<Item><ItemName value=\"Service\"/><ItemValue value=\"16#10\"/><!-- hex --><Location value=\"0, 20\"/><Width value=\"100\"/><Height value=\"20\"/></Item>" +
+                "<Item><ItemName value=\"Spare\"/><Location value=\"0, 40\"/><Width value=\"100\"/><Height value=\"20\"/></Item>" +
                 "</Items></LvCtrlRadioButton>");
 
             Assert.Equal(LvUpdateViewResult.Ok, c["Mode"].UpdateView(Value(16, LvTagBase.LvValueType.LONG)));

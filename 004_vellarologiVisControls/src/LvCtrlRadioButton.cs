@@ -95,11 +95,12 @@ namespace vellaro.logiVis.Controls
       // Converted to the tag's type so Equals compares the same type as the item values in Tag.
       object val = LvTagBase.ConvertValue(pTag.ValueRaw, DataTag().TagType);
       
-      // Every item whose value equals the tag is checked and all others are cleared. With no
-      // match, all items end unchecked and OutOfRange is returned.
+      // Every item whose value equals the tag is checked and all others are cleared; an item
+      // without a value never matches. With no match, all items end unchecked and OutOfRange is
+      // returned.
       foreach (RadioButton radio in mRadioBtnList)
       {
-        if (radio.Tag.Equals(val))
+        if ((radio.Tag != null) && radio.Tag.Equals(val))
         {
           if (!radio.Checked)
           {
@@ -172,7 +173,10 @@ namespace vellaro.logiVis.Controls
         XmlNodeList elemList = pXmlElem.ChildNodes;
         foreach (XmlNode xmlNode in elemList)
         {
-          XmlElement lXmlElem = (XmlElement)xmlNode;
+          XmlElement lXmlElem = xmlNode as XmlElement;
+          // Comments and other non-element nodes hold no setting.
+          if (lXmlElem == null)
+            continue;
           switch (lXmlElem.Name)
           {
             case "Height":
