@@ -263,10 +263,25 @@ namespace vellaro.logiVis.Tests
             AssertColor(Color.Red, Pixel(c["Lamp"], 10, 10));
             AssertColor(Color.Red, Pixel(c["Box"], 10, 10));
             Assert.True(lRepaints >= 3, "frame changes: " + lRepaints);
+            // The animation thread of the GIF (ImageAnimator's state of the picture shown)
+            Image lGif = ((vellaro.logiVis.Common.LvBitmap)c["Pic"].GetType().GetProperty("BitmapToDraw").GetValue(c["Pic"])).Bitmap;
+            Func<Thread> lAnimation = () =>
+            {
+                object lState = ((System.Collections.IDictionary)typeof(vellaro.logiVis.Common.ImageAnimator).GetField("sImages", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[lGif];
+                return ((vellaro.logiVis.Common.AnimateEventArgs)lState.GetType().GetField("Args").GetValue(lState)).RunThread;
+            };
+            Thread lAnimator = lAnimation();
             c["Pic"].ValueChanged(Value(1, LvTagBase.LvValueType.LONG));
             c["Lamp"].ValueChanged(Value(1, LvTagBase.LvValueType.LONG));
             AssertColor(Color.Lime, Pixel(c["Lamp"], 10, 10));
             AssertColor(c["Pic"].BackColor, Pixel(c["Pic"], 10, 10));
+            // Its animation ends with the picture and with the control, and starts again with the picture.
+            Assert.True(lAnimator.Join(2000), "animation stopped with the picture");
+            c["Pic"].ValueChanged(Value(3, LvTagBase.LvValueType.LONG));
+            lAnimator = lAnimation();
+            Assert.True(lAnimator.IsAlive);
+            c["Pic"].Dispose();
+            Assert.True(lAnimator.Join(2000), "animation stopped with the control");
         }
 
         [Fact]

@@ -79,6 +79,36 @@ namespace vellaro.logiVis.Common
         }
 
         /// <summary>
+        /// Removes a handler added by Animate. An image with no handler left stops animating: its
+        /// WorkerThread is aborted, which is how its loop ends. A later Animate starts it again.
+        /// </summary>
+        /// <param name="pImage">Image animated</param>
+        /// <param name="pOnFrameChanged">Handler to remove</param>
+        public static void StopAnimate(Image pImage, EventHandler pOnFrameChanged)
+        {
+            Thread lThread = null;
+            lock (sLock)
+            {
+                ImageState lState;
+                if (pImage == null || !sImages.TryGetValue(pImage, out lState))
+                {
+                    return;
+                }
+                lState.Handlers.Remove(pOnFrameChanged);
+                if (lState.Handlers.Count == 0)
+                {
+                    sImages.Remove(pImage);
+                    lThread = lState.Args.RunThread;
+                }
+            }
+            // Outside the lock, which the thread takes on each tick
+            if (lThread != null)
+            {
+                lThread.Abort();
+            }
+        }
+
+        /// <summary>
         /// Moves an animated image to the frame that is due. Images not animated are left as they are.
         /// </summary>
         /// <param name="pImage">Image</param>

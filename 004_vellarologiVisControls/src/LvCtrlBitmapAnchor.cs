@@ -143,6 +143,12 @@ namespace vellaro.logiVis.Controls
         {
             // find image
             int imgIdx = GetDynImage(pValue);
+            // The animation of the image shown so far stops when another one, or none, takes its
+            // place; Animate below starts it again when it is shown again.
+            if ((imgIdx != mLastPictureIndex) && (mBitmapToDraw != null))
+            {
+                vellaro.logiVis.Common.ImageAnimator.StopAnimate(mBitmapToDraw.Bitmap, new EventHandler(this.OnNextFrame));
+            }
             // The image is swapped and a repaint requested only when the matched index changes.
             if (imgIdx > -1)
             {
@@ -300,10 +306,14 @@ namespace vellaro.logiVis.Controls
         }		//ReadDynImages
 
         /// <summary>
-        /// Only forwards to base.
+        /// Stops the animation of the image shown.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (mBitmapToDraw != null))
+            {
+                vellaro.logiVis.Common.ImageAnimator.StopAnimate(mBitmapToDraw.Bitmap, new EventHandler(this.OnNextFrame));
+            }
             // call base
             base.Dispose(disposing);
         }
