@@ -305,11 +305,13 @@ namespace vellaro.logiVis.Controls
                 0, 0, lRadioBtnBitmap.Width, lRadioBtnBitmap.Height, GraphicsUnit.Pixel, lImgAttributes);
 
             // Set offset based on height and size of font
+            SolidBrush lTextBrush = new SolidBrush(pRadioButton.ForeColor);
             if (lSize.Height < pRadioButton.Height)
-                pPaintEventArgs.Graphics.DrawString(pRadioButton.Text, this.Font, new SolidBrush(pRadioButton.ForeColor), pRadioButton.Location.X + lRadioBtnBitmap.Width + 3, pRadioButton.Location.Y + (pRadioButton.Height - lSize.Height) / 2);
+                pPaintEventArgs.Graphics.DrawString(pRadioButton.Text, this.Font, lTextBrush, pRadioButton.Location.X + lRadioBtnBitmap.Width + 3, pRadioButton.Location.Y + (pRadioButton.Height - lSize.Height) / 2);
             else
-                pPaintEventArgs.Graphics.DrawString(pRadioButton.Text, this.Font, new SolidBrush(pRadioButton.ForeColor), pRadioButton.Location.X + lRadioBtnBitmap.Width + 3, pRadioButton.Location.Y);
+                pPaintEventArgs.Graphics.DrawString(pRadioButton.Text, this.Font, lTextBrush, pRadioButton.Location.X + lRadioBtnBitmap.Width + 3, pRadioButton.Location.Y);
 
+            lTextBrush.Dispose();
             lRadioBtnBitmap.Dispose();
         }
         #endregion

@@ -114,6 +114,8 @@ namespace vellaro.logiVis.Controls
                     (ActColor != color))
                 {
                     ActColor = color;
+                    if (mSolidBrush != null)
+                        mSolidBrush.Dispose();
                     mSolidBrush = new SolidBrush(ActColor);
                     base.Invalidate();
                 }
