@@ -107,6 +107,23 @@ namespace vellaro.logiVis.Tests
             }
         }
 
+        /// <summary>The bounds of the dark (text) pixels the control draws.</summary>
+        private static Rectangle Ink(Control pControl)
+        {
+            int lLeft = pControl.Width, lTop = pControl.Height, lRight = -1, lBottom = -1;
+            using (Bitmap lBitmap = new Bitmap(pControl.Width, pControl.Height))
+            {
+                pControl.DrawToBitmap(lBitmap, new Rectangle(0, 0, pControl.Width, pControl.Height));
+                for (int x = 0; x < lBitmap.Width; x++)
+                    for (int y = 0; y < lBitmap.Height; y++)
+                        if (lBitmap.GetPixel(x, y).GetBrightness() < 0.3f)
+                        {
+                            lLeft = Math.Min(lLeft, x); lTop = Math.Min(lTop, y); lRight = Math.Max(lRight, x); lBottom = Math.Max(lBottom, y);
+                        }
+            }
+            return Rectangle.FromLTRB(lLeft, lTop, lRight + 1, lBottom + 1);
+        }
+
         private static void AssertColor(Color pExpected, Color pActual)
         {
             Assert.Equal(pExpected.ToArgb(), pActual.ToArgb());
@@ -129,7 +146,8 @@ namespace vellaro.logiVis.Tests
                 "<LvCtrlGroupBox><Name value=\"Grp\"/><Location value=\"50, 40\"/><Size value=\"100, 60\"/><BackColor value=\"Lavender\"/><Text value=\"Group\"/></LvCtrlGroupBox>" +
                 "<LvCtrlLine><Name value=\"Line\"/><Location value=\"10, 110\"/><Size value=\"100, 3\"/><ForeColor value=\"Red\"/><StartPoint value=\"0, 1\"/><EndPoint value=\"99, 1\"/></LvCtrlLine>" +
                 "<LvCtrlRectangle><Name value=\"Rect\"/><Location value=\"10, 120\"/><Size value=\"40, 20\"/><ForeColor value=\"SkyBlue\"/><FrameColor value=\"Navy\"/><FrameThickness value=\"4\"/><Border value=\"Frame2D\"/></LvCtrlRectangle>" +
-                "<LvCtrlEllipse><Name value=\"Ell\"/><Location value=\"60, 120\"/><Size value=\"40, 20\"/><ForeColor value=\"Orange\"/></LvCtrlEllipse>");
+                "<LvCtrlEllipse><Name value=\"Ell\"/><Location value=\"60, 120\"/><Size value=\"40, 20\"/><ForeColor value=\"Orange\"/></LvCtrlEllipse>" +
+                "<LvCtrlGroupBox/>");
 
             Assert.Equal(new Rectangle(50, 40, 100, 60), c["Grp"].Bounds);
             Assert.Equal(new Rectangle(10, 10, 120, 20), c["Lbl"].Bounds);
@@ -138,25 +156,43 @@ namespace vellaro.logiVis.Tests
             AssertColor(Color.Navy, Pixel(c["Rect"], 0, 0));
             AssertColor(Color.SkyBlue, Pixel(c["Rect"], 20, 10));
             AssertColor(Color.Orange, Pixel(c["Ell"], 20, 10));
+            // A group box given no settings paints with its default colours.
+            AssertColor(c[""].BackColor, Pixel(c[""], 75, 75));
         }
 
         [Fact]
         public void ValueIsShownFormattedWithUnitDescriptionAndDynamicBackColour()
         {
             Dictionary<string, LvCtrlBase> c = Open("P.xml",
-                "<LvCtrlTextOutField><Name value=\"Out\"/><FormatString value=\"{0:F1} %\"/><Alignment value=\"BottomRight\"/>" + Bind("Level", "LONG", "OPCRead") +
+                "<LvCtrlTextOutField><Name value=\"Out\"/><Size value=\"120, 40\"/><FormatString value=\"{0:F1} %\"/><Alignment value=\"BottomRight\"/>" + Bind("Level", "LONG", "OPCRead") +
                 "<DynColors><DynColor><Minimum value=\"0\"/><Maximum value=\"50\"/><Color value=\"Green\"/></DynColor><DynColor><Minimum value=\"51\"/><Maximum value=\"100\"/><Color value=\"Red\"/></DynColor></DynColors></LvCtrlTextOutField>" +
                 "<LvCtrlConfigTextOutField><Name value=\"Cfg\"/><Size value=\"400, 24\"/><Units value=\"bar\"/><FormatString value=\"{0:F3}\"/>" + Bind("Pressure", "DOUBLE", "OPCRead") +
-                "<Description><English value=\"Pressure\"/><German value=\"Druck\"/></Description></LvCtrlConfigTextOutField>");
+                "<Description><English value=\"Pressure\"/><German value=\"Druck\"/></Description></LvCtrlConfigTextOutField>" +
+                "<LvCtrlTextOutField><Name value=\"Mid\"/><Size value=\"120, 40\"/>" + Bind("Level", "LONG", "OPCRead") + "</LvCtrlTextOutField>" +
+                "<LvCtrlTextOutField><Name value=\"Left\"/><Size value=\"120, 40\"/><Alignment value=\"MiddleLeft\"/>" + Bind("Level", "LONG", "OPCRead") + "</LvCtrlTextOutField>");
 
-            c["Out"].ValueChanged(Value(55, LvTagBase.LvValueType.LONG));
+            foreach (string lName in new[] { "Out", "Mid", "Left" })
+                c[lName].ValueChanged(Value(55, LvTagBase.LvValueType.LONG));
             c["Cfg"].ValueChanged(Value(1.23456, LvTagBase.LvValueType.DOUBLE));
 
             Assert.Equal("55.0 %", c["Out"].Text);
+            // Alignment: BottomRight, MiddleCenter (no Alignment), MiddleLeft
+            Rectangle lOut = Ink(c["Out"]), lMid = Ink(c["Mid"]), lLeft = Ink(c["Left"]);
+            Assert.True(lOut.Right > 110 && lOut.Top > 20, "BottomRight: " + lOut);
+            Assert.True(Math.Abs(lMid.Left - (120 - lMid.Right)) <= 4 && Math.Abs(lMid.Top - (40 - lMid.Bottom)) <= 4, "MiddleCenter: " + lMid);
+            Assert.True(lLeft.Left < 4 && Math.Abs(lLeft.Top - lMid.Top) <= 1, "MiddleLeft: " + lLeft);
             AssertColor(Color.Red, c["Out"].BackColor);
             // A value that no range holds keeps the colour.
             c["Out"].ValueChanged(Value(150, LvTagBase.LvValueType.LONG));
             AssertColor(Color.Red, c["Out"].BackColor);
+            // A value that cannot be shown is repainted as N/A.
+            LvTag lBad = Value(150, LvTagBase.LvValueType.LONG);
+            lBad.TagQuality = LvTag.Quality.Bad;
+            bool lRepainted = false;
+            c["Out"].Parent.CreateControl();
+            c["Out"].Invalidated += delegate { lRepainted = true; };
+            c["Out"].ValueChanged(lBad);
+            Assert.True(lRepainted && c["Out"].Text == "N/A");
             List<string> lTexts = new List<string>();
             foreach (Control lLabel in c["Cfg"].Controls)
                 lTexts.Add(lLabel.Text);
@@ -271,7 +307,9 @@ namespace vellaro.logiVis.Tests
                 return ((vellaro.logiVis.Common.AnimateEventArgs)lState.GetType().GetField("Args").GetValue(lState)).RunThread;
             };
             Thread lAnimator = lAnimation();
+            int lShown = lRepaints;
             c["Pic"].ValueChanged(Value(1, LvTagBase.LvValueType.LONG));
+            Assert.True(lRepaints > lShown, "repainted without the picture");
             c["Lamp"].ValueChanged(Value(1, LvTagBase.LvValueType.LONG));
             AssertColor(Color.Lime, Pixel(c["Lamp"], 10, 10));
             AssertColor(c["Pic"].BackColor, Pixel(c["Pic"], 10, 10));
