@@ -562,11 +562,11 @@ namespace vellaro.logiVis.Comm
                 if (mapping.SrvName == pSrvName)
                 {
                     pSrvMapping = mapping;
+                    break;
                 }
                 if (mapping.SrvName == "*")
                 {
                     pSrvMapping = mapping;
-                    break;
                 }
             }
             return (pSrvMapping != null);
@@ -680,6 +680,10 @@ namespace vellaro.logiVis.Comm
                         XmlNode xmlNode = node;
                         foreach (XmlNode node3 in xmlNode.ChildNodes)
                         {
+                            if (!(node3 is XmlElement))
+                            {
+                                continue;
+                            }
                             element = (XmlElement) node3;
                             if (element.Name == "ServerName")
                             {
@@ -707,7 +711,7 @@ namespace vellaro.logiVis.Comm
                                 pInitString = pInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(localPath));
                                 pInitString = pInitString.Replace("$URI_AUTHORITY$", pMappingFileUri.GetLeftPart(UriPartial.Authority));
                             }
-                            if (this.GetSrvMapping(pSrvName, out mapping))
+                            if (this.GetSrvMapping(pSrvName, out mapping) && (mapping.SrvName == pSrvName))
                             {
                                 mapping.SrvPlugin = pSrvPlugin;
                                 mapping.CompLocation = this.BasePath + pCompLocation;

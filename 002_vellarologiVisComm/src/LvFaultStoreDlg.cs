@@ -45,17 +45,21 @@ namespace vellaro.logiVis.Comm
         /// <param name="disposing">True to release both managed and unmanaged resources; false to release only unmanaged resources.</param>
         protected override void Dispose(bool disposing)
         {
+            // Set before base disposal so that AddFault, which may still arrive from a worker
+            // thread while the form is disposed, returns early instead of touching the list views.
+            mDisposed = true;
             if(disposing)
             {
                 if (components != null)
                 {
                     components.Dispose();
                 }
+                // The data manager outlives the dialog and must neither keep it nor call it.
+                mLvDataManager.FaultEvent -= mLvDataManager_FaultEvent;
+                mLvDataManager.FaultRangeEvent -= mLvDataManager_FaultRangeEvent;
+                mLvDataManager.ClearAllFaultsEvent -= mLvDataManager_ClearAllFaultsEvent;
             }
             base.Dispose(disposing);
-            // Set after base disposal so that AddFault, which may still arrive from a worker
-            // thread after the form closed, returns early instead of touching the list views.
-            mDisposed = true;
         }
 
         /// <summary>

@@ -357,7 +357,7 @@ namespace vellaro.logiVis.Comm
             if (lSelectedItemIndex.Count > 0)
             {
                 // unmark last fault
-                if (mLastItem > 0 && mLastItem < mListView.Items.Count)
+                if (mLastItem >= 0 && mLastItem < mListView.Items.Count)
                 {
                     // The highlight is reset before rows are removed, because removal shifts the
                     // row that mLastItem names.

@@ -28,6 +28,11 @@ namespace vellaro.logiVis.Comm
         private volatile bool bStopScheduler = true;
 
         /// <summary>
+        /// a worker loop runs; set and cleared under the lock of mAutoEvent
+        /// </summary>
+        private bool bWorkerRunning;
+
+        /// <summary>
         /// automatic event for signaling scheduler status
         /// </summary>
         private readonly AutoResetEvent mAutoEvent;
@@ -92,9 +97,9 @@ namespace vellaro.logiVis.Comm
                 // is there DataSource available?
                 foreach (LvTagGrp lLvTagGrp in mTagGrps)
                 {
-                    // If any group checked before a match has no server connection, registration
-                    // ends with null, even when a later group would match.
-                    if (DataManager.GetSrvConnection(lLvTagGrp) != null)
+                    // Only a group of the tag's own server needs its connection; one of that server
+                    // without a connection ends registration with null.
+                    if (lLvTagGrp.SrvName != pTag.SrvName || DataManager.GetSrvConnection(lLvTagGrp) != null)
                     {
                         if (lLvTagGrp.ScanRate == pTag.ScanRate && lLvTagGrp.SrvName == pTag.SrvName)
                         {
@@ -134,13 +139,17 @@ namespace vellaro.logiVis.Comm
         /// <param name="pTagViews">The p tag views.</param>
         public void UnRegisterTagViews(List<ILvTagView> pTagViews)
         {
-            foreach (LvTagGrp lLvTagGrp in mTagGrps)
+            // Under the lock, since RegisterTagView may add a group meanwhile.
+            lock (mTagGrpListLock)
             {
-                if (!lLvTagGrp.RmvViews(pTagViews))
+                foreach (LvTagGrp lLvTagGrp in mTagGrps)
                 {
-                    // A group that stops scanning stays in mTagGrps; RefreshGroups can turn it on
-                    // again.
-                    lLvTagGrp.PerformRequests = false;
+                    if (!lLvTagGrp.RmvViews(pTagViews))
+                    {
+                        // A group that stops scanning stays in mTagGrps; RefreshGroups can turn it on
+                        // again.
+                        lLvTagGrp.PerformRequests = false;
+                    }
                 }
             }
         }
@@ -200,11 +209,27 @@ namespace vellaro.logiVis.Comm
 
         internal void Start()
         {
-            // Prevents a second worker while the flag shows one running.
-            if (bStopScheduler)
+            lock (mAutoEvent)
             {
+                // A worker that has not yet seen the stop flag goes on, so only one runs.
+                if (!bWorkerRunning)
+                {
+                    bWorkerRunning = true;
+                    ThreadPool.QueueUserWorkItem(DoWork, mAutoEvent);
+                }
                 bStopScheduler = false;
-                ThreadPool.QueueUserWorkItem(DoWork, mAutoEvent);
+            }
+        }
+
+        /// <summary>
+        /// true when the worker is to leave its loop; it then no longer counts as running
+        /// </summary>
+        private bool StopWorker()
+        {
+            lock (mAutoEvent)
+            {
+                bWorkerRunning = !bStopScheduler;
+                return bStopScheduler;
             }
         }
 
@@ -221,7 +246,7 @@ namespace vellaro.logiVis.Comm
             // 10,000 ticks of 100 ns make one millisecond; ScanRate is multiplied by it, so it
             // counts milliseconds.
             const long lMsTicks = 10000L;   //mSecond in ticks
-            while (!bStopScheduler)
+            while (!StopWorker())
             {
                 // -1 means no active group; if it stays negative the worker waits without timeout
                 // until RefreshGroups or Stop signals the event.
@@ -238,7 +263,9 @@ namespace vellaro.logiVis.Comm
                             continue;
                         }
 
-                        lNowTicks = DateTime.Now.Ticks;
+                        // UTC, so a local clock change such as the end of daylight saving time does
+                        // not put LastRequest into the future.
+                        lNowTicks = DateTime.UtcNow.Ticks;
                         // One millisecond of slack fires a group already when it is due within the
                         // next millisecond; e.g. ScanRate 500 fires 499 ms or later after
                         // LastRequest.

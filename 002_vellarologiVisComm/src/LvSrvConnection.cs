@@ -35,6 +35,11 @@ namespace vellaro.logiVis.Comm
         private volatile bool bStopRequesting = true;
 
         /// <summary>
+        /// a DoWork loop runs; set and cleared under the lock of mAutoEvent
+        /// </summary>
+        private bool bWorkerRunning;
+
+        /// <summary>
         /// outgoing dataop queue
         /// </summary>
         private readonly Queue<LvDataRequest> mSndRequestQueue = new Queue<LvDataRequest>();
@@ -205,11 +210,28 @@ namespace vellaro.logiVis.Comm
         /// </summary>
         internal void Start()
         {
-            if (bStopRequesting)
+            lock (mAutoEvent)
             {
+                // A worker that has not yet seen the stop flag goes on, so only one calls
+                // HandleRequest. The event passed as state is the one QueueRequest and Stop signal.
+                if (!bWorkerRunning)
+                {
+                    bWorkerRunning = true;
+                    ThreadPool.QueueUserWorkItem(DoWork, mAutoEvent);
+                }
                 bStopRequesting = false;
-                // The event passed as state is the one QueueRequest and Stop signal.
-                ThreadPool.QueueUserWorkItem(DoWork, mAutoEvent);
+            }
+        }
+
+        /// <summary>
+        /// true when the worker is to leave its loop; it then no longer counts as running
+        /// </summary>
+        private bool StopWorker()
+        {
+            lock (mAutoEvent)
+            {
+                bWorkerRunning = !bStopRequesting;
+                return bStopRequesting;
             }
         }
 		/// <summary>
@@ -222,7 +244,7 @@ namespace vellaro.logiVis.Comm
 		{
 			// Each pass handles at most one write and one read, then waits up to 100 ms; without
 			// new signals a backlog drains at about one of each per 100 ms.
-			while(!bStopRequesting)
+			while(!StopWorker())
 			{
 				// Exceptions are swallowed so the loop survives a failing request; a throw while
 				// writing skips the read for that pass.

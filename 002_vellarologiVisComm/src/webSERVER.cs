@@ -137,6 +137,7 @@ namespace vellaro.logiVis.Comm
 						}
 						catch
 						{
+							pRequest.Tags[i].TagQuality = LvTag.Quality.Bad;
 							conversionFault.Add(pRequest.Tags[i].TagName);
                             conversionFault.Add(pRequest.Tags[i].TagType);
                             conversionFault.Add(results[i].iValue);
