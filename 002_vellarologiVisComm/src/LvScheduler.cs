@@ -251,6 +251,9 @@ namespace vellaro.logiVis.Comm
                 // -1 means no active group; if it stays negative the worker waits without timeout
                 // until RefreshGroups or Stop signals the event.
                 lWaitTimeTicks = lWaitTimeForNextEventTicks = -1;
+                // Queued after the lock is left: a full queue records a fault, which the fault
+                // store dialog invokes onto the UI thread, and that thread may wait for this lock.
+                List<KeyValuePair<LvSrvConnection, LvDataRequest>> lRequests = new List<KeyValuePair<LvSrvConnection, LvDataRequest>>();
                 lock (mTagGrpListLock)
                 {
                     foreach (LvTagGrp lLvTagGrp in mTagGrps)
@@ -281,7 +284,7 @@ namespace vellaro.logiVis.Comm
                                 {
                                     // The request holds only the tags whose views are connected at
                                     // this moment.
-                                    iServerConnection.QueueRequest(new LvDataRequest(lLvTagGrp));
+                                    lRequests.Add(new KeyValuePair<LvSrvConnection, LvDataRequest>(iServerConnection, new LvDataRequest(lLvTagGrp)));
                                 }
                             }
                         }
@@ -305,6 +308,11 @@ namespace vellaro.logiVis.Comm
                             }
                         }
                     }
+                }
+
+                foreach (KeyValuePair<LvSrvConnection, LvDataRequest> lRequest in lRequests)
+                {
+                    lRequest.Key.QueueRequest(lRequest.Value);
                 }
 
                 //If theres no group registered the thread falls into a infinite wait...
