@@ -461,9 +461,11 @@ namespace vellaro.logiVis.Comm
         public string[] GetFaults(CultureInfo pCulture, List<LvTagFault> pFaults)
         {
             int index = 0;
-            string[] strArray = new string[pFaults.Count];
+            string[] strArray;
             lock (this.mFaultRecorderLock)
             {
+                // Sized under the lock, so a fault added meanwhile cannot overrun the array.
+                strArray = new string[pFaults.Count];
                 foreach (LvTagFault fault in pFaults)
                 {
                     strArray[index++] = this.GetFault(pCulture, fault);
