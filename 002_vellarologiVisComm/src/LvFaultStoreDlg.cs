@@ -251,8 +251,19 @@ namespace vellaro.logiVis.Comm
             // Invoke blocks the calling thread until the UI thread has run the call.
             if (MustInvoke(pLvListView))
             {
-                UpdateView lUpdateView = new UpdateView(pLvListView.BeginUpdate);
-                Invoke(lUpdateView);
+                try
+                {
+                    UpdateView lUpdateView = new UpdateView(pLvListView.BeginUpdate);
+                    Invoke(lUpdateView);
+                }
+                catch (ObjectDisposedException)
+                {
+                    //Do nothing.
+                }
+                catch (Exception pException)
+                {
+                    MessageBox.Show(pException.Message);
+                }
             }
             else
             {
@@ -268,8 +279,19 @@ namespace vellaro.logiVis.Comm
         {
             if (MustInvoke(pLvListView))
             {
-                UpdateView lUpdateView = new UpdateView(pLvListView.EndUpdate);
-                Invoke(lUpdateView);
+                try
+                {
+                    UpdateView lUpdateView = new UpdateView(pLvListView.EndUpdate);
+                    Invoke(lUpdateView);
+                }
+                catch (ObjectDisposedException)
+                {
+                    //Do nothing.
+                }
+                catch (Exception pException)
+                {
+                    MessageBox.Show(pException.Message);
+                }
             }
             else
             {
@@ -377,8 +399,19 @@ namespace vellaro.logiVis.Comm
                             {
                                 if (mFaultStore != null)
                                 {
-                                    AutoScrollView lAutoScrollView = new AutoScrollView(mFaultStore.AutoScrollListView);
-                                    Invoke(lAutoScrollView, new object[] { pIndex });
+                                    try
+                                    {
+                                        AutoScrollView lAutoScrollView = new AutoScrollView(mFaultStore.AutoScrollListView);
+                                        Invoke(lAutoScrollView, new object[] { pIndex });
+                                    }
+                                    catch (ObjectDisposedException)
+                                    {
+                                        //Do nothing.
+                                    }
+                                    catch (Exception pException)
+                                    {
+                                        MessageBox.Show(pException.Message);
+                                    }
                                 }
                             }
                             else
@@ -389,14 +422,25 @@ namespace vellaro.logiVis.Comm
                         break;
 
                     case LvDataManager.FaultTable.OverflowFault:
-                        // Here Invoke has no catch, so a failure propagates to the thread that
-                        // raised the fault event.
+                        // As above, Invoke failures are kept from the thread that raised the
+                        // fault event.
                         if (MustInvoke(mOverflowBuffer))
                         {
                             if (mOverflowBuffer != null)
                             {
-                                UpdateValue lUpdateValue2 = new UpdateValue(mOverflowBuffer.AddItem);
-                                Invoke(lUpdateValue2, new object[] { lListViewItem, pIndex });
+                                try
+                                {
+                                    UpdateValue lUpdateValue2 = new UpdateValue(mOverflowBuffer.AddItem);
+                                    Invoke(lUpdateValue2, new object[] { lListViewItem, pIndex });
+                                }
+                                catch (ObjectDisposedException)
+                                {
+                                    //Do nothing.
+                                }
+                                catch (Exception pException)
+                                {
+                                    MessageBox.Show(pException.Message);
+                                }
                             }
                         }
                         else
@@ -410,8 +454,19 @@ namespace vellaro.logiVis.Comm
                             {
                                 if (mOverflowBuffer != null)
                                 {
-                                    AutoScrollView lAutoScrollView2 = new AutoScrollView(mOverflowBuffer.AutoScrollListView);
-                                    Invoke(lAutoScrollView2, new object[] { pIndex });
+                                    try
+                                    {
+                                        AutoScrollView lAutoScrollView2 = new AutoScrollView(mOverflowBuffer.AutoScrollListView);
+                                        Invoke(lAutoScrollView2, new object[] { pIndex });
+                                    }
+                                    catch (ObjectDisposedException)
+                                    {
+                                        //Do nothing.
+                                    }
+                                    catch (Exception pException)
+                                    {
+                                        MessageBox.Show(pException.Message);
+                                    }
                                 }
                                 else
                                 {
