@@ -243,6 +243,27 @@ namespace vellaro.logiVis.Comm
         }
 
         /// <summary>
+        /// Invokes the call on the dialog's thread. ObjectDisposedException is ignored because a
+        /// fault can arrive while the dialog closes; any other failure is shown to the user instead
+        /// of reaching the thread that raised the fault.
+        /// </summary>
+        private void InvokeWhileOpen(Delegate pMethod, params object[] pArgs)
+        {
+            try
+            {
+                Invoke(pMethod, pArgs);
+            }
+            catch (ObjectDisposedException)
+            {
+                //Do nothing.
+            }
+            catch (Exception pException)
+            {
+                MessageBox.Show(pException.Message);
+            }
+        }
+
+        /// <summary>
         /// Updating the ListView
         /// </summary>
         /// <param name="pLvListView">LvListView</param>
@@ -251,19 +272,8 @@ namespace vellaro.logiVis.Comm
             // Invoke blocks the calling thread until the UI thread has run the call.
             if (MustInvoke(pLvListView))
             {
-                try
-                {
-                    UpdateView lUpdateView = new UpdateView(pLvListView.BeginUpdate);
-                    Invoke(lUpdateView);
-                }
-                catch (ObjectDisposedException)
-                {
-                    //Do nothing.
-                }
-                catch (Exception pException)
-                {
-                    MessageBox.Show(pException.Message);
-                }
+                UpdateView lUpdateView = new UpdateView(pLvListView.BeginUpdate);
+                InvokeWhileOpen(lUpdateView);
             }
             else
             {
@@ -279,19 +289,8 @@ namespace vellaro.logiVis.Comm
         {
             if (MustInvoke(pLvListView))
             {
-                try
-                {
-                    UpdateView lUpdateView = new UpdateView(pLvListView.EndUpdate);
-                    Invoke(lUpdateView);
-                }
-                catch (ObjectDisposedException)
-                {
-                    //Do nothing.
-                }
-                catch (Exception pException)
-                {
-                    MessageBox.Show(pException.Message);
-                }
+                UpdateView lUpdateView = new UpdateView(pLvListView.EndUpdate);
+                InvokeWhileOpen(lUpdateView);
             }
             else
             {
@@ -366,22 +365,8 @@ namespace vellaro.logiVis.Comm
                         {
                             if (mFaultStore != null)
                             {
-                                try
-                                {
-                                    UpdateValue lUpdateValue = new UpdateValue(mFaultStore.AddItem);
-                                    // ObjectDisposedException is ignored because a fault can
-                                    // arrive while the dialog closes; any other failure is shown
-                                    // to the user instead of reaching the raising thread.
-                                    Invoke(lUpdateValue, new object[] { lListViewItem, pIndex });
-                                }
-                                catch (ObjectDisposedException)
-                                {
-                                    //Do nothing.
-                                }
-                                catch (Exception pException)
-                                {
-                                    MessageBox.Show(pException.Message);
-                                }
+                                UpdateValue lUpdateValue = new UpdateValue(mFaultStore.AddItem);
+                                InvokeWhileOpen(lUpdateValue, new object[] { lListViewItem, pIndex });
                             }
                             else
                             {
@@ -399,19 +384,8 @@ namespace vellaro.logiVis.Comm
                             {
                                 if (mFaultStore != null)
                                 {
-                                    try
-                                    {
-                                        AutoScrollView lAutoScrollView = new AutoScrollView(mFaultStore.AutoScrollListView);
-                                        Invoke(lAutoScrollView, new object[] { pIndex });
-                                    }
-                                    catch (ObjectDisposedException)
-                                    {
-                                        //Do nothing.
-                                    }
-                                    catch (Exception pException)
-                                    {
-                                        MessageBox.Show(pException.Message);
-                                    }
+                                    AutoScrollView lAutoScrollView = new AutoScrollView(mFaultStore.AutoScrollListView);
+                                    InvokeWhileOpen(lAutoScrollView, new object[] { pIndex });
                                 }
                             }
                             else
@@ -422,25 +396,12 @@ namespace vellaro.logiVis.Comm
                         break;
 
                     case LvDataManager.FaultTable.OverflowFault:
-                        // As above, Invoke failures are kept from the thread that raised the
-                        // fault event.
                         if (MustInvoke(mOverflowBuffer))
                         {
                             if (mOverflowBuffer != null)
                             {
-                                try
-                                {
-                                    UpdateValue lUpdateValue2 = new UpdateValue(mOverflowBuffer.AddItem);
-                                    Invoke(lUpdateValue2, new object[] { lListViewItem, pIndex });
-                                }
-                                catch (ObjectDisposedException)
-                                {
-                                    //Do nothing.
-                                }
-                                catch (Exception pException)
-                                {
-                                    MessageBox.Show(pException.Message);
-                                }
+                                UpdateValue lUpdateValue2 = new UpdateValue(mOverflowBuffer.AddItem);
+                                InvokeWhileOpen(lUpdateValue2, new object[] { lListViewItem, pIndex });
                             }
                         }
                         else
@@ -454,19 +415,8 @@ namespace vellaro.logiVis.Comm
                             {
                                 if (mOverflowBuffer != null)
                                 {
-                                    try
-                                    {
-                                        AutoScrollView lAutoScrollView2 = new AutoScrollView(mOverflowBuffer.AutoScrollListView);
-                                        Invoke(lAutoScrollView2, new object[] { pIndex });
-                                    }
-                                    catch (ObjectDisposedException)
-                                    {
-                                        //Do nothing.
-                                    }
-                                    catch (Exception pException)
-                                    {
-                                        MessageBox.Show(pException.Message);
-                                    }
+                                    AutoScrollView lAutoScrollView2 = new AutoScrollView(mOverflowBuffer.AutoScrollListView);
+                                    InvokeWhileOpen(lAutoScrollView2, new object[] { pIndex });
                                 }
                                 else
                                 {
