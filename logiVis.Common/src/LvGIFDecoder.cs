@@ -85,7 +85,7 @@ namespace vellaro.logiVis.Common
                 return false;
             }
 
-            if (ReadVellaRocreenDescriptor() == LvColorKey.StateEnum.Errors)
+            if (ReadLogicalScreenDescriptor() == LvColorKey.StateEnum.Errors)
             {
                 return false;
             }
@@ -160,7 +160,7 @@ namespace vellaro.logiVis.Common
         /// Reading the logical screen descriptor
         /// </summary>
         /// <returns>Sucess</returns>
-        private LvColorKey.StateEnum ReadVellaRocreenDescriptor()
+        private LvColorKey.StateEnum ReadLogicalScreenDescriptor()
         {
             try
             {                
