@@ -107,7 +107,7 @@ namespace vellaro.logiVis.Common
                 return false;
             }
 
-            if (ReadImageDescritpor() == LvColorKey.StateEnum.Errors)
+            if (ReadImageDescriptor() == LvColorKey.StateEnum.Errors)
             {
 
                 return false;
@@ -285,7 +285,7 @@ namespace vellaro.logiVis.Common
         /// Reads the image descriptor
         /// </summary>
         /// <returns>Sucess</returns>
-        private LvColorKey.StateEnum ReadImageDescritpor()
+        private LvColorKey.StateEnum ReadImageDescriptor()
         {
             int lArrayPos = 0;
             // This loop has no catch, so a separator within the last 9 bytes throws out of
