@@ -17,7 +17,7 @@ namespace vellaro.logiVis.Common
         IHDRheader mIHDRheader;
         bool mError;
         PLTE mPLTEtable;
-        TRMS mtRMS;
+        TRNS mtRNS;
 
         /// <summary>
         /// The array is only read and kept by reference, never copied, so the caller must not
@@ -163,23 +163,23 @@ namespace vellaro.logiVis.Common
                     (mByteArray[i + 2] == (byte)'N') &&
                     (mByteArray[i + 3] == (byte)'S'))
                 {
-                    mtRMS.PaletteLength = Convert.ToUInt32((mByteArray[i - 4] << 24) & 0xff000000);
-                    mtRMS.PaletteLength += Convert.ToUInt32((mByteArray[i - 3] << 16) & 0x00ff0000);
-                    mtRMS.PaletteLength += Convert.ToUInt32((mByteArray[i - 2] << 8) & 0x0000ff00);
-                    mtRMS.PaletteLength += Convert.ToUInt32((mByteArray[i - 1]) & 0x000000ff);
+                    mtRNS.PaletteLength = Convert.ToUInt32((mByteArray[i - 4] << 24) & 0xff000000);
+                    mtRNS.PaletteLength += Convert.ToUInt32((mByteArray[i - 3] << 16) & 0x00ff0000);
+                    mtRNS.PaletteLength += Convert.ToUInt32((mByteArray[i - 2] << 8) & 0x0000ff00);
+                    mtRNS.PaletteLength += Convert.ToUInt32((mByteArray[i - 1]) & 0x000000ff);
 
-                    if ((long)i + 4 + mtRMS.PaletteLength > mByteArray.Length)
+                    if ((long)i + 4 + mtRNS.PaletteLength > mByteArray.Length)
                     {
                         return LvColorKey.StateEnum.Errors;
                     }
 
-                    mtRMS.AlphaValues = new List<byte>();
+                    mtRNS.AlphaValues = new List<byte>();
                     // The scan goes on after a match, so a later "tRNS" found in the array
                     // replaces the alpha list.
                     i += 4;
-                    for (int j = i; j < i + mtRMS.PaletteLength; j++)
+                    for (int j = i; j < i + mtRNS.PaletteLength; j++)
                     {
-                        mtRMS.AlphaValues.Add(mByteArray[j]);
+                        mtRNS.AlphaValues.Add(mByteArray[j]);
                     }
                 }
             }
@@ -194,15 +194,15 @@ namespace vellaro.logiVis.Common
         {
             Color ResultColor = Color.Empty;
             Color tempColor = Color.Empty;
-            if (mtRMS.AlphaValues == null || mPLTEtable.ColorTable == null)
+            if (mtRNS.AlphaValues == null || mPLTEtable.ColorTable == null)
             {
                 return ResultColor;
             }
             // tRNS may list fewer entries than the palette, so only indexes present in both lists
             // are checked.
-            for (int i = 0; i < mtRMS.AlphaValues.Count && i < mPLTEtable.ColorTable.Count; i++)
+            for (int i = 0; i < mtRNS.AlphaValues.Count && i < mPLTEtable.ColorTable.Count; i++)
             {
-                if (mtRMS.AlphaValues[i] == 0)
+                if (mtRNS.AlphaValues[i] == 0)
                 {
                     tempColor = mPLTEtable.ColorTable[i];
                     tempColor = Color.FromArgb(
@@ -282,7 +282,7 @@ namespace vellaro.logiVis.Common
         /// Chunk Decoding
         /// http://www.w3.org/TR/2003/REC-PNG-20031110/#11tRNS
         /// </summary>
-        private struct TRMS
+        private struct TRNS
         {
             /// <summary>
             /// Byte length of the tRNS data, which is also the number of alpha values.
