@@ -18,7 +18,7 @@ namespace vellaro.logiVis.Common
         public static Font ConvertToFont(string pValue)
         {
             // Trim the value
-            String lE = pValue.Trim();
+            String lTrimmedValue = pValue.Trim();
 
             // Default font attrivutes
             FontStyle lStyle = FontStyle.Regular;
@@ -29,7 +29,7 @@ namespace vellaro.logiVis.Common
             GraphicsUnit lUnit = GraphicsUnit.Pixel;
 
             // Fallback font
-            if (lE.Length == 0)
+            if (lTrimmedValue.Length == 0)
             {
                 // This Font constructor takes no unit, so the fallback size is 10 in the Font
                 // default unit (points), not pixels.
@@ -37,7 +37,7 @@ namespace vellaro.logiVis.Common
             }
 
             // Splitting all the values
-            String[] lValueArray = lE.Split(';');
+            String[] lValueArray = lTrimmedValue.Split(';');
             if (lValueArray.Length < 1)
             {
                 return new Font("Arial", lEmSize, lStyle);
