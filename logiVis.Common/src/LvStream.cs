@@ -24,8 +24,7 @@ namespace vellaro.logiVis.Common
                 switch (UriPath.HostNameType)
                 {
                     case UriHostNameType.Basic:
-                        FileStream fs = new FileStream(pPath, System.IO.FileMode.Open, FileAccess.Read);
-                        return fs;
+                        return new FileStream(pPath, System.IO.FileMode.Open, FileAccess.Read);
                     case UriHostNameType.Dns:
                     case UriHostNameType.IPv4:
                     case UriHostNameType.IPv6:
