@@ -21,7 +21,7 @@ namespace vellaro.logiVis.ControlLib
         private Point mPointCenterRightBorder;   // CentterPoint of the right border
         private Point mPointTopRight;            // Corner of the Rectangle, corrected by penwidth
         private Point mPointTopLeft;             // Corner of the Rectangle, corrected by penwidth
-        private Point mPoitnDownRight;			 // Corner of the Rectangle, corrected by penwidth
+        private Point mPointDownRight;			 // Corner of the Rectangle, corrected by penwidth
         private Point mPointDownLeft;            // Corner of the Rectangle, corrected by penwidth
 
         private int mWidth;                      // WidthSize of Control
@@ -104,7 +104,7 @@ namespace vellaro.logiVis.ControlLib
         {
             get
             {
-                return mPoitnDownRight;
+                return mPointDownRight;
             }
         }
         public Point PointDownLeft
@@ -167,8 +167,8 @@ namespace vellaro.logiVis.ControlLib
                 mPointDownLeft.X = mPointOrigin.X + correction;
                 mPointDownLeft.Y = mPointOrigin.Y + mHeight - correction;
 
-                mPoitnDownRight.X = mPointOrigin.X + mWidth - correction;
-                mPoitnDownRight.Y = mPointOrigin.Y + mHeight - correction;
+                mPointDownRight.X = mPointOrigin.X + mWidth - correction;
+                mPointDownRight.Y = mPointOrigin.Y + mHeight - correction;
 
             }
             else
@@ -182,8 +182,8 @@ namespace vellaro.logiVis.ControlLib
                 mPointDownLeft.X = mPointOrigin.X;
                 mPointDownLeft.Y = mPointOrigin.Y + mHeight;
 
-                mPoitnDownRight.X = mPointOrigin.X + mWidth;
-                mPoitnDownRight.Y = mPointOrigin.Y + mHeight;
+                mPointDownRight.X = mPointOrigin.X + mWidth;
+                mPointDownRight.Y = mPointOrigin.Y + mHeight;
             }
         }
     }
