@@ -75,7 +75,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			get { return mServerName; }
 			set { 
-				mServerName = (string) value;
+				mServerName = value;
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			get { return mItemName; }
 			set { 
-				mItemName = (string) value;
+				mItemName = value;
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			get { return mPropertyName; }
 			set { 
-				mPropertyName = (string) value;
+				mPropertyName = value;
 			}
 		}		
 
