@@ -121,11 +121,8 @@ namespace vellaro.logiVis.ControlLib
         /// </summary>
         public override string ToString()
         {
-            string RetTxt;
-            RetTxt = String.Format(CultureInfo.CurrentCulture, "PointOfOrigin: x = {0} y = {1} \n PointCenter: x = {2} y = {3}",
+            return String.Format(CultureInfo.CurrentCulture, "PointOfOrigin: x = {0} y = {1} \n PointCenter: x = {2} y = {3}",
                                     mPointOrigin.X, mPointOrigin.Y, mPointCenterControl.X, mPointCenterControl.Y);
-
-            return RetTxt;
 
         }
 
