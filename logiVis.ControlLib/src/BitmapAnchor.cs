@@ -664,7 +664,6 @@ namespace vellaro.logiVis.ControlLib
         /// </summary>
         private void ShowDefaultPicture()
         {
-            LvBitmap bitmap;
             string filenameDesign = mDefBitmapPath;
 
             // At design time without a default picture, the last picture in the collection is
@@ -687,8 +686,7 @@ namespace vellaro.logiVis.ControlLib
                 }
                 // The file is loaded anew on every call. Assigning through BitmapToDraw applies
                 // AutoSize.
-                bitmap = new LvBitmap(filenameDesign);
-                BitmapToDraw = bitmap;
+                BitmapToDraw = new LvBitmap(filenameDesign);
                 if (this.mBitmapToDraw.CanAnimate) {
                     System.Drawing.ImageAnimator.Animate(this.mBitmapToDraw.Bitmap, this.mFrameChangedEH);
                 }
