@@ -38,14 +38,14 @@ namespace vellaro.logiVis.LvSrvPlugin {
             // count raises PluginInitInitStringError. The ProgID may also be a managed type name.
             if (lInitSplit.Length == 2) {
                 //Treiber erzeugen
-                Type comprogd;
-                object mytargetcomm;
+                Type lDriverType;
+                object lDriverInstance;
 
                 // Creation and connection are in separate try blocks so the error code tells them
                 // apart: PluginInitComInstError carries the ProgID, PluginInitCommDrvConnectError the target.
                 try {
-                    comprogd = Type.GetType(lInitSplit[0]) ?? Type.GetTypeFromProgID(lInitSplit[0]);
-                    mytargetcomm = Activator.CreateInstance(comprogd);
+                    lDriverType = Type.GetType(lInitSplit[0]) ?? Type.GetTypeFromProgID(lInitSplit[0]);
+                    lDriverInstance = Activator.CreateInstance(lDriverType);
                 } catch (Exception ex) {
                     LvException lvex = new LvException(lInitSplit[0]);
                     lvex.DataDict["LvCommError"] = LvCommError.PluginInitComInstError;
@@ -53,7 +53,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 }
 
                 try {
-                    mTargetCommDriver = mytargetcomm as LCITargetComm.LCIResourceCommunication;
+                    mTargetCommDriver = lDriverInstance as LCITargetComm.LCIResourceCommunication;
                     mTargetCommDriver.Connect(lInitSplit[1]);
                     lock (mDriverConnectedLock) {
                         mDriverConnected = true;

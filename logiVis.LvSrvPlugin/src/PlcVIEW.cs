@@ -41,19 +41,19 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
             if (lInitSplit.Length == 2) {
                 //Treiber erzeugen
-                Type comprogd;
-                object mytargetcomm;
+                Type lDriverType;
+                object lDriverInstance;
 
                 try {
-                    comprogd = Type.GetType(lInitSplit[0]) ?? Type.GetTypeFromProgID(lInitSplit[0]);
-                    mytargetcomm = Activator.CreateInstance(comprogd);
+                    lDriverType = Type.GetType(lInitSplit[0]) ?? Type.GetTypeFromProgID(lInitSplit[0]);
+                    lDriverInstance = Activator.CreateInstance(lDriverType);
                 } catch {
                     LvException lvex = new LvException(lInitSplit[0]);
                     lvex.DataDict["LvCommError"] = LvCommError.PluginInitComInstError;
                     throw lvex;
                 }
                 try {
-                    mPLCDriver = (LCCommunication.LCICommDriver)mytargetcomm;
+                    mPLCDriver = (LCCommunication.LCICommDriver)lDriverInstance;
                     mPLCDriver.Initialize("ENG");
                 } catch {
                     LvException lvex = new LvException("");
