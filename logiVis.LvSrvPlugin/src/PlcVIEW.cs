@@ -130,7 +130,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
             //PostDataRequest
             if (pRequest.Direction == LvDataRequest.LvDirection.SEND) {
-                LCCommunication.LCIItem myITem = null;
+                LCCommunication.LCIItem lItem = null;
 
                 // When the name lookup throws, the tag is added to the group instead, so the first
                 // request for a tag subscribes it.
@@ -138,13 +138,13 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     try {
                         lock (mDriverConnectedLock) {
                             if (mDriverConnected)
-                                myITem = mMyGroup.Items.Item(tag.TagName);
+                                lItem = mMyGroup.Items.Item(tag.TagName);
                         }
                     } catch {
                         try {
                             lock (mDriverConnectedLock) {
                                 if (mDriverConnected)
-                                    myITem = mMyGroup.Items.AddItem(tag.TagName);
+                                    lItem = mMyGroup.Items.AddItem(tag.TagName);
                             }
                         } catch (Exception ex) {
                             // The driver refuses the tag: recorded as a failed write.
@@ -155,7 +155,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     
                     try {
                         lock (mDriverConnectedLock) {
-                            if (mDriverConnected && myITem != null) myITem.WriteSync(tag.ValueRaw);
+                            if (mDriverConnected && lItem != null) lItem.WriteSync(tag.ValueRaw);
                         }
                     } catch (Exception ex) {
                         LvException lvex = new LvException(ex.Message);
@@ -170,11 +170,11 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 int lTagCount = pRequest.Tags.Count;
                 int lTagIndex;
 
-                LCCommunication.LCIItem lITem = null;
+                LCCommunication.LCIItem lItem = null;
                 for (lTagIndex = 0; lTagIndex < lTagCount; lTagIndex++) {
                     // Cleared for each tag so a failed lookup does not read through the previous
                     // tag's item.
-                    lITem = null;
+                    lItem = null;
 
                     string lTagName = pRequest.Tags[lTagIndex].TagName;
 
@@ -187,13 +187,13 @@ namespace vellaro.logiVis.LvSrvPlugin {
                         try {
                             lock (mDriverConnectedLock) {
                                 if (mDriverConnected)
-                                    lITem = mMyGroup.Items.Item(lTagName);
+                                    lItem = mMyGroup.Items.Item(lTagName);
                             }
                         } catch {
                             try {
                                 lock (mDriverConnectedLock) {
                                     if (mDriverConnected)
-                                        lITem = mMyGroup.Items.AddItem(lTagName);
+                                        lItem = mMyGroup.Items.AddItem(lTagName);
                                 }
                             } catch {
                                 // The driver refuses the tag: it turns BAD and the later tags are
@@ -214,10 +214,10 @@ namespace vellaro.logiVis.LvSrvPlugin {
                             lock (mDriverConnectedLock) {
                                 // A missing item or a lost connection makes the current tag BAD
                                 // and ends the request early. Later tags are left unchanged.
-                                if (mDriverConnected && lITem != null)
+                                if (mDriverConnected && lItem != null)
 
                                     // use ReadSync
-                                    lITem.ReadSync(ref lValue, ref lTimestamp, ref lQuality, ref lError);
+                                    lItem.ReadSync(ref lValue, ref lTimestamp, ref lQuality, ref lError);
 
                                 else {
                                     FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorInvalidTagID, DateTime.Now, lTagName);
