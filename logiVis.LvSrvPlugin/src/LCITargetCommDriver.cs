@@ -31,8 +31,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
         public override void Initialize() {
             mTargetCommDriver = null;
 
-            string lInitString = InitString;
-            string[] lInitSplit = lInitString.Split('|');
+            string[] lInitSplit = InitString.Split('|');
 
             // InitString must be "ProgID|target", e.g. "A|B" splits into 2 parts. Any other part
             // count raises PluginInitInitStringError. The ProgID may also be a managed type name.

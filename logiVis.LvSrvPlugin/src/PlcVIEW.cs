@@ -36,8 +36,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
         public override void Initialize() {
             mPLCDriver = null;
 
-            string lInitString = InitString;
-            string[] lInitSplit = lInitString.Split('|');
+            string[] lInitSplit = InitString.Split('|');
 
             if (lInitSplit.Length == 2) {
                 //Treiber erzeugen
@@ -104,7 +103,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     // start at 1. With 3 items, index 1 is removed three times.
                     if (mMyGroup != null)
                         for (cntItems = mMyGroup.Items.Count; cntItems >= 1; cntItems--)
-                            mMyGroup.Items.Remove(Convert.ToInt32(1));
+                            mMyGroup.Items.Remove(1);
 
                     mPLCDriver.ItemGroups.RemoveAll();
                     mPLCDriver.Disconnect();
