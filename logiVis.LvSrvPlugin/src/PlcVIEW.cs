@@ -19,7 +19,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
         #region Instanzvariablen
         //Driver
         private LCCommunication.LCICommDriver mPLCDriver = null;
-        private LCCommunication.LCIItemGroup mMyGroup = null;
+        private LCCommunication.LCIItemGroup mItemGroup = null;
         private object mDriverConnectedLock = new object();
         private bool mDriverConnected = false;
         #endregion
@@ -75,7 +75,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 try {
                     // HandleRequest hands requests back untouched while this group is null, so it
                     // must exist before requests arrive.
-                    mMyGroup = mPLCDriver.ItemGroups.Add("VisTags");
+                    mItemGroup = mPLCDriver.ItemGroups.Add("VisTags");
                 } catch {
                     LvException lvex = new LvException("");
                     lvex.DataDict["LvCommError"] = LvCommError.PluginInitCommDrvInitError;
@@ -101,9 +101,9 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     int cntItems;
                     // The loop runs Count times and always removes index 1, which assumes indices
                     // start at 1. With 3 items, index 1 is removed three times.
-                    if (mMyGroup != null)
-                        for (cntItems = mMyGroup.Items.Count; cntItems >= 1; cntItems--)
-                            mMyGroup.Items.Remove(1);
+                    if (mItemGroup != null)
+                        for (cntItems = mItemGroup.Items.Count; cntItems >= 1; cntItems--)
+                            mItemGroup.Items.Remove(1);
 
                     mPLCDriver.ItemGroups.RemoveAll();
                     mPLCDriver.Disconnect();
@@ -114,7 +114,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 // Called after the lock is released, following Disconnect.
                 mPLCDriver.Terminate();
                 // A null group makes later HandleRequest calls hand the request back immediately.
-                mMyGroup = null;
+                mItemGroup = null;
                 mPLCDriver = null;
             } catch (Exception ex) {
                 Trace.WriteLine("logi.cals logi.VIS Communication Driver: Error on terminating plcVIEW-Plugin: " + ex.Message);
@@ -125,7 +125,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
         public override void HandleRequest(LvDataRequest pRequest) {
             // Hands the request back before any tag is touched.
-            if (mMyGroup == null) { RequestHandled(pRequest); return; } // tag subscription group has been removed. CIR has been unloaded.
+            if (mItemGroup == null) { RequestHandled(pRequest); return; } // tag subscription group has been removed. CIR has been unloaded.
 
             //PostDataRequest
             if (pRequest.Direction == LvDataRequest.LvDirection.SEND) {
@@ -137,13 +137,13 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     try {
                         lock (mDriverConnectedLock) {
                             if (mDriverConnected)
-                                lItem = mMyGroup.Items.Item(tag.TagName);
+                                lItem = mItemGroup.Items.Item(tag.TagName);
                         }
                     } catch {
                         try {
                             lock (mDriverConnectedLock) {
                                 if (mDriverConnected)
-                                    lItem = mMyGroup.Items.AddItem(tag.TagName);
+                                    lItem = mItemGroup.Items.AddItem(tag.TagName);
                             }
                         } catch (Exception ex) {
                             // The driver refuses the tag: recorded as a failed write.
@@ -179,20 +179,20 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
                     // Checked again for each tag because Terminate can clear the group while this
                     // loop runs. The tag then gets "N/A" and keeps its quality.
-                    if (mMyGroup == null) { // tag subscription group has been removed. CIR has probably been unloaded.
+                    if (mItemGroup == null) { // tag subscription group has been removed. CIR has probably been unloaded.
                         pRequest.Tags[lTagIndex].ValueRaw = "N/A";
 
                     } else {
                         try {
                             lock (mDriverConnectedLock) {
                                 if (mDriverConnected)
-                                    lItem = mMyGroup.Items.Item(lTagName);
+                                    lItem = mItemGroup.Items.Item(lTagName);
                             }
                         } catch {
                             try {
                                 lock (mDriverConnectedLock) {
                                     if (mDriverConnected)
-                                        lItem = mMyGroup.Items.AddItem(lTagName);
+                                        lItem = mItemGroup.Items.AddItem(lTagName);
                                 }
                             } catch {
                                 // The driver refuses the tag: it turns BAD and the later tags are
