@@ -110,9 +110,8 @@ namespace vellaro.logiVis.Designer.Common
 					// alone.
 					object[] selection = {};
 					selectionService.SetSelectedComponents(selection);
-					object[] selection2 = {Component};
 					// Select only the Component currently being dropped.
-					selection = selection2;
+					selection = new object[] {Component};
 					selectionService.SetSelectedComponents(selection);
 				}
 
