@@ -19,7 +19,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
         #region Instanzvariablen
         //Driver
         private LCCommunication.LCICommDriver mPLCDriver = null;
-        private LCCommunication.LCIItemGroup mMyGroup = null;
+        private LCCommunication.LCIItemGroup mItemGroup = null;
         private object mDriverConnectedLock = new object();
         private bool mDriverConnected = false;
         #endregion
@@ -36,24 +36,23 @@ namespace vellaro.logiVis.LvSrvPlugin {
         public override void Initialize() {
             mPLCDriver = null;
 
-            string lInitString = InitString;
-            string[] lInitSplit = lInitString.Split('|');
+            string[] lInitSplit = InitString.Split('|');
 
             if (lInitSplit.Length == 2) {
                 //Treiber erzeugen
-                Type comprogd;
-                object mytargetcomm;
+                Type lDriverType;
+                object lDriverInstance;
 
                 try {
-                    comprogd = Type.GetType(lInitSplit[0]) ?? Type.GetTypeFromProgID(lInitSplit[0]);
-                    mytargetcomm = Activator.CreateInstance(comprogd);
+                    lDriverType = Type.GetType(lInitSplit[0]) ?? Type.GetTypeFromProgID(lInitSplit[0]);
+                    lDriverInstance = Activator.CreateInstance(lDriverType);
                 } catch {
                     LvException lvex = new LvException(lInitSplit[0]);
                     lvex.DataDict["LvCommError"] = LvCommError.PluginInitComInstError;
                     throw lvex;
                 }
                 try {
-                    mPLCDriver = (LCCommunication.LCICommDriver)mytargetcomm;
+                    mPLCDriver = (LCCommunication.LCICommDriver)lDriverInstance;
                     mPLCDriver.Initialize("ENG");
                 } catch {
                     LvException lvex = new LvException("");
@@ -76,7 +75,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 try {
                     // HandleRequest hands requests back untouched while this group is null, so it
                     // must exist before requests arrive.
-                    mMyGroup = mPLCDriver.ItemGroups.Add("VisTags");
+                    mItemGroup = mPLCDriver.ItemGroups.Add("VisTags");
                 } catch {
                     LvException lvex = new LvException("");
                     lvex.DataDict["LvCommError"] = LvCommError.PluginInitCommDrvInitError;
@@ -102,9 +101,9 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     int cntItems;
                     // The loop runs Count times and always removes index 1, which assumes indices
                     // start at 1. With 3 items, index 1 is removed three times.
-                    if (mMyGroup != null)
-                        for (cntItems = mMyGroup.Items.Count; cntItems >= 1; cntItems--)
-                            mMyGroup.Items.Remove(Convert.ToInt32(1));
+                    if (mItemGroup != null)
+                        for (cntItems = mItemGroup.Items.Count; cntItems >= 1; cntItems--)
+                            mItemGroup.Items.Remove(1);
 
                     mPLCDriver.ItemGroups.RemoveAll();
                     mPLCDriver.Disconnect();
@@ -115,7 +114,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 // Called after the lock is released, following Disconnect.
                 mPLCDriver.Terminate();
                 // A null group makes later HandleRequest calls hand the request back immediately.
-                mMyGroup = null;
+                mItemGroup = null;
                 mPLCDriver = null;
             } catch (Exception ex) {
                 Trace.WriteLine("logi.cals logi.VIS Communication Driver: Error on terminating plcVIEW-Plugin: " + ex.Message);
@@ -126,11 +125,11 @@ namespace vellaro.logiVis.LvSrvPlugin {
 
         public override void HandleRequest(LvDataRequest pRequest) {
             // Hands the request back before any tag is touched.
-            if (mMyGroup == null) { RequestHandled(pRequest); return; } // tag subscription group has been removed. CIR has been unloaded.
+            if (mItemGroup == null) { RequestHandled(pRequest); return; } // tag subscription group has been removed. CIR has been unloaded.
 
             //PostDataRequest
             if (pRequest.Direction == LvDataRequest.LvDirection.SEND) {
-                LCCommunication.LCIItem myITem = null;
+                LCCommunication.LCIItem lItem = null;
 
                 // When the name lookup throws, the tag is added to the group instead, so the first
                 // request for a tag subscribes it.
@@ -138,13 +137,13 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     try {
                         lock (mDriverConnectedLock) {
                             if (mDriverConnected)
-                                myITem = mMyGroup.Items.Item(tag.TagName);
+                                lItem = mItemGroup.Items.Item(tag.TagName);
                         }
                     } catch {
                         try {
                             lock (mDriverConnectedLock) {
                                 if (mDriverConnected)
-                                    myITem = mMyGroup.Items.AddItem(tag.TagName);
+                                    lItem = mItemGroup.Items.AddItem(tag.TagName);
                             }
                         } catch (Exception ex) {
                             // The driver refuses the tag: recorded as a failed write.
@@ -155,7 +154,7 @@ namespace vellaro.logiVis.LvSrvPlugin {
                     
                     try {
                         lock (mDriverConnectedLock) {
-                            if (mDriverConnected && myITem != null) myITem.WriteSync(tag.ValueRaw);
+                            if (mDriverConnected && lItem != null) lItem.WriteSync(tag.ValueRaw);
                         }
                     } catch (Exception ex) {
                         LvException lvex = new LvException(ex.Message);
@@ -170,30 +169,30 @@ namespace vellaro.logiVis.LvSrvPlugin {
                 int lTagCount = pRequest.Tags.Count;
                 int lTagIndex;
 
-                LCCommunication.LCIItem lITem = null;
+                LCCommunication.LCIItem lItem = null;
                 for (lTagIndex = 0; lTagIndex < lTagCount; lTagIndex++) {
                     // Cleared for each tag so a failed lookup does not read through the previous
                     // tag's item.
-                    lITem = null;
+                    lItem = null;
 
                     string lTagName = pRequest.Tags[lTagIndex].TagName;
 
                     // Checked again for each tag because Terminate can clear the group while this
                     // loop runs. The tag then gets "N/A" and keeps its quality.
-                    if (mMyGroup == null) { // tag subscription group has been removed. CIR has probably been unloaded.
+                    if (mItemGroup == null) { // tag subscription group has been removed. CIR has probably been unloaded.
                         pRequest.Tags[lTagIndex].ValueRaw = "N/A";
 
                     } else {
                         try {
                             lock (mDriverConnectedLock) {
                                 if (mDriverConnected)
-                                    lITem = mMyGroup.Items.Item(lTagName);
+                                    lItem = mItemGroup.Items.Item(lTagName);
                             }
                         } catch {
                             try {
                                 lock (mDriverConnectedLock) {
                                     if (mDriverConnected)
-                                        lITem = mMyGroup.Items.AddItem(lTagName);
+                                        lItem = mItemGroup.Items.AddItem(lTagName);
                                 }
                             } catch {
                                 // The driver refuses the tag: it turns BAD and the later tags are
@@ -214,10 +213,10 @@ namespace vellaro.logiVis.LvSrvPlugin {
                             lock (mDriverConnectedLock) {
                                 // A missing item or a lost connection makes the current tag BAD
                                 // and ends the request early. Later tags are left unchanged.
-                                if (mDriverConnected && lITem != null)
+                                if (mDriverConnected && lItem != null)
 
                                     // use ReadSync
-                                    lITem.ReadSync(ref lValue, ref lTimestamp, ref lQuality, ref lError);
+                                    lItem.ReadSync(ref lValue, ref lTimestamp, ref lQuality, ref lError);
 
                                 else {
                                     FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorInvalidTagID, DateTime.Now, lTagName);
