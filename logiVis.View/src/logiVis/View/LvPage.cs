@@ -237,16 +237,16 @@ namespace vellaro.logiVis.View {
                         }
                         if (myProperty.Name == "Controls") {
                            foreach (XmlNode myChildNode in myChild.ChildNodes) {
-                              string myGuid;
-                              string myName;
+                              string myTypeName;
+                              string myComponent;
                               // An unmapped element name aborts the load with
                               // InvalidOperationException, and PageLoaded stays false.
-                              bool myResult = MyLvView.GetMappedType(myChildNode.Name, out myGuid, out myName);
+                              bool myResult = MyLvView.GetMappedType(myChildNode.Name, out myTypeName, out myComponent);
                               if (myResult) {
 
-                                 if (mLogger != null) { mLogger.Log(this.GetType().ToString(), "DEB", "Creating new control (" + myName + ", " + myGuid + ")"); }
-                                 Object myLvControl = MyLvView.CreateObject(myName, myGuid);
-                                 if (mLogger != null) { mLogger.Log(this.GetType().ToString(), "DEB", "Control (" + myName + ", " + myGuid + ") created!"); }
+                                 if (mLogger != null) { mLogger.Log(this.GetType().ToString(), "DEB", "Creating new control (" + myComponent + ", " + myTypeName + ")"); }
+                                 Object myLvControl = MyLvView.CreateObject(myComponent, myTypeName);
+                                 if (mLogger != null) { mLogger.Log(this.GetType().ToString(), "DEB", "Control (" + myComponent + ", " + myTypeName + ") created!"); }
                                  if (myLvControl != null) {
                                     // The resolver is set before LoadControl, so references can be
                                     // resolved while the control reads its XML.
@@ -282,7 +282,7 @@ namespace vellaro.logiVis.View {
                                     }
                                  }
 
-                                 if (mLogger != null) { mLogger.Log(this.GetType().ToString(), "DEB", "Control (" + myName + ", " + myGuid + ") initialized!"); }
+                                 if (mLogger != null) { mLogger.Log(this.GetType().ToString(), "DEB", "Control (" + myComponent + ", " + myTypeName + ") initialized!"); }
 
                               } else {
                                  throw new System.InvalidOperationException(
