@@ -116,9 +116,9 @@ namespace vellaro.LcCommon.LcTools
         /// </summary>
         internal static string GetLogMessage(string pSender, string pSeverity, string pFormat, params object[] pArgs)
         {
-            string dummy = string.Format(CultureInfo.CurrentCulture, "[{0} {1}] {2} :: ",
+            string lPrefix = string.Format(CultureInfo.CurrentCulture, "[{0} {1}] {2} :: ",
                                           DateTime.Now, pSeverity, pSender);
-            return string.Format(CultureInfo.CurrentCulture, dummy + pFormat, pArgs);
+            return string.Format(CultureInfo.CurrentCulture, lPrefix + pFormat, pArgs);
         }
 
         /// <summary>
