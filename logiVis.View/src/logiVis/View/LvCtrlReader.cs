@@ -74,9 +74,9 @@ namespace vellaro.logiVis.View
 					// Values match word characters only, so "{Size=12.5}" sets Size to "12" and
 					// ".5" is ignored.
 					MatchCollection subStrings = structSplitter.Matches(pPropValue);
-					foreach (Match mSubStr in subStrings)
+					foreach (Match lSubStr in subStrings)
 					{
-						SetPropValue(structVal, mSubStr.Result("${Keyword}"), mSubStr.Result("${Value}"));
+						SetPropValue(structVal, lSubStr.Result("${Keyword}"), lSubStr.Result("${Value}"));
 					}
 					
 					// apply all new settings on struct

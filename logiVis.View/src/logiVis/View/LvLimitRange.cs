@@ -101,13 +101,13 @@ namespace vellaro.logiVis.View
         /// The bounds are inclusive: with Min 0 and Max 100, 100 passes and 100.1 fails. Conversion
         /// uses the current culture. Null, unconvertible values and NaN return false.
         /// </summary>
-        internal bool CheckValue(object lVal)
+        internal bool CheckValue(object pValue)
         {
             try
             {
-                double nVal = (double)Convert.ChangeType(lVal, typeof(double), null);
-                if (nVal >= Min
-                    && nVal <= Max)
+                double lValue = (double)Convert.ChangeType(pValue, typeof(double), null);
+                if (lValue >= Min
+                    && lValue <= Max)
                     return true;
             }
             catch

@@ -1112,17 +1112,17 @@ namespace vellaro.logiVis.View
         {
             if (mTreeView.SelectedNode != null)
             {
-                ContextMenu pMenu = new ContextMenu();
-                pMenu.MenuItems.Add(Properties.Resources.MenuOpenFaultRecorder, new EventHandler(displayFaultStoreToolStripMenuItem_Click));
-                pMenu.MenuItems.Add(Properties.Resources.MenuLogin, new EventHandler(LoginMenuItem_Click));
+                ContextMenu menu = new ContextMenu();
+                menu.MenuItems.Add(Properties.Resources.MenuOpenFaultRecorder, new EventHandler(displayFaultStoreToolStripMenuItem_Click));
+                menu.MenuItems.Add(Properties.Resources.MenuLogin, new EventHandler(LoginMenuItem_Click));
                 if (mCurrentLoggedUser != null)
                 {
-                    pMenu.MenuItems.Add(
+                    menu.MenuItems.Add(
                         String.Format(CultureInfo.CurrentCulture, Properties.Resources.MenuLogout, mCurrentLoggedUser),
                         new EventHandler(LogoutMenuItem_Click)
                         );
                 }
-                pMenu.Show(pParent, pLocation);
+                menu.Show(pParent, pLocation);
             }
         }
 
