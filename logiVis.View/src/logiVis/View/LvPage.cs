@@ -446,7 +446,7 @@ namespace vellaro.logiVis.View {
 
       #region --- Helper and Resolvers ---
 
-      #region ILvRefLocator Members
+      #region ILvRefResolver Members
       /// <summary>
       /// The control argument is ignored.
       /// </summary>
@@ -507,7 +507,7 @@ namespace vellaro.logiVis.View {
          //Not implemented
          return null;
       }
-      #endregion ILvRefLocator Members
+      #endregion ILvRefResolver Members
 
 
       #endregion /Helper and Resolvers
