@@ -93,8 +93,8 @@ namespace vellaro.logiVis.View {
                      // Integer division plus one tile, so the last tile overhangs and is clipped.
                      // For example, width 500 with a 120 px image gives 4 + 1 = 5 columns covering
                      // 600 px.
-                     int myHorizCount = Convert.ToInt32(Width / BackgroundImagePage.Bitmap.Width) + 1;
-                     int myVertCount = Convert.ToInt32(Height / BackgroundImagePage.Bitmap.Height) + 1;
+                     int myHorizCount = Width / BackgroundImagePage.Bitmap.Width + 1;
+                     int myVertCount = Height / BackgroundImagePage.Bitmap.Height + 1;
                      for (int iY = 0; iY < myVertCount; iY++) {
                         for (int iX = 0; iX < myHorizCount; iX++) {
                            myImageDest =
