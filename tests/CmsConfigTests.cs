@@ -7,7 +7,7 @@ using Xunit;
 
 namespace vellaro.logiVis.Tests
 {
-    // Issue 8: the CMS configuration classes (008) read and write their documents through XmlSerializer.
+    // The CMS configuration classes (velleNex.Config) read and write their documents through XmlSerializer.
     public class CmsConfigTests
     {
         private static T Read<T>(string xml) => (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));

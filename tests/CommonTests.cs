@@ -6,7 +6,7 @@ using Xunit;
 namespace vellaro.logiVis.Tests
 {
     /// <summary>
-    /// Issue 19: the picture helpers of logiVis.Common (001).
+    /// The picture helpers of logiVis.Common.
     /// </summary>
     public class CommonTests
     {

@@ -20,7 +20,7 @@ using Xunit;
 namespace vellaro.logiVis.Tests
 {
     /// <summary>
-    /// The ControlLib controls (007) on a page as the viewer runs them: LvPage reads the page XML,
+    /// The ControlLib controls on a page as the viewer runs them: LvPage reads the page XML,
     /// creates each control from the shipped control mapping, wraps it in an LvCtrlWrapper and sets
     /// its properties through LvCtrlReader; the tag views are registered as ShowPage does, against
     /// an in-memory server plug-in loaded from a server mapping.

@@ -15,7 +15,7 @@ using Xunit;
 namespace vellaro.logiVis.Tests
 {
     /// <summary>
-    /// Issue 3: the runtime controls (004) as a project's pages create them through the control
+    /// The runtime controls (logiVis.Controls) as a project's pages create them through the control
     /// mapping, fed with values through ValueChanged/UpdateView; writes go through LvView.SetTagValue
     /// and the data manager to an in-memory server (ControlLibTests.MemoryServer).
     /// </summary>

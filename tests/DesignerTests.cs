@@ -14,7 +14,7 @@ using Xunit;
 namespace vellaro.logiVis.Tests
 {
     /// <summary>
-    /// The ControlLib designers (006, 007) hosted as the forms designer hosts them: a DesignSurface with a
+    /// The ControlLib designers hosted as the forms designer hosts them: a DesignSurface with a
     /// Form root, each control created through the IDesignerHost, drag and drop switched on, and a tag
     /// dropped as DragEnter/DragOver (KeyState 1 left, 2 right) and DragDrop raised on the control.
     /// </summary>

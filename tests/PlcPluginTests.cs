@@ -15,7 +15,7 @@ using Xunit;
 namespace vellaro.logiVis.Tests
 {
     /// <summary>
-    /// The PLC plug-ins (005) as the data manager creates them from a server mapping file, over the
+    /// The PLC plug-ins (logiVis.LvSrvPlugin) as the data manager creates them from a server mapping file, over the
     /// in-memory stand-ins of their driver libraries. Each test opens and closes a view on the data
     /// manager, as LvView does.
     /// </summary>

@@ -15,7 +15,7 @@ using Xunit;
 namespace vellaro.logiVis.Tests
 {
     /// <summary>
-    /// Issue 2: the viewer joined as Viewer/Program.cs does (form, docked LvView, control mapping,
+    /// The viewer joined as Viewer/Program.cs does (form, docked LvView, control mapping,
     /// options, project as a full path) on the example; then project loading, tag conversion and
     /// logging parameters.
     /// </summary>

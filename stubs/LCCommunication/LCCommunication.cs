@@ -1,5 +1,5 @@
 // Stands in for the COM library LCCommunication (PLC communication driver), with only the members
-// that the PlcVIEW plug-in (005) calls. A PLC's variables are kept in memory, one store per connect
+// that the PlcVIEW plug-in (logiVis.LvSrvPlugin) calls. A PLC's variables are kept in memory, one store per connect
 // target: a write stores the value, a read returns it with good quality, an item never written
 // reads as bad quality. Connect attaches the target's store, Disconnect and Terminate detach it.
 using System;

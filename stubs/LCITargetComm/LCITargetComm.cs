@@ -1,5 +1,5 @@
 // Stands in for the COM library LCITargetComm (PLC target communication), with only the members
-// that the LCITargetCommDriver plug-in (005) calls. A PLC's variables are kept in memory, one store
+// that the LCITargetCommDriver plug-in (logiVis.LvSrvPlugin) calls. A PLC's variables are kept in memory, one store
 // per connect target: SetValue stores the value, GetValue returns it, a variable never written
 // reads as null (the plug-in then shows bad quality). Connect attaches the target's store,
 // Disconnect detaches it; reads and writes while disconnected throw.
