@@ -128,7 +128,7 @@ namespace vellaro.logiVis.Controls
             try
             {
                 // Any conversion failure keeps the current image and returns Incomplete.
-                dValueAct = (double)LvTag.ConvertValue(((LvTagBase)pTag).ValueRaw, LvTag.LvValueType.DOUBLE);
+                dValueAct = (double)LvTag.ConvertValue(pTag.ValueRaw, LvTag.LvValueType.DOUBLE);
                 iValue = (int)dValueAct;
                 ShowImage(iValue);
             }

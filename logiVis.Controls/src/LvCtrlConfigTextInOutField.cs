@@ -101,7 +101,7 @@ namespace vellaro.logiVis.Controls
         {
             try
             {
-                mOutLbl.Text = LvCtrlBase.GetFormattedString((LvTagBase)pTag, this.FormatString);
+                mOutLbl.Text = LvCtrlBase.GetFormattedString(pTag, this.FormatString);
             }
             catch
             {

@@ -106,7 +106,7 @@ namespace vellaro.logiVis.Controls
             {
                 // The raw value is converted to a double, then truncated to int for the colour
                 // lookup. Any failure returns Incomplete and keeps the current colour.
-                dValue = (double)LvTag.ConvertValue(((LvTagBase)pTag).ValueRaw, LvTag.LvValueType.DOUBLE);
+                dValue = (double)LvTag.ConvertValue(pTag.ValueRaw, LvTag.LvValueType.DOUBLE);
                 iValue = (int)dValue;
                 // The brush is replaced and a repaint requested only when the colour actually
                 // changes, so repeated equal values cause no redraw.

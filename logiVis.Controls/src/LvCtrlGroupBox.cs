@@ -143,9 +143,9 @@ namespace vellaro.logiVis.Controls
             // from 4 + 53 = 57.
             e.Graphics.DrawLine(mPen, Width - 1, Height, Width - 1, mBorderDistance);
             //left from text
-            e.Graphics.DrawLine(mPen, 0, mBorderDistance, Convert.ToInt32(mBorderDistance - 3), mBorderDistance);
+            e.Graphics.DrawLine(mPen, 0, mBorderDistance, mBorderDistance - 3, mBorderDistance);
             //right from text
-            e.Graphics.DrawLine(mPen, Convert.ToInt32(mBorderDistance - 3) + Convert.ToInt32(textPainted.Width + 3), mBorderDistance, Width, mBorderDistance);
+            e.Graphics.DrawLine(mPen, mBorderDistance - 3 + Convert.ToInt32(textPainted.Width + 3), mBorderDistance, Width, mBorderDistance);
 
             //Draw the text
             e.Graphics.DrawString(mText, mFont, mSolidBrushText, mBorderDistance, 0);
