@@ -298,8 +298,7 @@ namespace vellaro.logiVis.Controls
                     if (LvDynImage.ReadDynImage(parzone, out imgMin, out imgMax, out imgPath))
                     {
                         // Image paths are resolved against the project's ProjURLBase.
-                        LvDynImage tmpDynImg = new LvDynImage(imgMin, imgMax, imgPath, MyLvView().ProjURLBase, mControlHost);
-                        ImgList.Add(tmpDynImg);
+                        ImgList.Add(new LvDynImage(imgMin, imgMax, imgPath, MyLvView().ProjURLBase, mControlHost));
                     }
                 }
             }

@@ -297,8 +297,7 @@ namespace vellaro.logiVis.Controls
               if (mRadioBtnList[n].Location.Y + mRadioBtnList[n].Height > e.Y)
               {
                 ChangRadioButtonState(n);
-                RadioButton radio = mRadioBtnList[n];
-                SetNewValue(radio.Tag);
+                SetNewValue(mRadioBtnList[n].Tag);
               }
             }
           }

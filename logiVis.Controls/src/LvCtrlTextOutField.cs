@@ -68,9 +68,8 @@ namespace vellaro.logiVis.Controls
 
                     int lVal = (int)lValue;
 					Color lDynColor;
-					bool lGetDynColor = GetDynColor(lVal, out lDynColor);
 					// When no colour matches, BackColor keeps whatever it was before.
-					if (lGetDynColor)
+					if (GetDynColor(lVal, out lDynColor))
 					{
 						this.BackColor = lDynColor;
 					}
