@@ -268,11 +268,11 @@ namespace vellaro.logiVis.Controls
         private void OnNextFrame(object o, EventArgs e)
         {
 
-            vellaro.logiVis.Common.AnimateEventArgs argv = e as vellaro.logiVis.Common.AnimateEventArgs;
+            vellaro.logiVis.Common.AnimateEventArgs lAnimateArgs = e as vellaro.logiVis.Common.AnimateEventArgs;
             // Frame events for any other image, such as one no longer shown, are ignored. They
             // come on the animation thread, so a throw here would end the program.
             LvBitmap lBitmap = BitmapToDraw;
-            if ((argv == null) || (lBitmap == null) || (argv.Img != lBitmap.Bitmap))
+            if ((lAnimateArgs == null) || (lBitmap == null) || (lAnimateArgs.Img != lBitmap.Bitmap))
             {
                 return;
             }
@@ -289,13 +289,13 @@ namespace vellaro.logiVis.Controls
 
                 // read images
                 //
-                foreach (XmlNode parzone in childNodes)
+                foreach (XmlNode lImageNode in childNodes)
                 {
                     // Entries for which ReadDynImage returns false are skipped without notice.
                     int imgMax = 0;
                     int imgMin = 0;
                     string imgPath = null;
-                    if (LvDynImage.ReadDynImage(parzone, out imgMin, out imgMax, out imgPath))
+                    if (LvDynImage.ReadDynImage(lImageNode, out imgMin, out imgMax, out imgPath))
                     {
                         // Image paths are resolved against the project's ProjURLBase.
                         ImgList.Add(new LvDynImage(imgMin, imgMax, imgPath, MyLvView().ProjURLBase, mControlHost));
