@@ -177,7 +177,7 @@ namespace vellaro.logiVis.Controls
     /// <summary>
     /// Press values are always written at once; only release values can be delayed.
     /// </summary>
-    private void SetValue(String pValue, bool pSendValue)
+    private void SetValue(String pValue, bool pPressed)
     {
       if ( (pValue == null) || (pValue == ""))
       {
@@ -185,7 +185,7 @@ namespace vellaro.logiVis.Controls
       }
       // The delay is in milliseconds. For example, 500 sends the release value about half a second
       // after release.
-      if (!pSendValue && mReleasedValueDelay > 0)
+      if (!pPressed && mReleasedValueDelay > 0)
       {
         // Only one pending value is kept. A second release before the first tick overwrites it,
         // the first tick sends the latest value, and later ticks find null.
