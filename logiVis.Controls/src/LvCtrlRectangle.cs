@@ -177,12 +177,12 @@ namespace vellaro.logiVis.Controls
         /// </summary>
         private void Draw3DBorder(Graphics g)
         {
-            int boardThickness = (int)Pens.White.Width;
+            int lPenWidth = (int)Pens.White.Width;
 
-            g.DrawLine(System.Drawing.Pens.DarkGray, new Point(ClientRectangle.Left, ClientRectangle.Top), new Point(ClientRectangle.Width - boardThickness, ClientRectangle.Top));
-            g.DrawLine(System.Drawing.Pens.DarkGray, new Point(ClientRectangle.Left, ClientRectangle.Top), new Point(ClientRectangle.Left, ClientRectangle.Height - boardThickness));
-            g.DrawLine(System.Drawing.Pens.White, new Point(ClientRectangle.Left, ClientRectangle.Height - boardThickness), new Point(ClientRectangle.Width - boardThickness, ClientRectangle.Height - boardThickness));
-            g.DrawLine(System.Drawing.Pens.White, new Point(ClientRectangle.Width - boardThickness, ClientRectangle.Top), new Point(ClientRectangle.Width - boardThickness, ClientRectangle.Height - boardThickness));
+            g.DrawLine(System.Drawing.Pens.DarkGray, new Point(ClientRectangle.Left, ClientRectangle.Top), new Point(ClientRectangle.Width - lPenWidth, ClientRectangle.Top));
+            g.DrawLine(System.Drawing.Pens.DarkGray, new Point(ClientRectangle.Left, ClientRectangle.Top), new Point(ClientRectangle.Left, ClientRectangle.Height - lPenWidth));
+            g.DrawLine(System.Drawing.Pens.White, new Point(ClientRectangle.Left, ClientRectangle.Height - lPenWidth), new Point(ClientRectangle.Width - lPenWidth, ClientRectangle.Height - lPenWidth));
+            g.DrawLine(System.Drawing.Pens.White, new Point(ClientRectangle.Width - lPenWidth, ClientRectangle.Top), new Point(ClientRectangle.Width - lPenWidth, ClientRectangle.Height - lPenWidth));
         }
     }
  }
