@@ -252,7 +252,7 @@ namespace vellaro.logiVis.Controls
     }
     internal void DrawRadioButton(RadioButton pRadioButton, PaintEventArgs pPaintEventArgs)
     {
-      SizeF textRect = pPaintEventArgs.Graphics.MeasureString(pRadioButton.Text, Font);
+      SizeF lTextSize = pPaintEventArgs.Graphics.MeasureString(pRadioButton.Text, Font);
       Bitmap radioBitMap = null;
 
       if (pRadioButton.Checked)
@@ -269,9 +269,9 @@ namespace vellaro.logiVis.Controls
 
       // Text starts 3 pixels right of the glyph. It is centred when it fits the item height and
       // top-aligned otherwise.
-      if (textRect.Height < pRadioButton.Height)
+      if (lTextSize.Height < pRadioButton.Height)
       {
-        pPaintEventArgs.Graphics.DrawString(pRadioButton.Text, Font, new System.Drawing.SolidBrush(pRadioButton.ForeColor), pRadioButton.Location.X + mRadioButtonSize.Width + 3, pRadioButton.Location.Y + ((pRadioButton.Height - textRect.Height) / 2));
+        pPaintEventArgs.Graphics.DrawString(pRadioButton.Text, Font, new System.Drawing.SolidBrush(pRadioButton.ForeColor), pRadioButton.Location.X + mRadioButtonSize.Width + 3, pRadioButton.Location.Y + ((pRadioButton.Height - lTextSize.Height) / 2));
       }
       else
       {
