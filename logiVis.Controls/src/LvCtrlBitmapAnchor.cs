@@ -128,7 +128,7 @@ namespace vellaro.logiVis.Controls
             try
             {
                 // Any conversion failure keeps the current image and returns Incomplete.
-                dValueAct = (double)LvTag.ConvertValue(((LvTagBase)pTag).ValueRaw, LvTag.LvValueType.DOUBLE);
+                dValueAct = (double)LvTag.ConvertValue(pTag.ValueRaw, LvTag.LvValueType.DOUBLE);
                 iValue = (int)dValueAct;
                 ShowImage(iValue);
             }
@@ -268,11 +268,11 @@ namespace vellaro.logiVis.Controls
         private void OnNextFrame(object o, EventArgs e)
         {
 
-            vellaro.logiVis.Common.AnimateEventArgs argv = e as vellaro.logiVis.Common.AnimateEventArgs;
+            vellaro.logiVis.Common.AnimateEventArgs lAnimateArgs = e as vellaro.logiVis.Common.AnimateEventArgs;
             // Frame events for any other image, such as one no longer shown, are ignored. They
             // come on the animation thread, so a throw here would end the program.
             LvBitmap lBitmap = BitmapToDraw;
-            if ((argv == null) || (lBitmap == null) || (argv.Img != lBitmap.Bitmap))
+            if ((lAnimateArgs == null) || (lBitmap == null) || (lAnimateArgs.Img != lBitmap.Bitmap))
             {
                 return;
             }
@@ -289,17 +289,16 @@ namespace vellaro.logiVis.Controls
 
                 // read images
                 //
-                foreach (XmlNode parzone in childNodes)
+                foreach (XmlNode lImageNode in childNodes)
                 {
                     // Entries for which ReadDynImage returns false are skipped without notice.
                     int imgMax = 0;
                     int imgMin = 0;
                     string imgPath = null;
-                    if (LvDynImage.ReadDynImage(parzone, out imgMin, out imgMax, out imgPath))
+                    if (LvDynImage.ReadDynImage(lImageNode, out imgMin, out imgMax, out imgPath))
                     {
                         // Image paths are resolved against the project's ProjURLBase.
-                        LvDynImage tmpDynImg = new LvDynImage(imgMin, imgMax, imgPath, MyLvView().ProjURLBase, mControlHost);
-                        ImgList.Add(tmpDynImg);
+                        ImgList.Add(new LvDynImage(imgMin, imgMax, imgPath, MyLvView().ProjURLBase, mControlHost));
                     }
                 }
             }
