@@ -34,7 +34,7 @@ namespace vellaro.logiVis.ControlLib
 		#region Properties
 
 		[
-		Editor(typeof(LvProgrssBarFilenameEditor), typeof(System.Drawing.Design.UITypeEditor)),
+		Editor(typeof(LvProgressBarFilenameEditor), typeof(System.Drawing.Design.UITypeEditor)),
 		Category("Bar"),
 		]
 		public string BarPicture

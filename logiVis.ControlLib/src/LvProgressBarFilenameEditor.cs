@@ -11,7 +11,7 @@ namespace vellaro.logiVis.ControlLib
 	/// through the property descriptor; the setter passes it through the reference resolver and
 	/// the picture reloads.
 	/// </summary>
-	public class LvProgrssBarFilenameEditor : FileNameEditor
+	public class LvProgressBarFilenameEditor : FileNameEditor
 	{
 
 		public static BitmapAnchorImage mLastImage;
