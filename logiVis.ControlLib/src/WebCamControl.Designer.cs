@@ -38,7 +38,7 @@ namespace vellaro.logiVis.ControlLib
             this.mButtonUR = new System.Windows.Forms.Button();
             this.mButtonPositHome = new System.Windows.Forms.Button();
             this.mButtonU = new System.Windows.Forms.Button();
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
+            this.mRepeatTimer = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             // 
             // mButtonR
@@ -140,10 +140,10 @@ namespace vellaro.logiVis.ControlLib
             this.mButtonU.MouseDown += new System.Windows.Forms.MouseEventHandler(this.mButtonU_MouseDown);
             this.mButtonU.MouseUp += new System.Windows.Forms.MouseEventHandler(this.mButton_MouseUp);
             // 
-            // timer1
+            // mRepeatTimer
             // 
-            this.timer1.Interval = 1000;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.mRepeatTimer.Interval = 1000;
+            this.mRepeatTimer.Tick += new System.EventHandler(this.mRepeatTimer_Tick);
             // 
             // WebCamControl
             // 
@@ -186,6 +186,6 @@ namespace vellaro.logiVis.ControlLib
         private System.Windows.Forms.Button mButtonDL;
         private System.Windows.Forms.Button mButtonDR;
         private System.Windows.Forms.Button mButtonPositHome;
-        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.Timer mRepeatTimer;
     }
 }

@@ -302,56 +302,56 @@ namespace vellaro.logiVis.ControlLib
         {
             MoveCam(ControlDirection.L);
             mControlDirection = ControlDirection.L;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonDR_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.DR);
             mControlDirection = ControlDirection.DR;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonUR_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.UR);
             mControlDirection = ControlDirection.UR;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonDL_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.DL);
             mControlDirection = ControlDirection.DL;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonUL_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.UL);
             mControlDirection = ControlDirection.UL;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonR_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.R);
             mControlDirection = ControlDirection.R;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonD_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.D);
             mControlDirection = ControlDirection.D;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonU_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.U);
             mControlDirection = ControlDirection.U;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace vellaro.logiVis.ControlLib
         /// </summary>
         private void mButton_MouseUp(object sender, MouseEventArgs e)
         {
-            timer1.Enabled = false;
+            mRepeatTimer.Enabled = false;
             mControlDirection = ControlDirection.None;
         }
 
@@ -436,7 +436,7 @@ namespace vellaro.logiVis.ControlLib
         /// <summary>
         /// Resends the direction that is currently held. None, set on release, sends nothing.
         /// </summary>
-        private void timer1_Tick(object sender, EventArgs e)
+        private void mRepeatTimer_Tick(object sender, EventArgs e)
         {
                 switch (mControlDirection)
                 {   
