@@ -386,14 +386,14 @@ namespace vellaro.logiVis.ControlLib
         /// </summary>
         private void ResizeControl()
         {
-            int lBtnBorderX = 6;
-            int lBtnBorderY = 3;
-            int lBtnWidth = ((this.Width - 2 * lBtnBorderX - 2 * lBtnBorderY) / 3);
-            int lBtnHeight = ((this.Height - 2 * lBtnBorderY - 2 * lBtnBorderX) / 3);
-            int lCol2 = lBtnWidth + lBtnBorderX + lBtnBorderY;
-            int lCol3 = 2 * lBtnWidth + 2 * lBtnBorderX + lBtnBorderY;
-            int lRow2 = lBtnHeight + lBtnBorderX + lBtnBorderY;
-            int lRow3 = 2 * lBtnHeight + 2 * lBtnBorderX + lBtnBorderY;
+            int lBtnGap = 6;
+            int lBtnMargin = 3;
+            int lBtnWidth = ((this.Width - 2 * lBtnGap - 2 * lBtnMargin) / 3);
+            int lBtnHeight = ((this.Height - 2 * lBtnMargin - 2 * lBtnGap) / 3);
+            int lCol2 = lBtnWidth + lBtnGap + lBtnMargin;
+            int lCol3 = 2 * lBtnWidth + 2 * lBtnGap + lBtnMargin;
+            int lRow2 = lBtnHeight + lBtnGap + lBtnMargin;
+            int lRow3 = 2 * lBtnHeight + 2 * lBtnGap + lBtnMargin;
 
             // mButtonUL only gets a size here. Its position stays where the designer put it, at
             // (3,3), which is the first column and row.
@@ -402,11 +402,11 @@ namespace vellaro.logiVis.ControlLib
 
             mButtonU.Width = lBtnWidth;
             mButtonU.Height = lBtnHeight;
-            mButtonU.Location = new System.Drawing.Point(lCol2, lBtnBorderY);
+            mButtonU.Location = new System.Drawing.Point(lCol2, lBtnMargin);
 
             mButtonUR.Width = lBtnWidth;
             mButtonUR.Height = lBtnHeight;
-            mButtonUR.Location = new System.Drawing.Point(lCol3, lBtnBorderY);
+            mButtonUR.Location = new System.Drawing.Point(lCol3, lBtnMargin);
 
             mButtonR.Width = lBtnWidth;
             mButtonR.Height = lBtnHeight;
@@ -414,11 +414,11 @@ namespace vellaro.logiVis.ControlLib
 
             mButtonL.Width = lBtnWidth;
             mButtonL.Height = lBtnHeight;
-            mButtonL.Location = new System.Drawing.Point(lBtnBorderY, lRow2);
+            mButtonL.Location = new System.Drawing.Point(lBtnMargin, lRow2);
 
             mButtonDL.Width = lBtnWidth;
             mButtonDL.Height = lBtnHeight;
-            mButtonDL.Location = new System.Drawing.Point(lBtnBorderY, lRow3);
+            mButtonDL.Location = new System.Drawing.Point(lBtnMargin, lRow3);
 
             mButtonD.Width = lBtnWidth;
             mButtonD.Height = lBtnHeight;
