@@ -314,49 +314,49 @@ namespace vellaro.logiVis.ControlLib
         {
             // Each entry has the form "category@name@type". The order added here is the order of
             // the uncategorised menu items. Names not found on the runtime type are left out.
-            List<string> mSupportedDynProp = new List<string>();
+            List<string> lSupportedDynProps = new List<string>();
 
             string sProp = GetPropertyInfo(GetType(), "Width");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Height");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Top");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Left");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Right");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Bottom");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Visible");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Enabled");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
-            return mSupportedDynProp;
+            return lSupportedDynProps;
         }
 
         /// <summary>
