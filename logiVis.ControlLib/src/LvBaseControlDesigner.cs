@@ -107,14 +107,14 @@ namespace vellaro.logiVis.ControlLib
             {
                 mBaseControl = ((ComponentDesigner)this).Component as LvBaseControl;
                 object _data = de.Data.GetData(typeof(DragConnectionData));
-                DragConnectionData _dropData = _data as DragConnectionData;
+                DragConnectionData lDropData = _data as DragConnectionData;
                 // Only the right button opens the binding menu; any other drop, including a drop
                 // with a modifier key held, goes to the default handling.
                 switch (mMouseButton)
                 {
                     case MouseButtons.Right:
                         // viene mostrato il context menu per la definizione delle proprietà da trattare dinamicamente
-                        mBaseControl.SetDragConnectionData(_dropData);
+                        mBaseControl.SetDragConnectionData(lDropData);
                         mBaseControl.ShowContextMenu();
                         break;
                     default:

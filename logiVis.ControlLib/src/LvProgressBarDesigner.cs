@@ -96,9 +96,9 @@ namespace vellaro.logiVis.ControlLib
 
 		#region Designer connection/data exchange
 
-		protected override void OnDragDrop(DragEventArgs lDragEventArgs)
+		protected override void OnDragDrop(DragEventArgs pDragEventArgs)
 		{
-			mDragEventArgs = lDragEventArgs;
+			mDragEventArgs = pDragEventArgs;
 
 			try
 			{

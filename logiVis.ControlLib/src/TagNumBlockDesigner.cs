@@ -90,16 +90,16 @@ namespace vellaro.logiVis.ControlLib
                         lPropertyDescriptor.SetValue(Component, ldata.ItemType);
                     }
                 }
-                ISelectionService ss_collection = GetService(typeof(ISelectionService)) as ISelectionService;
-                if (ss_collection != null)
+                ISelectionService lSelectionService = GetService(typeof(ISelectionService)) as ISelectionService;
+                if (lSelectionService != null)
                 {
                     // Select nothing (so that we can select again).
                     object[] objects = new object[0];
-                    ss_collection.SetSelectedComponents(objects);
+                    lSelectionService.SetSelectedComponents(objects);
                     // Select the component that owns this designer.
                     objects = new object[1];
                     objects[0] = Component;
-                    ss_collection.SetSelectedComponents(objects);
+                    lSelectionService.SetSelectedComponents(objects);
                 }
                 lTransaction.Commit();
                 EndFlashing();

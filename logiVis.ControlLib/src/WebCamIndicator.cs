@@ -242,9 +242,9 @@ namespace vellaro.logiVis.ControlLib
                 // started and when a frame comes after the period. For example, with RefreshRate
                 // 500 and a frame arriving 120 ms after start, the stream stops, sleeps 380 ms and
                 // starts again.
-                TimeSpan mTS = mDTEnd - mDTStart;
+                TimeSpan lElapsed = mDTEnd - mDTStart;
 
-                if (mTS.TotalMilliseconds < this.RefreshRate)
+                if (lElapsed.TotalMilliseconds < this.RefreshRate)
                 {
                     mStream.Stop();
                     // The remainder is always positive here because the elapsed time was checked
