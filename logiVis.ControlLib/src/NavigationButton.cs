@@ -229,12 +229,12 @@ namespace vellaro.logiVis.ControlLib
         /// The transparent background is cut from the container at this control's position and
         /// size, so resizing and moving both need a repaint.
         /// </summary>
-        private void BitmapButton_Resize(object sender, System.EventArgs e)
+        private void NavigationButton_Resize(object sender, System.EventArgs e)
         {
             this.Invalidate();
         }
 
-        private void BitmapButton_Move(object sender, System.EventArgs e)
+        private void NavigationButton_Move(object sender, System.EventArgs e)
         {
             this.Invalidate();
         }
@@ -443,8 +443,8 @@ namespace vellaro.logiVis.ControlLib
 
             this.Controls.Add(this.mButton);
 
-            this.Resize += new System.EventHandler(this.BitmapButton_Resize);
-            this.Move += new EventHandler(this.BitmapButton_Move);
+            this.Resize += new System.EventHandler(this.NavigationButton_Resize);
+            this.Move += new EventHandler(this.NavigationButton_Move);
 
             this.ResumeLayout(false);
 
