@@ -292,13 +292,13 @@ namespace vellaro.logiVis.ControlLib
                 CollDynProperties lCollDynProperties = (CollDynProperties)this.collectionArrayList[i];
                 // The enum is converted by name, so LvAccessRights needs a member named like each
                 // xhmiAccessRights value; otherwise Enum.Parse throws.
-                lLvTag.AccessRights = (LvTagBase.LvAccessRights)Enum.Parse(typeof(LvTagBase.LvAccessRights), ((xhmiAccessRights)lCollDynProperties.AccessRights).ToString());
+                lLvTag.AccessRights = (LvTagBase.LvAccessRights)Enum.Parse(typeof(LvTagBase.LvAccessRights), lCollDynProperties.AccessRights.ToString());
                 lLvTag.TagName = lCollDynProperties.ItemName;
                 lLvTag.ScanRate = lCollDynProperties.ScanRate;
                 lLvTag.SrvName = lCollDynProperties.ServerName;
                 // Converted by name in the same way, so every xhmiItemType name must exist in
                 // LvValueType.
-                lLvTag.TagType = (LvTagBase.LvValueType)Enum.Parse(typeof(LvTagBase.LvValueType), ((xhmiItemType)lCollDynProperties.ItemType).ToString());
+                lLvTag.TagType = (LvTagBase.LvValueType)Enum.Parse(typeof(LvTagBase.LvValueType), lCollDynProperties.ItemType.ToString());
                 pTags.Add(lLvTag);
                 mDynTags.Add(lLvTag);
             }

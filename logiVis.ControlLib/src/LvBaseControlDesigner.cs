@@ -41,7 +41,7 @@ namespace vellaro.logiVis.ControlLib
         {
             // The designer receives its component only after construction, so this may still be
             // null; the drag handlers read it again before use.
-            mBaseControl = ((ComponentDesigner)this).Component as LvBaseControl;
+            mBaseControl = this.Component as LvBaseControl;
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace vellaro.logiVis.ControlLib
             // timer starts so that a value already toggled by a tick is never saved.
             if (!mFlashEnabled)
             {
-                mBaseControl = ((ComponentDesigner)this).Component as LvBaseControl;
+                mBaseControl = this.Component as LvBaseControl;
                 mFlashEnabled = true;
                 mOriginalBorderStyle = mBaseControl.BorderStyle;
                 mBaseControl.StartFlashTimer();
@@ -105,7 +105,7 @@ namespace vellaro.logiVis.ControlLib
         {
             try
             {
-                mBaseControl = ((ComponentDesigner)this).Component as LvBaseControl;
+                mBaseControl = this.Component as LvBaseControl;
                 object _data = de.Data.GetData(typeof(DragConnectionData));
                 DragConnectionData lDropData = _data as DragConnectionData;
                 // Only the right button opens the binding menu; any other drop, including a drop

@@ -218,7 +218,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			get { return mServerName; }
 			set { 
-				mServerName = (string) value;
+				mServerName = value;
 			}
 		}
 
@@ -228,7 +228,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			get { return mItemName; }
 			set { 
-				mItemName = (string) value;
+				mItemName = value;
 			}
 		}
 
@@ -254,11 +254,11 @@ namespace vellaro.logiVis.ControlLib
 			{
 				if ((pValue & (1 << i)) != 0)
 				{
-					mCheckBoxes[(int) i] = true;
+					mCheckBoxes[i] = true;
 				}
 				else						   
 				{							   
-					mCheckBoxes[(int) i] = false;
+					mCheckBoxes[i] = false;
 				}
 			}
 			// The text is only refreshed while ShowData is on. Turning it on later shows the text

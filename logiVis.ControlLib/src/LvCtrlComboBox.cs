@@ -502,7 +502,7 @@ namespace vellaro.logiVis.ControlLib
 
             for (loopCounter = 0; loopCounter < Items.Count; loopCounter++)
             {
-                ComboBoxItem vLocalItem = (ComboBoxItem)Items[loopCounter];
+                ComboBoxItem vLocalItem = Items[loopCounter];
 
                 if (pDataTag.ValueRaw.ToString() == vLocalItem.ItemValue)
                 {
@@ -545,7 +545,7 @@ namespace vellaro.logiVis.ControlLib
 				mSelectedIndex = mComboBox.SelectedIndex;
 				DataChangedEventHandler loops = mListeners;
 				// Sends ItemValue, not the displayed ItemName.
-				object lNewItemValue = ((ComboBoxItem)Items[mComboBox.SelectedIndex]).ItemValue;
+				object lNewItemValue = Items[mComboBox.SelectedIndex].ItemValue;
 				// Requires Initialize to have run. Otherwise mTags[0] throws
 				// ArgumentOutOfRangeException.
 				loops(this, new DataChangedEventArgs(mTags[0], lNewItemValue));

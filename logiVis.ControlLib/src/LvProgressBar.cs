@@ -642,7 +642,7 @@ namespace vellaro.logiVis.ControlLib
 			{
 				if(this.mRefContainerBackground == null && this.ControlHost != null)
 				{
-					this.mRefContainerBackground = (Bitmap)this.ControlHost.GetContainerBackground();
+					this.mRefContainerBackground = this.ControlHost.GetContainerBackground();
 				}
 				return this.mRefContainerBackground;
 			}

@@ -281,7 +281,7 @@ namespace vellaro.logiVis.ControlLib
                     // control at (40,20) sized 328x291 copies the parent region starting at
                     // (40,20).
                     e.Graphics.DrawImage(
-                                (Image)this.ContainerBackground,            //image to draw
+                                this.ContainerBackground,                   //image to draw
                                 this.ClientRectangle,                       // destination rectangle
                                 new Rectangle(
                                     this.Location.X, this.Location.Y,
