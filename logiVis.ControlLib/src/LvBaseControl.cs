@@ -471,7 +471,6 @@ namespace vellaro.logiVis.ControlLib
                 // in the order each category first appeared.
                 for (int i = 0; i < lArrayList.Count; i++)
                 {
-                    ToolStripMenuItem lToolStripMenuItem = (ToolStripMenuItem)lArrayList[i];
                     mContextMenuStrip1.Items.Insert(i, (ToolStripMenuItem)lArrayList[i]);
                 }
                 // Opens at the control's top-left corner, converted to screen coordinates.

@@ -106,8 +106,7 @@ namespace vellaro.logiVis.ControlLib
             try
             {
                 mBaseControl = this.Component as LvBaseControl;
-                object _data = de.Data.GetData(typeof(DragConnectionData));
-                DragConnectionData lDropData = _data as DragConnectionData;
+                DragConnectionData lDropData = de.Data.GetData(typeof(DragConnectionData)) as DragConnectionData;
                 // Only the right button opens the binding menu; any other drop, including a drop
                 // with a modifier key held, goes to the default handling.
                 switch (mMouseButton)

@@ -438,8 +438,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			// A 13 x 13 white face with a two-tone sunken border. A checked box also gets a tick
 			// made of seven short vertical strokes.
-			Rectangle tmpRect       = new Rectangle(pPoint.X, pPoint.Y, 13, 13);
-			pPaintEventArgs.Graphics.FillRectangle(mSolidBrushWhite, tmpRect);
+			pPaintEventArgs.Graphics.FillRectangle(mSolidBrushWhite, new Rectangle(pPoint.X, pPoint.Y, 13, 13));
 			pPaintEventArgs.Graphics.DrawLine(mPenGray, pPoint.X, pPoint.Y, pPoint.X + 11, pPoint.Y);
 			pPaintEventArgs.Graphics.DrawLine(mPenGray, pPoint.X, pPoint.Y, pPoint.X, pPoint.Y + 11);
 			pPaintEventArgs.Graphics.DrawLine(mPenLightGray, pPoint.X + 1, pPoint.Y + 11, pPoint.X + 11, pPoint.Y + 11);

@@ -509,8 +509,7 @@ namespace vellaro.logiVis.ControlLib
 
         private string BuildURL(ControlDirection pControlDirection)
         {
-            ControlDirection lControlDirection = pControlDirection;
-            switch (lControlDirection)
+            switch (pControlDirection)
             {
                 case ControlDirection.D:
                     return mHTTP + mURL + mCommandPath + mCommandDown;

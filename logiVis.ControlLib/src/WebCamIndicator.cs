@@ -221,12 +221,10 @@ namespace vellaro.logiVis.ControlLib
         {
             mDTEnd = DateTime.Now;
 
-            System.Drawing.Bitmap mRefreshedImg = eventArgs.Frame;
-
             // Clone the frame because the video source disposes its own frame after notifying
             // clients. Without the copy, the picture box would hold a disposed bitmap. The box is
             // set on the UI thread, which disposes the frame it replaces.
-            System.Drawing.Image lImage = (System.Drawing.Image)mRefreshedImg.Clone();
+            System.Drawing.Image lImage = (System.Drawing.Image)eventArgs.Frame.Clone();
             this.BeginInvoke(new MethodInvoker(delegate ()
             {
                 System.Drawing.Image lOldImage = mPictureBox.Image;
