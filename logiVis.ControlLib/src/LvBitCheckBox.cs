@@ -57,7 +57,7 @@ namespace vellaro.logiVis.ControlLib
 		/// <summary>
 		/// One entry per bit, lowest bit first; sized for the largest BitChoice.
 		/// </summary>
-		private bool[] mCheckBoxes           = new bool[32];
+		private bool[] mCheckBoxes           = new bool[(int)LvBitChoice.Byte_4];
 		private Color  mTextColor             = Color.Black;
 
 		private xhmiAccessRights mAccessRights;
