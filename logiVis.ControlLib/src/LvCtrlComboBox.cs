@@ -79,36 +79,36 @@ namespace vellaro.logiVis.ControlLib
             {
                 // This lock-free loop retries when another thread changes mListeners between the
                 // read and the CompareExchange, so no subscriber is lost.
-                DataChangedEventHandler loops, wanted, newLoops;
+                DataChangedEventHandler lCurrent, lExpected, lUpdated;
 
-                loops = mListeners;
+                lCurrent = mListeners;
                 do
                 {
-                    wanted = loops;
-                    newLoops = (DataChangedEventHandler)
-                        System.Delegate.Combine(wanted, value);
-                    loops = System.Threading.Interlocked.CompareExchange(ref mListeners,
-                                                                        newLoops,
-                                                                        wanted);
+                    lExpected = lCurrent;
+                    lUpdated = (DataChangedEventHandler)
+                        System.Delegate.Combine(lExpected, value);
+                    lCurrent = System.Threading.Interlocked.CompareExchange(ref mListeners,
+                                                                        lUpdated,
+                                                                        lExpected);
                 }
-                while (loops != wanted);
+                while (lCurrent != lExpected);
 
             }
             remove
             {
-                DataChangedEventHandler loops, wanted, newLoops;
+                DataChangedEventHandler lCurrent, lExpected, lUpdated;
 
-                loops = mListeners;
+                lCurrent = mListeners;
                 do
                 {
-                    wanted = loops;
-                    newLoops = (DataChangedEventHandler)
-                        System.Delegate.Remove(wanted, value);
-                    loops = System.Threading.Interlocked.CompareExchange(ref mListeners,
-                                                                        newLoops,
-                                                                        wanted);
+                    lExpected = lCurrent;
+                    lUpdated = (DataChangedEventHandler)
+                        System.Delegate.Remove(lExpected, value);
+                    lCurrent = System.Threading.Interlocked.CompareExchange(ref mListeners,
+                                                                        lUpdated,
+                                                                        lExpected);
                 }
-                while (loops != wanted);
+                while (lCurrent != lExpected);
             }
         }
 		#endregion
@@ -139,37 +139,37 @@ namespace vellaro.logiVis.ControlLib
 
 				add 
 				{
-					EventHandler loops, wanted, newLoops;
+					EventHandler lCurrent, lExpected, lUpdated;
 					
-					loops = TheComboBoxItemChanged;
+					lCurrent = TheComboBoxItemChanged;
 					do
 					{
-						wanted = loops;
-						newLoops = (EventHandler)
-							System.Delegate.Combine(wanted, value);
-						loops = System.Threading.Interlocked.CompareExchange(ref TheComboBoxItemChanged,
-                                                                            newLoops,
-                                                                            wanted);
+						lExpected = lCurrent;
+						lUpdated = (EventHandler)
+							System.Delegate.Combine(lExpected, value);
+						lCurrent = System.Threading.Interlocked.CompareExchange(ref TheComboBoxItemChanged,
+                                                                            lUpdated,
+                                                                            lExpected);
 					}
-					while (loops != wanted);
+					while (lCurrent != lExpected);
 
 				}
 
 				remove 
 				{
-					EventHandler loops, wanted, newLoops;
+					EventHandler lCurrent, lExpected, lUpdated;
 					
-					loops = TheComboBoxItemChanged;
+					lCurrent = TheComboBoxItemChanged;
 					do
 					{
-						wanted = loops;
-						newLoops = (EventHandler)
-							System.Delegate.Remove(wanted, value);
-						loops = System.Threading.Interlocked.CompareExchange(ref TheComboBoxItemChanged,
-                                                                            newLoops,
-                                                                            wanted);
+						lExpected = lCurrent;
+						lUpdated = (EventHandler)
+							System.Delegate.Remove(lExpected, value);
+						lCurrent = System.Threading.Interlocked.CompareExchange(ref TheComboBoxItemChanged,
+                                                                            lUpdated,
+                                                                            lExpected);
 					}
-					while (loops != wanted);
+					while (lCurrent != lExpected);
 
 				}
 
@@ -543,12 +543,12 @@ namespace vellaro.logiVis.ControlLib
 			if ((mComboBox.SelectedIndex >= 0) && (mComboBox.SelectedIndex < Items.Count) && (mComboBox.SelectedIndex != mSelectedIndex))
 			{
 				mSelectedIndex = mComboBox.SelectedIndex;
-				DataChangedEventHandler loops = mListeners;
+				DataChangedEventHandler lListeners = mListeners;
 				// Sends ItemValue, not the displayed ItemName.
 				object lNewItemValue = Items[mComboBox.SelectedIndex].ItemValue;
 				// Requires Initialize to have run. Otherwise mTags[0] throws
 				// ArgumentOutOfRangeException.
-				loops(this, new DataChangedEventArgs(mTags[0], lNewItemValue));
+				lListeners(this, new DataChangedEventArgs(mTags[0], lNewItemValue));
 
 			}
 		}
