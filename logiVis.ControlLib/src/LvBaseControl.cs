@@ -292,13 +292,13 @@ namespace vellaro.logiVis.ControlLib
                 CollDynProperties lCollDynProperties = (CollDynProperties)this.collectionArrayList[i];
                 // The enum is converted by name, so LvAccessRights needs a member named like each
                 // xhmiAccessRights value; otherwise Enum.Parse throws.
-                lLvTag.AccessRights = (LvTagBase.LvAccessRights)Enum.Parse(typeof(LvTagBase.LvAccessRights), ((xhmiAccessRights)lCollDynProperties.AccessRights).ToString());
+                lLvTag.AccessRights = (LvTagBase.LvAccessRights)Enum.Parse(typeof(LvTagBase.LvAccessRights), lCollDynProperties.AccessRights.ToString());
                 lLvTag.TagName = lCollDynProperties.ItemName;
                 lLvTag.ScanRate = lCollDynProperties.ScanRate;
                 lLvTag.SrvName = lCollDynProperties.ServerName;
                 // Converted by name in the same way, so every xhmiItemType name must exist in
                 // LvValueType.
-                lLvTag.TagType = (LvTagBase.LvValueType)Enum.Parse(typeof(LvTagBase.LvValueType), ((xhmiItemType)lCollDynProperties.ItemType).ToString());
+                lLvTag.TagType = (LvTagBase.LvValueType)Enum.Parse(typeof(LvTagBase.LvValueType), lCollDynProperties.ItemType.ToString());
                 pTags.Add(lLvTag);
                 mDynTags.Add(lLvTag);
             }
@@ -314,49 +314,49 @@ namespace vellaro.logiVis.ControlLib
         {
             // Each entry has the form "category@name@type". The order added here is the order of
             // the uncategorised menu items. Names not found on the runtime type are left out.
-            List<string> mSupportedDynProp = new List<string>();
+            List<string> lSupportedDynProps = new List<string>();
 
             string sProp = GetPropertyInfo(GetType(), "Width");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Height");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Top");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Left");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Right");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Bottom");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Visible");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
             sProp = GetPropertyInfo(GetType(), "Enabled");
             if (sProp != null)
             {
-                mSupportedDynProp.Add(sProp);
+                lSupportedDynProps.Add(sProp);
             }
-            return mSupportedDynProp;
+            return lSupportedDynProps;
         }
 
         /// <summary>
@@ -471,7 +471,6 @@ namespace vellaro.logiVis.ControlLib
                 // in the order each category first appeared.
                 for (int i = 0; i < lArrayList.Count; i++)
                 {
-                    ToolStripMenuItem lToolStripMenuItem = (ToolStripMenuItem)lArrayList[i];
                     mContextMenuStrip1.Items.Insert(i, (ToolStripMenuItem)lArrayList[i]);
                 }
                 // Opens at the control's top-left corner, converted to screen coordinates.

@@ -57,7 +57,7 @@ namespace vellaro.logiVis.ControlLib
 		/// <summary>
 		/// One entry per bit, lowest bit first; sized for the largest BitChoice.
 		/// </summary>
-		private bool[] mCheckBoxes           = new bool[32];
+		private bool[] mCheckBoxes           = new bool[(int)LvBitChoice.Byte_4];
 		private Color  mTextColor             = Color.Black;
 
 		private xhmiAccessRights mAccessRights;
@@ -218,7 +218,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			get { return mServerName; }
 			set { 
-				mServerName = (string) value;
+				mServerName = value;
 			}
 		}
 
@@ -228,7 +228,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			get { return mItemName; }
 			set { 
-				mItemName = (string) value;
+				mItemName = value;
 			}
 		}
 
@@ -254,11 +254,11 @@ namespace vellaro.logiVis.ControlLib
 			{
 				if ((pValue & (1 << i)) != 0)
 				{
-					mCheckBoxes[(int) i] = true;
+					mCheckBoxes[i] = true;
 				}
 				else						   
 				{							   
-					mCheckBoxes[(int) i] = false;
+					mCheckBoxes[i] = false;
 				}
 			}
 			// The text is only refreshed while ShowData is on. Turning it on later shows the text
@@ -438,8 +438,7 @@ namespace vellaro.logiVis.ControlLib
 		{
 			// A 13 x 13 white face with a two-tone sunken border. A checked box also gets a tick
 			// made of seven short vertical strokes.
-			Rectangle tmpRect       = new Rectangle(pPoint.X, pPoint.Y, 13, 13);
-			pPaintEventArgs.Graphics.FillRectangle(mSolidBrushWhite, tmpRect);
+			pPaintEventArgs.Graphics.FillRectangle(mSolidBrushWhite, new Rectangle(pPoint.X, pPoint.Y, 13, 13));
 			pPaintEventArgs.Graphics.DrawLine(mPenGray, pPoint.X, pPoint.Y, pPoint.X + 11, pPoint.Y);
 			pPaintEventArgs.Graphics.DrawLine(mPenGray, pPoint.X, pPoint.Y, pPoint.X, pPoint.Y + 11);
 			pPaintEventArgs.Graphics.DrawLine(mPenLightGray, pPoint.X + 1, pPoint.Y + 11, pPoint.X + 11, pPoint.Y + 11);

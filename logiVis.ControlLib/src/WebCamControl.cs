@@ -302,56 +302,56 @@ namespace vellaro.logiVis.ControlLib
         {
             MoveCam(ControlDirection.L);
             mControlDirection = ControlDirection.L;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonDR_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.DR);
             mControlDirection = ControlDirection.DR;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonUR_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.UR);
             mControlDirection = ControlDirection.UR;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonDL_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.DL);
             mControlDirection = ControlDirection.DL;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonUL_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.UL);
             mControlDirection = ControlDirection.UL;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonR_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.R);
             mControlDirection = ControlDirection.R;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonD_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.D);
             mControlDirection = ControlDirection.D;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         private void mButtonU_MouseDown(object sender, MouseEventArgs e)
         {
             MoveCam(ControlDirection.U);
             mControlDirection = ControlDirection.U;
-            timer1.Enabled = true;
+            mRepeatTimer.Enabled = true;
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace vellaro.logiVis.ControlLib
         /// </summary>
         private void mButton_MouseUp(object sender, MouseEventArgs e)
         {
-            timer1.Enabled = false;
+            mRepeatTimer.Enabled = false;
             mControlDirection = ControlDirection.None;
         }
 
@@ -386,14 +386,14 @@ namespace vellaro.logiVis.ControlLib
         /// </summary>
         private void ResizeControl()
         {
-            int lBtnBorderX = 6;
-            int lBtnBorderY = 3;
-            int lBtnWidth = ((this.Width - 2 * lBtnBorderX - 2 * lBtnBorderY) / 3);
-            int lBtnHeight = ((this.Height - 2 * lBtnBorderY - 2 * lBtnBorderX) / 3);
-            int lCol2 = lBtnWidth + lBtnBorderX + lBtnBorderY;
-            int lCol3 = 2 * lBtnWidth + 2 * lBtnBorderX + lBtnBorderY;
-            int lRow2 = lBtnHeight + lBtnBorderX + lBtnBorderY;
-            int lRow3 = 2 * lBtnHeight + 2 * lBtnBorderX + lBtnBorderY;
+            int lBtnGap = 6;
+            int lBtnMargin = 3;
+            int lBtnWidth = ((this.Width - 2 * lBtnGap - 2 * lBtnMargin) / 3);
+            int lBtnHeight = ((this.Height - 2 * lBtnMargin - 2 * lBtnGap) / 3);
+            int lCol2 = lBtnWidth + lBtnGap + lBtnMargin;
+            int lCol3 = 2 * lBtnWidth + 2 * lBtnGap + lBtnMargin;
+            int lRow2 = lBtnHeight + lBtnGap + lBtnMargin;
+            int lRow3 = 2 * lBtnHeight + 2 * lBtnGap + lBtnMargin;
 
             // mButtonUL only gets a size here. Its position stays where the designer put it, at
             // (3,3), which is the first column and row.
@@ -402,11 +402,11 @@ namespace vellaro.logiVis.ControlLib
 
             mButtonU.Width = lBtnWidth;
             mButtonU.Height = lBtnHeight;
-            mButtonU.Location = new System.Drawing.Point(lCol2, lBtnBorderY);
+            mButtonU.Location = new System.Drawing.Point(lCol2, lBtnMargin);
 
             mButtonUR.Width = lBtnWidth;
             mButtonUR.Height = lBtnHeight;
-            mButtonUR.Location = new System.Drawing.Point(lCol3, lBtnBorderY);
+            mButtonUR.Location = new System.Drawing.Point(lCol3, lBtnMargin);
 
             mButtonR.Width = lBtnWidth;
             mButtonR.Height = lBtnHeight;
@@ -414,11 +414,11 @@ namespace vellaro.logiVis.ControlLib
 
             mButtonL.Width = lBtnWidth;
             mButtonL.Height = lBtnHeight;
-            mButtonL.Location = new System.Drawing.Point(lBtnBorderY, lRow2);
+            mButtonL.Location = new System.Drawing.Point(lBtnMargin, lRow2);
 
             mButtonDL.Width = lBtnWidth;
             mButtonDL.Height = lBtnHeight;
-            mButtonDL.Location = new System.Drawing.Point(lBtnBorderY, lRow3);
+            mButtonDL.Location = new System.Drawing.Point(lBtnMargin, lRow3);
 
             mButtonD.Width = lBtnWidth;
             mButtonD.Height = lBtnHeight;
@@ -436,7 +436,7 @@ namespace vellaro.logiVis.ControlLib
         /// <summary>
         /// Resends the direction that is currently held. None, set on release, sends nothing.
         /// </summary>
-        private void timer1_Tick(object sender, EventArgs e)
+        private void mRepeatTimer_Tick(object sender, EventArgs e)
         {
                 switch (mControlDirection)
                 {   
@@ -509,8 +509,7 @@ namespace vellaro.logiVis.ControlLib
 
         private string BuildURL(ControlDirection pControlDirection)
         {
-            ControlDirection lControlDirection = pControlDirection;
-            switch (lControlDirection)
+            switch (pControlDirection)
             {
                 case ControlDirection.D:
                     return mHTTP + mURL + mCommandPath + mCommandDown;

@@ -221,12 +221,10 @@ namespace vellaro.logiVis.ControlLib
         {
             mDTEnd = DateTime.Now;
 
-            System.Drawing.Bitmap mRefreshedImg = eventArgs.Frame;
-
             // Clone the frame because the video source disposes its own frame after notifying
             // clients. Without the copy, the picture box would hold a disposed bitmap. The box is
             // set on the UI thread, which disposes the frame it replaces.
-            System.Drawing.Image lImage = (System.Drawing.Image)mRefreshedImg.Clone();
+            System.Drawing.Image lImage = (System.Drawing.Image)eventArgs.Frame.Clone();
             this.BeginInvoke(new MethodInvoker(delegate ()
             {
                 System.Drawing.Image lOldImage = mPictureBox.Image;
@@ -242,9 +240,9 @@ namespace vellaro.logiVis.ControlLib
                 // started and when a frame comes after the period. For example, with RefreshRate
                 // 500 and a frame arriving 120 ms after start, the stream stops, sleeps 380 ms and
                 // starts again.
-                TimeSpan mTS = mDTEnd - mDTStart;
+                TimeSpan lElapsed = mDTEnd - mDTStart;
 
-                if (mTS.TotalMilliseconds < this.RefreshRate)
+                if (lElapsed.TotalMilliseconds < this.RefreshRate)
                 {
                     mStream.Stop();
                     // The remainder is always positive here because the elapsed time was checked
@@ -281,7 +279,7 @@ namespace vellaro.logiVis.ControlLib
                     // control at (40,20) sized 328x291 copies the parent region starting at
                     // (40,20).
                     e.Graphics.DrawImage(
-                                (Image)this.ContainerBackground,            //image to draw
+                                this.ContainerBackground,                   //image to draw
                                 this.ClientRectangle,                       // destination rectangle
                                 new Rectangle(
                                     this.Location.X, this.Location.Y,

@@ -34,7 +34,7 @@ namespace vellaro.logiVis.ControlLib
 		#region Properties
 
 		[
-		Editor(typeof(LvProgrssBarFilenameEditor), typeof(System.Drawing.Design.UITypeEditor)),
+		Editor(typeof(LvProgressBarFilenameEditor), typeof(System.Drawing.Design.UITypeEditor)),
 		Category("Bar"),
 		]
 		public string BarPicture
@@ -642,7 +642,7 @@ namespace vellaro.logiVis.ControlLib
 			{
 				if(this.mRefContainerBackground == null && this.ControlHost != null)
 				{
-					this.mRefContainerBackground = (Bitmap)this.ControlHost.GetContainerBackground();
+					this.mRefContainerBackground = this.ControlHost.GetContainerBackground();
 				}
 				return this.mRefContainerBackground;
 			}
