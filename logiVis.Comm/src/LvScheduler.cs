@@ -245,7 +245,7 @@ namespace vellaro.logiVis.Comm
             long lWaitTimeForNextEventTicks;
             // 10,000 ticks of 100 ns make one millisecond; ScanRate is multiplied by it, so it
             // counts milliseconds.
-            const long lMsTicks = 10000L;   //mSecond in ticks
+            const long lMsTicks = TimeSpan.TicksPerMillisecond;   //mSecond in ticks
             while (!StopWorker())
             {
                 // -1 means no active group; if it stays negative the worker waits without timeout
@@ -319,7 +319,7 @@ namespace vellaro.logiVis.Comm
                 if (lWaitTimeTicks < 0)
                 {
                     //infinite...
-                    ((AutoResetEvent) pStateInfo).WaitOne(-1, false);
+                    ((AutoResetEvent) pStateInfo).WaitOne(Timeout.Infinite, false);
                 }
                 else if (lWaitTimeTicks > 0)
                 {

@@ -53,7 +53,7 @@ namespace vellaro.logiVis.Comm
                 }
                 catch (Exception ex)
                 {
-                    this.FaultRecorder.AddFault(this, 1, DateTime.Now, ex.Message);
+                    this.FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorUndefined, DateTime.Now, ex.Message);
                     return;
                 }
             }
@@ -93,7 +93,7 @@ namespace vellaro.logiVis.Comm
             }
             catch (Exception)
             {
-                this.FaultRecorder.AddFault(this, 2, DateTime.Now, values);
+                this.FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorNoResponse, DateTime.Now, values);
                 noResult = true;
             }
 
@@ -158,7 +158,7 @@ namespace vellaro.logiVis.Comm
             // At most one entry per kind per call: code 4 for empty values, 1000 for failed
             // conversions.
             if (faultyTags.Count > 0)
-                this.FaultRecorder.AddFault(this, 4, DateTime.Now, faultyTags.ToArray());
+                this.FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorConversion, DateTime.Now, faultyTags.ToArray());
             if (conversionFault.Count > 0)
                 this.FaultRecorder.AddFault(this, 1000, DateTime.Now, conversionFault.ToArray());
         }
