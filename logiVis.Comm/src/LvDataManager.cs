@@ -154,8 +154,7 @@ namespace vellaro.logiVis.Comm
             if (!this.mFaultRecorderOverflowBufferEnabled && (index < this.mFaultRecorderIdx))
             {
                 LvTagFault fault3 = this.mFaultRecorder[index];
-                DateTime timestamp = fault3.Timestamp;
-                DateTime time2 = timestamp.AddSeconds((double) this.mFaultRecorderOverflowBufferResetTime);
+                DateTime time2 = fault3.Timestamp.AddSeconds((double) this.mFaultRecorderOverflowBufferResetTime);
                 if (time2.CompareTo(item.Timestamp) <= 0)
                 {
                     this.mFaultRecorderOverflowBufferEnabled = true;
@@ -632,8 +631,7 @@ namespace vellaro.logiVis.Comm
                 Stream document1 = new WebClient().OpenRead(uriString);
                 document.Load(document1);
                 document1.Close();
-                XmlElement documentElement = document.DocumentElement;
-                this.LoadSrvMappingFromXml(documentElement, new Uri(uriString));
+                this.LoadSrvMappingFromXml(document.DocumentElement, new Uri(uriString));
             }
             catch
             {
@@ -665,8 +663,7 @@ namespace vellaro.logiVis.Comm
         {
             if (pXmlElem.HasChildNodes)
             {
-                XmlNodeList childNodes = pXmlElem.ChildNodes;
-                foreach (XmlNode node in childNodes)
+                foreach (XmlNode node in pXmlElem.ChildNodes)
                 {
                     if (!(node is XmlElement))
                     {
@@ -679,8 +676,7 @@ namespace vellaro.logiVis.Comm
                         string pSrvPlugin = "";
                         string pCompLocation = "";
                         string pInitString = "";
-                        XmlNode xmlNode = node;
-                        foreach (XmlNode node3 in xmlNode.ChildNodes)
+                        foreach (XmlNode node3 in node.ChildNodes)
                         {
                             if (!(node3 is XmlElement))
                             {
@@ -709,8 +705,7 @@ namespace vellaro.logiVis.Comm
                             LvSrvMapping mapping;
                             if (pMappingFileUri != null)
                             {
-                                string localPath = pMappingFileUri.LocalPath;
-                                pInitString = pInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(localPath));
+                                pInitString = pInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(pMappingFileUri.LocalPath));
                                 pInitString = pInitString.Replace("$URI_AUTHORITY$", pMappingFileUri.GetLeftPart(UriPartial.Authority));
                             }
                             if (this.GetSrvMapping(pSrvName, out mapping) && (mapping.SrvName == pSrvName))
@@ -738,8 +733,7 @@ namespace vellaro.logiVis.Comm
                 document.XmlResolver = null;
                 Stream document1 = new WebClient().OpenRead(pLocation);
                 document.Load(document1);
-                XmlElement documentElement = document.DocumentElement;
-                this.ReadConfigSettings(documentElement);
+                this.ReadConfigSettings(document.DocumentElement);
             }
             catch
             {
@@ -750,8 +744,7 @@ namespace vellaro.logiVis.Comm
         {
             if (pXmlElem.HasChildNodes)
             {
-                XmlNodeList childNodes = pXmlElem.ChildNodes;
-                foreach (XmlNode node in childNodes)
+                foreach (XmlNode node in pXmlElem.ChildNodes)
                 {
                     if (!(node is XmlElement))
                     {

@@ -335,12 +335,11 @@ namespace vellaro.logiVis.Comm
                     lCounter < lStringArray.Length;
                     lCounter++)
                 {
-                    // lCombine is the same array as lNewStringArray, so appending writes straight
-                    // into element 3, which starts as null; null plus a string gives the string.
-                    string[] lCombine = lNewStringArray;
+                    // Appending writes into element 3, which starts as null; null plus a string
+                    // gives the string.
                     // Each detail gets a trailing comma; the statement after the loop cuts the
                     // last one, so "x,y," becomes "x,y".
-                    lCombine[3] += lStringArray[lCounter] + ",";
+                    lNewStringArray[3] += lStringArray[lCounter] + ",";
                 }
 
                 //Remove Komma

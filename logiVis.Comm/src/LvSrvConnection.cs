@@ -131,7 +131,7 @@ namespace vellaro.logiVis.Comm
 			pRequest.HandledTimestamp = DateTime.Now.Ticks;
 			for(i = 0; i < pRequest.Tags.Count; i++ )
 			{
-				lSrvTag = (LvTag)pRequest.Tags[i];
+				lSrvTag = pRequest.Tags[i];
 				lSrvTag.RequestHandled();
             }
 		}
