@@ -140,11 +140,11 @@ namespace vellaro.logiVis.Comm
                     this.mFaultRecorder[this.mFaultRecorderIdx] = item;
                 }
             }
-            FaultEventArgs e = null;
-            FaultRangeEventArgs args2 = null;
+            FaultEventArgs lFaultArgs = null;
+            FaultRangeEventArgs lRangeArgs = null;
             if (this.FaultEvent != null)
             {
-                e = new FaultEventArgs(this.mFaultRecorderIdx, item, FaultTable.NormalFault);
+                lFaultArgs = new FaultEventArgs(this.mFaultRecorderIdx, item, FaultTable.NormalFault);
             }
             int index = this.mFaultRecorderIdx - 1;
             if (index < 0)
@@ -153,9 +153,9 @@ namespace vellaro.logiVis.Comm
             }
             if (!this.mFaultRecorderOverflowBufferEnabled && (index < this.mFaultRecorderIdx))
             {
-                LvTagFault fault3 = this.mFaultRecorder[index];
-                DateTime time2 = fault3.Timestamp.AddSeconds((double) this.mFaultRecorderOverflowBufferResetTime);
-                if (time2.CompareTo(item.Timestamp) <= 0)
+                LvTagFault lPrevFault = this.mFaultRecorder[index];
+                DateTime lResetTime = lPrevFault.Timestamp.AddSeconds((double) this.mFaultRecorderOverflowBufferResetTime);
+                if (lResetTime.CompareTo(item.Timestamp) <= 0)
                 {
                     this.mFaultRecorderOverflowBufferEnabled = true;
                 }
@@ -166,35 +166,35 @@ namespace vellaro.logiVis.Comm
             }
             if (this.mFaultRecorderIdx >= this.mMaxFaultRecorderEntries)
             {
-                int num2;
-                int num3;
+                int lFirstOverflowStart;
+                int lNextOverflowStart;
                 if ((this.mFaultRecorderOverflowBuffer.Count == 0) && (this.mMaxFaultRecorderOverflowBufferEntries > 0))
                 {
-                    num2 = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
-                    if (num2 < 0)
+                    lFirstOverflowStart = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
+                    if (lFirstOverflowStart < 0)
                     {
-                        num2 = 0;
+                        lFirstOverflowStart = 0;
                     }
                     this.mFaultRecorderOverflowBuffer.Clear();
-                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(num2, this.mMaxFaultRecorderEntries - num2));
+                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(lFirstOverflowStart, this.mMaxFaultRecorderEntries - lFirstOverflowStart));
                     if (this.FaultRangeEvent != null)
                     {
-                        args2 = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - num2, this.mFaultRecorder.GetRange(num2, this.mMaxFaultRecorderEntries - num2), FaultTable.OverflowFault);
+                        lRangeArgs = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - lFirstOverflowStart, this.mFaultRecorder.GetRange(lFirstOverflowStart, this.mMaxFaultRecorderEntries - lFirstOverflowStart), FaultTable.OverflowFault);
                     }
                     this.mFaultRecorderOverflowBufferEnabled = false;
                 }
                 else if (this.mFaultRecorderOverflowBufferEnabled && (this.mMaxFaultRecorderOverflowBufferEntries > 0))
                 {
-                    num3 = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
-                    if (num3 < 0)
+                    lNextOverflowStart = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
+                    if (lNextOverflowStart < 0)
                     {
-                        num3 = 0;
+                        lNextOverflowStart = 0;
                     }
                     this.mFaultRecorderOverflowBuffer.Clear();
-                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3));
+                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(lNextOverflowStart, this.mMaxFaultRecorderEntries - lNextOverflowStart));
                     if (this.FaultRangeEvent != null)
                     {
-                        args2 = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - num3, this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3), FaultTable.OverflowFault);
+                        lRangeArgs = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - lNextOverflowStart, this.mFaultRecorder.GetRange(lNextOverflowStart, this.mMaxFaultRecorderEntries - lNextOverflowStart), FaultTable.OverflowFault);
                     }
                     this.mFaultRecorderOverflowBufferEnabled = false;
                 }
@@ -203,13 +203,13 @@ namespace vellaro.logiVis.Comm
                     this.mFaultRecorderIdx = 0;
                 }
             }
-            if (e != null)
+            if (lFaultArgs != null)
             {
-                this.mFaultEvents.Enqueue(e);
+                this.mFaultEvents.Enqueue(lFaultArgs);
             }
-            if (args2 != null)
+            if (lRangeArgs != null)
             {
-                this.mFaultEvents.Enqueue(args2);
+                this.mFaultEvents.Enqueue(lRangeArgs);
             }
         }
 
