@@ -245,14 +245,14 @@ namespace vellaro.logiVis.Comm
             }
         }
 
-        public void ClearFault(int pIntex, FaultTable pFaultTable)
+        public void ClearFault(int pIndex, FaultTable pFaultTable)
         {
             switch (pFaultTable)
             {
                 case FaultTable.NormalFault:
                     lock (this.mFaultRecorderLock)
                     {
-                        this.mFaultRecorder.RemoveAt(pIntex);
+                        this.mFaultRecorder.RemoveAt(pIndex);
                         if (this.mFaultRecorder.Count > 0)
                         {
                             this.mFaultRecorderIdx = this.mFaultRecorder.Count;
@@ -267,7 +267,7 @@ namespace vellaro.logiVis.Comm
                 case FaultTable.OverflowFault:
                     lock (this.mFaultRecorderLock)
                     {
-                        this.mFaultRecorderOverflowBuffer.RemoveAt(pIntex);
+                        this.mFaultRecorderOverflowBuffer.RemoveAt(pIndex);
                     }
                     break;
             }
@@ -475,62 +475,62 @@ namespace vellaro.logiVis.Comm
 
         public string GetFault(CultureInfo pCulture, LvTagFault pLvTagFault)
         {
-            string format = "";
-            bool flag = true;
-            format = format + pLvTagFault.ToString() + "\t";
+            string lText = "";
+            bool lAppendParams = true;
+            lText = lText + pLvTagFault.ToString() + "\t";
             switch ((LvTagFault.Faults) pLvTagFault.Code)
             {
                 case LvTagFault.Faults.LvErrorUndefined:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
                     break;
 
                 case LvTagFault.Faults.LvErrorNoResponse:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultNoResponse", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultNoResponse", pCulture);
                     break;
 
                 case LvTagFault.Faults.LvErrorInvalidTagID:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultInvalidID", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultInvalidID", pCulture);
                     break;
 
                 case LvTagFault.Faults.LvErrorConversion:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultConversion", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultConversion", pCulture);
                     break;
 
                 case LvTagFault.Faults.LvErrorRequestQueueFull:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultRequestQueueFull", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultRequestQueueFull", pCulture);
                     break;
 
                 default:
                 {
-                    string str2 = null;
+                    string lPluginText = null;
                     LvSrvConnection srvConnection = this.GetSrvConnection(pLvTagFault.PluginID);
                     if (srvConnection != null)
                     {
-                        str2 = srvConnection.GetErrorMsg(pLvTagFault, pCulture);
+                        lPluginText = srvConnection.GetErrorMsg(pLvTagFault, pCulture);
                     }
-                    if ((str2 != null) && (str2.Length > 0))
+                    if ((lPluginText != null) && (lPluginText.Length > 0))
                     {
-                        format = format + str2;
-                        flag = false;
+                        lText = lText + lPluginText;
+                        lAppendParams = false;
                     }
                     else
                     {
-                        format = format + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
+                        lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
                     }
                     break;
                 }
             }
-            if (flag)
+            if (lAppendParams)
             {
-                foreach (object obj2 in pLvTagFault.Params)
+                foreach (object lParam in pLvTagFault.Params)
                 {
-                    if (obj2 != null)
+                    if (lParam != null)
                     {
-                        format = format + "\t" + obj2.ToString();
+                        lText = lText + "\t" + lParam.ToString();
                     }
                 }
             }
-            return format;
+            return lText;
         }
 
         public string[] GetFaultsOverflowBuffer(CultureInfo pCulture)
@@ -580,11 +580,11 @@ namespace vellaro.logiVis.Comm
 
         internal LvSrvConnection GetSrvConnection(string pSrvName)
         {
-            foreach (LvSrvConnection connection2 in this.mSrvConnections)
+            foreach (LvSrvConnection connection in this.mSrvConnections)
             {
-                if (connection2.SrvName == pSrvName)
+                if (connection.SrvName == pSrvName)
                 {
-                    return connection2;
+                    return connection;
                 }
             }
             LvSrvConnection pureComponent = null;
@@ -628,9 +628,9 @@ namespace vellaro.logiVis.Comm
                 }
                 XmlDocument document = new XmlDocument();
                 document.XmlResolver = null;
-                Stream document1 = new WebClient().OpenRead(uriString);
-                document.Load(document1);
-                document1.Close();
+                Stream lStream = new WebClient().OpenRead(uriString);
+                document.Load(lStream);
+                lStream.Close();
                 this.LoadSrvMappingFromXml(document.DocumentElement, new Uri(uriString));
             }
             catch
@@ -731,8 +731,8 @@ namespace vellaro.logiVis.Comm
             {
                 XmlDocument document = new XmlDocument();
                 document.XmlResolver = null;
-                Stream document1 = new WebClient().OpenRead(pLocation);
-                document.Load(document1);
+                Stream lStream = new WebClient().OpenRead(pLocation);
+                document.Load(lStream);
                 this.ReadConfigSettings(document.DocumentElement);
             }
             catch
@@ -797,29 +797,29 @@ namespace vellaro.logiVis.Comm
 
         public void RegisterTagViews(List<ILvTagView> pTagViews)
         {
-            List<LvTagGrp> pGrps = new List<LvTagGrp>();
+            List<LvTagGrp> lGrps = new List<LvTagGrp>();
             foreach (ILvTagView view in pTagViews)
             {
-                List<LvTagBase> pTags = null;
-                view.GetTags(out pTags);
-                if (pTags != null)
+                List<LvTagBase> lTags = null;
+                view.GetTags(out lTags);
+                if (lTags != null)
                 {
-                    foreach (LvTagBase base2 in pTags)
+                    foreach (LvTagBase lTag in lTags)
                     {
-                        if ((base2 != null) && base2.IsReadable())
+                        if ((lTag != null) && lTag.IsReadable())
                         {
-                            LvTagGrp item = this.Scheduler.RegisterTagView(view, base2);
-                            if ((item != null) && !pGrps.Contains(item))
+                            LvTagGrp item = this.Scheduler.RegisterTagView(view, lTag);
+                            if ((item != null) && !lGrps.Contains(item))
                             {
-                                pGrps.Add(item);
+                                lGrps.Add(item);
                             }
                         }
                     }
                 }
             }
-            if (pGrps.Count > 0)
+            if (lGrps.Count > 0)
             {
-                this.Scheduler.RefreshGroups(pGrps);
+                this.Scheduler.RefreshGroups(lGrps);
             }
         }
 
