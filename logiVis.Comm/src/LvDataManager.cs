@@ -672,51 +672,51 @@ namespace vellaro.logiVis.Comm
                     XmlElement element = (XmlElement) node;
                     if (element.Name == "logiVis.ServerMapping")
                     {
-                        string pSrvName = "";
-                        string pSrvPlugin = "";
-                        string pCompLocation = "";
-                        string pInitString = "";
-                        foreach (XmlNode node3 in node.ChildNodes)
+                        string lSrvName = "";
+                        string lSrvPlugin = "";
+                        string lCompLocation = "";
+                        string lInitString = "";
+                        foreach (XmlNode lChildNode in node.ChildNodes)
                         {
-                            if (!(node3 is XmlElement))
+                            if (!(lChildNode is XmlElement))
                             {
                                 continue;
                             }
-                            element = (XmlElement) node3;
+                            element = (XmlElement) lChildNode;
                             if (element.Name == "ServerName")
                             {
-                                pSrvName = element.GetAttribute("value");
+                                lSrvName = element.GetAttribute("value");
                             }
                             if (element.Name == "ServerPlugin")
                             {
-                                pSrvPlugin = element.GetAttribute("value");
+                                lSrvPlugin = element.GetAttribute("value");
                             }
                             if (element.Name == "Component")
                             {
-                                pCompLocation = element.GetAttribute("value");
+                                lCompLocation = element.GetAttribute("value");
                             }
                             if (element.Name == "InitString")
                             {
-                                pInitString = element.GetAttribute("value");
+                                lInitString = element.GetAttribute("value");
                             }
                         }
-                        if ((pSrvName != "") && (pSrvPlugin != ""))
+                        if ((lSrvName != "") && (lSrvPlugin != ""))
                         {
                             LvSrvMapping mapping;
                             if (pMappingFileUri != null)
                             {
-                                pInitString = pInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(pMappingFileUri.LocalPath));
-                                pInitString = pInitString.Replace("$URI_AUTHORITY$", pMappingFileUri.GetLeftPart(UriPartial.Authority));
+                                lInitString = lInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(pMappingFileUri.LocalPath));
+                                lInitString = lInitString.Replace("$URI_AUTHORITY$", pMappingFileUri.GetLeftPart(UriPartial.Authority));
                             }
-                            if (this.GetSrvMapping(pSrvName, out mapping) && (mapping.SrvName == pSrvName))
+                            if (this.GetSrvMapping(lSrvName, out mapping) && (mapping.SrvName == lSrvName))
                             {
-                                mapping.SrvPlugin = pSrvPlugin;
-                                mapping.CompLocation = this.BasePath + pCompLocation;
-                                mapping.InitString = pInitString;
+                                mapping.SrvPlugin = lSrvPlugin;
+                                mapping.CompLocation = this.BasePath + lCompLocation;
+                                mapping.InitString = lInitString;
                             }
                             else
                             {
-                                LvSrvMapping item = new LvSrvMapping(pSrvName, pSrvPlugin, this.BasePath + pCompLocation, pInitString);
+                                LvSrvMapping item = new LvSrvMapping(lSrvName, lSrvPlugin, this.BasePath + lCompLocation, lInitString);
                                 this.mSrvMappings.Add(item);
                             }
                         }
