@@ -315,124 +315,124 @@ namespace vellaro.logiVis.Comm
 
         internal LvSrvConnection CreateSrvConnection(string pSrvName)
         {
-            LvSrvConnection pureComponent = null;
+            LvSrvConnection lConnection = null;
             try
             {
-                LvSrvMapping pSrvMapping = null;
-                if (this.GetSrvMapping(pSrvName, out pSrvMapping))
+                LvSrvMapping lSrvMapping = null;
+                if (this.GetSrvMapping(pSrvName, out lSrvMapping))
                 {
-                    Type type = Type.GetType(pSrvMapping.SrvPlugin);
-                    if ((type == null) && (pSrvMapping.CompLocation != ""))
+                    Type type = Type.GetType(lSrvMapping.SrvPlugin);
+                    if ((type == null) && (lSrvMapping.CompLocation != ""))
                     {
                         try
                         {
-                            Assembly assembly = Assembly.LoadFrom(pSrvMapping.CompLocation);
+                            Assembly assembly = Assembly.LoadFrom(lSrvMapping.CompLocation);
                             if (assembly == null)
                             {
-                                LvException exception = new LvException(pSrvMapping.CompLocation);
-                                exception.DataDict["LvCommError"] = LvCommError.ComponentLoadError;
-                                throw exception;
+                                LvException lException = new LvException(lSrvMapping.CompLocation);
+                                lException.DataDict["LvCommError"] = LvCommError.ComponentLoadError;
+                                throw lException;
                             }
-                            type = assembly.GetType(pSrvMapping.SrvPlugin);
+                            type = assembly.GetType(lSrvMapping.SrvPlugin);
                             if (type == null)
                             {
-                                LvException exception2 = new LvException(pSrvMapping.SrvPlugin);
-                                exception2.DataDict["LvCommError"] = LvCommError.PluginInstantiationError;
-                                throw exception2;
+                                LvException lException = new LvException(lSrvMapping.SrvPlugin);
+                                lException.DataDict["LvCommError"] = LvCommError.PluginInstantiationError;
+                                throw lException;
                             }
                         }
                         catch (FileNotFoundException)
                         {
-                            LvException exception3 = new LvException(pSrvMapping.CompLocation);
-                            exception3.DataDict["LvCommError"] = LvCommError.ComponentLocationError;
-                            throw exception3;
+                            LvException lException = new LvException(lSrvMapping.CompLocation);
+                            lException.DataDict["LvCommError"] = LvCommError.ComponentLocationError;
+                            throw lException;
                         }
                         catch (ArgumentException)
                         {
-                            LvException exception4 = new LvException(pSrvMapping.CompLocation);
-                            exception4.DataDict["LvCommError"] = LvCommError.ComponentInvalidError;
-                            throw exception4;
+                            LvException lException = new LvException(lSrvMapping.CompLocation);
+                            lException.DataDict["LvCommError"] = LvCommError.ComponentInvalidError;
+                            throw lException;
                         }
                     }
                     if (type != null)
                     {
-                        object obj2 = Activator.CreateInstance(type);
-                        if (obj2 != null)
+                        object lInstance = Activator.CreateInstance(type);
+                        if (lInstance != null)
                         {
-                            pureComponent = (LvSrvConnection) obj2;
-                            if (pureComponent != null)
+                            lConnection = (LvSrvConnection) lInstance;
+                            if (lConnection != null)
                             {
-                                pureComponent.SrvName = pSrvName;
-                                pureComponent.InitString = this.ResolveInitString(this.BasePath, pSrvMapping.InitString);
-                                pureComponent.BasePath = this.BasePath;
-                                pureComponent.FaultRecorder = this;
-                                pureComponent.MaxRequestQueueEntries = this.mMaxRequestQueueEntries;
+                                lConnection.SrvName = pSrvName;
+                                lConnection.InitString = this.ResolveInitString(this.BasePath, lSrvMapping.InitString);
+                                lConnection.BasePath = this.BasePath;
+                                lConnection.FaultRecorder = this;
+                                lConnection.MaxRequestQueueEntries = this.mMaxRequestQueueEntries;
                                 try
                                 {
-                                    pureComponent.Initialize();
-                                    pureComponent.Start();
+                                    lConnection.Initialize();
+                                    lConnection.Start();
                                 }
-                                catch (Exception exception5)
+                                catch (Exception lInitError)
                                 {
-                                    string message = pSrvMapping.CompLocation;
-                                    if (exception5.Message.Length > 0)
+                                    string message = lSrvMapping.CompLocation;
+                                    if (lInitError.Message.Length > 0)
                                     {
-                                        message = exception5.Message;
+                                        message = lInitError.Message;
                                     }
-                                    LvException exception6 = new LvException(message);
-                                    LvCommError pluginInitComInstError = LvCommError.PluginInitComInstError;
-                                    if ((exception5 is LvException) && ((exception5 as LvException).DataDict != null))
+                                    LvException lException = new LvException(message);
+                                    LvCommError lCommError = LvCommError.PluginInitComInstError;
+                                    if ((lInitError is LvException) && ((lInitError as LvException).DataDict != null))
                                     {
-                                        LvException exception7 = (LvException) exception5;
-                                        if (exception7.DataDict.ContainsKey("LvCommError"))
+                                        LvException lLvInitError = (LvException) lInitError;
+                                        if (lLvInitError.DataDict.ContainsKey("LvCommError"))
                                         {
-                                            pluginInitComInstError = (LvCommError) exception7.DataDict["LvCommError"];
+                                            lCommError = (LvCommError) lLvInitError.DataDict["LvCommError"];
                                         }
                                     }
-                                    exception6.DataDict["LvCommError"] = pluginInitComInstError;
-                                    throw exception6;
+                                    lException.DataDict["LvCommError"] = lCommError;
+                                    throw lException;
                                 }
-                                return pureComponent;
+                                return lConnection;
                             }
                         }
                     }
                     else
                     {
-                        LvException exception8 = new LvException(pSrvMapping.SrvPlugin);
-                        exception8.DataDict["LvCommError"] = LvCommError.PluginNotDefinedError;
-                        throw exception8;
+                        LvException lException = new LvException(lSrvMapping.SrvPlugin);
+                        lException.DataDict["LvCommError"] = LvCommError.PluginNotDefinedError;
+                        throw lException;
                     }
                 }
                 else
                 {
-                    LvException exception9 = new LvException("");
-                    exception9.DataDict["LvCommError"] = LvCommError.PluginMappingInfoError;
-                    throw exception9;
+                    LvException lException = new LvException("");
+                    lException.DataDict["LvCommError"] = LvCommError.PluginMappingInfoError;
+                    throw lException;
                 }
             }
-            catch (Exception exception10)
+            catch (Exception lError)
             {
-                string text1 = pSrvName;
-                if (exception10.Message.Length > 0)
+                string lMessage = pSrvName;
+                if (lError.Message.Length > 0)
                 {
-                    text1 = text1 + " : " + exception10.Message;
+                    lMessage = lMessage + " : " + lError.Message;
                 }
-                LvException exception11 = new LvException(text1);
-                if (exception10 is LvException)
+                LvException lException = new LvException(lMessage);
+                if (lError is LvException)
                 {
-                    LvException exception12 = exception10 as LvException;
-                    if (!exception12.DataDict.ContainsKey("LvCommError"))
+                    LvException lLvError = lError as LvException;
+                    if (!lLvError.DataDict.ContainsKey("LvCommError"))
                     {
-                        exception11.DataDict["LvCommError"] = LvCommError.PluginGeneralError;
+                        lException.DataDict["LvCommError"] = LvCommError.PluginGeneralError;
                     }
                     else
                     {
-                        exception11.DataDict["LvCommError"] = exception12.DataDict["LvCommError"];
+                        lException.DataDict["LvCommError"] = lLvError.DataDict["LvCommError"];
                     }
                 }
-                throw exception11;
+                throw lException;
             }
-            return pureComponent;
+            return lConnection;
         }
 
         private string ResolveInitString(string pBasePath, string pInitString)
@@ -587,13 +587,13 @@ namespace vellaro.logiVis.Comm
                     return connection;
                 }
             }
-            LvSrvConnection pureComponent = null;
-            pureComponent = this.CreateSrvConnection(pSrvName);
-            if (pureComponent != null)
+            LvSrvConnection lConnection = null;
+            lConnection = this.CreateSrvConnection(pSrvName);
+            if (lConnection != null)
             {
-                this.mSrvConnections.Add(pureComponent);
+                this.mSrvConnections.Add(lConnection);
             }
-            return pureComponent;
+            return lConnection;
         }
 
         public static LvDataManager Instance()
