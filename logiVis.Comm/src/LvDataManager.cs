@@ -653,9 +653,9 @@ namespace vellaro.logiVis.Comm
             }
             catch (Exception exception)
             {
-                LvException exception2 = new LvException(exception.Message);
-                exception2.DataDict["LvCommError"] = LvCommError.PluginMappingStringLoadError;
-                throw exception2;
+                LvException lException = new LvException(exception.Message);
+                lException.DataDict["LvCommError"] = LvCommError.PluginMappingStringLoadError;
+                throw lException;
             }
         }
 

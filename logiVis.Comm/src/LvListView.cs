@@ -378,12 +378,12 @@ namespace vellaro.logiVis.Comm
                         // Removes from the highest selected index down so earlier removals don't
                         // shift rows still to be removed; e.g. selection 2 and 5 removes 5, then
                         // 2.
-                        Int32 lILvListViewItemIndex = lSelectedItemIndex[lSelectedCount - i - 1];
+                        Int32 lItemIndex = lSelectedItemIndex[lSelectedCount - i - 1];
                         // Skips indexes no longer present, e.g. when the list shrank while the
                         // data manager handled the removal.
-                        if (lILvListViewItemIndex < mListView.Items.Count)
+                        if (lItemIndex < mListView.Items.Count)
                         {
-                            mListView.Items.RemoveAt(lILvListViewItemIndex);
+                            mListView.Items.RemoveAt(lItemIndex);
                         }
                     }
 

@@ -181,12 +181,12 @@ namespace vellaro.logiVis.Comm
         /// <param name="pValue">String with current values of each tag in LvTag</param>
         public bool SetTagValue(LvTagBase pTag, object pValue)
         {
-            LvSrvConnection iServerConnection = DataManager.GetSrvConnection(pTag.SrvName);
-            if (iServerConnection != null)
+            LvSrvConnection lServerConnection = DataManager.GetSrvConnection(pTag.SrvName);
+            if (lServerConnection != null)
             {
                 // Writes bypass the scan cycle; true only means a connection was found, since
                 // QueueRequest drops requests for an uninitialized connection.
-                iServerConnection.QueueRequest(new LvDataRequest(pTag, pValue));
+                lServerConnection.QueueRequest(new LvDataRequest(pTag, pValue));
                 return true;
             }
 
@@ -277,14 +277,14 @@ namespace vellaro.logiVis.Comm
                             // Updated even when no initialized connection exists, so such a group
                             // is retried only after a full scan period.
                             lLvTagGrp.LastRequest = lNowTicks;
-                            LvSrvConnection iServerConnection = DataManager.GetSrvConnection(lLvTagGrp);
-                            if (iServerConnection != null)
+                            LvSrvConnection lServerConnection = DataManager.GetSrvConnection(lLvTagGrp);
+                            if (lServerConnection != null)
                             {
-                                if (iServerConnection.Initialized)
+                                if (lServerConnection.Initialized)
                                 {
                                     // The request holds only the tags whose views are connected at
                                     // this moment.
-                                    lRequests.Add(new KeyValuePair<LvSrvConnection, LvDataRequest>(iServerConnection, new LvDataRequest(lLvTagGrp)));
+                                    lRequests.Add(new KeyValuePair<LvSrvConnection, LvDataRequest>(lServerConnection, new LvDataRequest(lLvTagGrp)));
                                 }
                             }
                         }

@@ -250,7 +250,7 @@ namespace vellaro.logiVis.Comm
 				// writing skips the read for that pass.
 				try
 				{
-					LvDataRequest iRequestObj = null;
+					LvDataRequest lReadRequestObj = null;
 
                     //write requests take precedence because they are performed by the slave immediately. 
                     //In the most cases the write request wont get an answer. This may result in a response timeout
@@ -273,19 +273,19 @@ namespace vellaro.logiVis.Comm
 					{
 						if(mRcvRequestQueue.Count > 0)
 						{
-							iRequestObj = mRcvRequestQueue.Dequeue();
+							lReadRequestObj = mRcvRequestQueue.Dequeue();
 						}
 					}
-                    if(iRequestObj != null)
+                    if(lReadRequestObj != null)
                     {
                         // if request has passed the Request-Queue to slow we remove it
                         // this could happend if we are not able to lock mRcvRequestQueue 
-                        if ((DateTime.Now.Ticks - iRequestObj.RequestedTimestamp) / TimeSpan.TicksPerMillisecond <= 120000L) //2 Min
+                        if ((DateTime.Now.Ticks - lReadRequestObj.RequestedTimestamp) / TimeSpan.TicksPerMillisecond <= 120000L) //2 Min
                         {
                             // Receive requests queued more than 120000 ms ago are discarded
                             // unhandled, so RequestHandled is never called for them; e.g. one
                             // dequeued 121 s after queuing is skipped.
-                            HandleRequest(iRequestObj);
+                            HandleRequest(lReadRequestObj);
                         }
                     }
 				}
