@@ -351,10 +351,10 @@ namespace vellaro.logiVis.Comm
         private void mBtnClearItem_Click(object sender, EventArgs e)
         {
             // get selected fault entries
-            ListView.SelectedIndexCollection lSelectedItemIndex = new ListView.SelectedIndexCollection(mListView);
+            ListView.SelectedIndexCollection lSelectedIndices = new ListView.SelectedIndexCollection(mListView);
 
             // if a fault entrie is selected...
-            if (lSelectedItemIndex.Count > 0)
+            if (lSelectedIndices.Count > 0)
             {
                 // unmark last fault
                 if (mLastItem >= 0 && mLastItem < mListView.Items.Count)
@@ -365,12 +365,12 @@ namespace vellaro.logiVis.Comm
                 }
                 // Count is taken before the data manager is told, because the collection reads the
                 // live selection of mListView.
-                Int32 lSelectedCount = lSelectedItemIndex.Count;
+                Int32 lSelectedCount = lSelectedIndices.Count;
 
                 // disable repaint of fault list
                 BeginUpdate();
                     // tell parent to clear with index collection
-                    mParentView.ClearWithIndexCollection(lSelectedItemIndex, mFaultTable);
+                    mParentView.ClearWithIndexCollection(lSelectedIndices, mFaultTable);
 
                     //Remove items
                     for (Int32 i = 0; i < lSelectedCount; i++)
@@ -378,7 +378,7 @@ namespace vellaro.logiVis.Comm
                         // Removes from the highest selected index down so earlier removals don't
                         // shift rows still to be removed; e.g. selection 2 and 5 removes 5, then
                         // 2.
-                        Int32 lItemIndex = lSelectedItemIndex[lSelectedCount - i - 1];
+                        Int32 lItemIndex = lSelectedIndices[lSelectedCount - i - 1];
                         // Skips indexes no longer present, e.g. when the list shrank while the
                         // data manager handled the removal.
                         if (lItemIndex < mListView.Items.Count)

@@ -75,15 +75,15 @@ namespace vellaro.logiVis.Comm
         {
             // Doubled dots are collapsed, "A..B" becomes "A.B"; SetValues does the same so both
             // directions address the same names.
-            String[] values = new String[pRequest.Tags.Count];
+            String[] lTagNames = new String[pRequest.Tags.Count];
             for (int i = 0; i < pRequest.Tags.Count; i++)
-                values[i] = pRequest.Tags[i].TagName.Replace("..", ".");
+                lTagNames[i] = pRequest.Tags[i].TagName.Replace("..", ".");
 
             RTSData[] results = null;
             bool noResult = false;
             try
             {
-                results = pComm.GetValues(mRTS, values);
+                results = pComm.GetValues(mRTS, lTagNames);
                 if (results == null)
                 {
                     // A null reply is thrown into the catch below so it is recorded like a failed
@@ -93,7 +93,7 @@ namespace vellaro.logiVis.Comm
             }
             catch (Exception)
             {
-                this.FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorNoResponse, DateTime.Now, values);
+                this.FaultRecorder.AddFault(this, (int)LvTagFault.Faults.LvErrorNoResponse, DateTime.Now, lTagNames);
                 noResult = true;
             }
 
