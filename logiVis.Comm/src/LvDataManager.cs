@@ -140,11 +140,11 @@ namespace vellaro.logiVis.Comm
                     this.mFaultRecorder[this.mFaultRecorderIdx] = item;
                 }
             }
-            FaultEventArgs e = null;
-            FaultRangeEventArgs args2 = null;
+            FaultEventArgs lFaultArgs = null;
+            FaultRangeEventArgs lRangeArgs = null;
             if (this.FaultEvent != null)
             {
-                e = new FaultEventArgs(this.mFaultRecorderIdx, item, FaultTable.NormalFault);
+                lFaultArgs = new FaultEventArgs(this.mFaultRecorderIdx, item, FaultTable.NormalFault);
             }
             int index = this.mFaultRecorderIdx - 1;
             if (index < 0)
@@ -153,10 +153,9 @@ namespace vellaro.logiVis.Comm
             }
             if (!this.mFaultRecorderOverflowBufferEnabled && (index < this.mFaultRecorderIdx))
             {
-                LvTagFault fault3 = this.mFaultRecorder[index];
-                DateTime timestamp = fault3.Timestamp;
-                DateTime time2 = timestamp.AddSeconds((double) this.mFaultRecorderOverflowBufferResetTime);
-                if (time2.CompareTo(item.Timestamp) <= 0)
+                LvTagFault lPrevFault = this.mFaultRecorder[index];
+                DateTime lResetTime = lPrevFault.Timestamp.AddSeconds((double) this.mFaultRecorderOverflowBufferResetTime);
+                if (lResetTime.CompareTo(item.Timestamp) <= 0)
                 {
                     this.mFaultRecorderOverflowBufferEnabled = true;
                 }
@@ -167,35 +166,35 @@ namespace vellaro.logiVis.Comm
             }
             if (this.mFaultRecorderIdx >= this.mMaxFaultRecorderEntries)
             {
-                int num2;
-                int num3;
+                int lFirstOverflowStart;
+                int lNextOverflowStart;
                 if ((this.mFaultRecorderOverflowBuffer.Count == 0) && (this.mMaxFaultRecorderOverflowBufferEntries > 0))
                 {
-                    num2 = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
-                    if (num2 < 0)
+                    lFirstOverflowStart = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
+                    if (lFirstOverflowStart < 0)
                     {
-                        num2 = 0;
+                        lFirstOverflowStart = 0;
                     }
                     this.mFaultRecorderOverflowBuffer.Clear();
-                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(num2, this.mMaxFaultRecorderEntries - num2));
+                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(lFirstOverflowStart, this.mMaxFaultRecorderEntries - lFirstOverflowStart));
                     if (this.FaultRangeEvent != null)
                     {
-                        args2 = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - num2, this.mFaultRecorder.GetRange(num2, this.mMaxFaultRecorderEntries - num2), FaultTable.OverflowFault);
+                        lRangeArgs = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - lFirstOverflowStart, this.mFaultRecorder.GetRange(lFirstOverflowStart, this.mMaxFaultRecorderEntries - lFirstOverflowStart), FaultTable.OverflowFault);
                     }
                     this.mFaultRecorderOverflowBufferEnabled = false;
                 }
                 else if (this.mFaultRecorderOverflowBufferEnabled && (this.mMaxFaultRecorderOverflowBufferEntries > 0))
                 {
-                    num3 = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
-                    if (num3 < 0)
+                    lNextOverflowStart = this.mFaultRecorderIdx - this.mMaxFaultRecorderOverflowBufferEntries;
+                    if (lNextOverflowStart < 0)
                     {
-                        num3 = 0;
+                        lNextOverflowStart = 0;
                     }
                     this.mFaultRecorderOverflowBuffer.Clear();
-                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3));
+                    this.mFaultRecorderOverflowBuffer.AddRange(this.mFaultRecorder.GetRange(lNextOverflowStart, this.mMaxFaultRecorderEntries - lNextOverflowStart));
                     if (this.FaultRangeEvent != null)
                     {
-                        args2 = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - num3, this.mFaultRecorder.GetRange(num3, this.mMaxFaultRecorderEntries - num3), FaultTable.OverflowFault);
+                        lRangeArgs = new FaultRangeEventArgs(0, this.mMaxFaultRecorderEntries - lNextOverflowStart, this.mFaultRecorder.GetRange(lNextOverflowStart, this.mMaxFaultRecorderEntries - lNextOverflowStart), FaultTable.OverflowFault);
                     }
                     this.mFaultRecorderOverflowBufferEnabled = false;
                 }
@@ -204,13 +203,13 @@ namespace vellaro.logiVis.Comm
                     this.mFaultRecorderIdx = 0;
                 }
             }
-            if (e != null)
+            if (lFaultArgs != null)
             {
-                this.mFaultEvents.Enqueue(e);
+                this.mFaultEvents.Enqueue(lFaultArgs);
             }
-            if (args2 != null)
+            if (lRangeArgs != null)
             {
-                this.mFaultEvents.Enqueue(args2);
+                this.mFaultEvents.Enqueue(lRangeArgs);
             }
         }
 
@@ -246,14 +245,14 @@ namespace vellaro.logiVis.Comm
             }
         }
 
-        public void ClearFault(int pIntex, FaultTable pFaultTable)
+        public void ClearFault(int pIndex, FaultTable pFaultTable)
         {
             switch (pFaultTable)
             {
                 case FaultTable.NormalFault:
                     lock (this.mFaultRecorderLock)
                     {
-                        this.mFaultRecorder.RemoveAt(pIntex);
+                        this.mFaultRecorder.RemoveAt(pIndex);
                         if (this.mFaultRecorder.Count > 0)
                         {
                             this.mFaultRecorderIdx = this.mFaultRecorder.Count;
@@ -268,7 +267,7 @@ namespace vellaro.logiVis.Comm
                 case FaultTable.OverflowFault:
                     lock (this.mFaultRecorderLock)
                     {
-                        this.mFaultRecorderOverflowBuffer.RemoveAt(pIntex);
+                        this.mFaultRecorderOverflowBuffer.RemoveAt(pIndex);
                     }
                     break;
             }
@@ -316,124 +315,124 @@ namespace vellaro.logiVis.Comm
 
         internal LvSrvConnection CreateSrvConnection(string pSrvName)
         {
-            LvSrvConnection pureComponent = null;
+            LvSrvConnection lConnection = null;
             try
             {
-                LvSrvMapping pSrvMapping = null;
-                if (this.GetSrvMapping(pSrvName, out pSrvMapping))
+                LvSrvMapping lSrvMapping = null;
+                if (this.GetSrvMapping(pSrvName, out lSrvMapping))
                 {
-                    Type type = Type.GetType(pSrvMapping.SrvPlugin);
-                    if ((type == null) && (pSrvMapping.CompLocation != ""))
+                    Type type = Type.GetType(lSrvMapping.SrvPlugin);
+                    if ((type == null) && (lSrvMapping.CompLocation != ""))
                     {
                         try
                         {
-                            Assembly assembly = Assembly.LoadFrom(pSrvMapping.CompLocation);
+                            Assembly assembly = Assembly.LoadFrom(lSrvMapping.CompLocation);
                             if (assembly == null)
                             {
-                                LvException exception = new LvException(pSrvMapping.CompLocation);
-                                exception.DataDict["LvCommError"] = LvCommError.ComponentLoadError;
-                                throw exception;
+                                LvException lException = new LvException(lSrvMapping.CompLocation);
+                                lException.DataDict["LvCommError"] = LvCommError.ComponentLoadError;
+                                throw lException;
                             }
-                            type = assembly.GetType(pSrvMapping.SrvPlugin);
+                            type = assembly.GetType(lSrvMapping.SrvPlugin);
                             if (type == null)
                             {
-                                LvException exception2 = new LvException(pSrvMapping.SrvPlugin);
-                                exception2.DataDict["LvCommError"] = LvCommError.PluginInstantiationError;
-                                throw exception2;
+                                LvException lException = new LvException(lSrvMapping.SrvPlugin);
+                                lException.DataDict["LvCommError"] = LvCommError.PluginInstantiationError;
+                                throw lException;
                             }
                         }
                         catch (FileNotFoundException)
                         {
-                            LvException exception3 = new LvException(pSrvMapping.CompLocation);
-                            exception3.DataDict["LvCommError"] = LvCommError.ComponentLocationError;
-                            throw exception3;
+                            LvException lException = new LvException(lSrvMapping.CompLocation);
+                            lException.DataDict["LvCommError"] = LvCommError.ComponentLocationError;
+                            throw lException;
                         }
                         catch (ArgumentException)
                         {
-                            LvException exception4 = new LvException(pSrvMapping.CompLocation);
-                            exception4.DataDict["LvCommError"] = LvCommError.ComponentInvalidError;
-                            throw exception4;
+                            LvException lException = new LvException(lSrvMapping.CompLocation);
+                            lException.DataDict["LvCommError"] = LvCommError.ComponentInvalidError;
+                            throw lException;
                         }
                     }
                     if (type != null)
                     {
-                        object obj2 = Activator.CreateInstance(type);
-                        if (obj2 != null)
+                        object lInstance = Activator.CreateInstance(type);
+                        if (lInstance != null)
                         {
-                            pureComponent = (LvSrvConnection) obj2;
-                            if (pureComponent != null)
+                            lConnection = (LvSrvConnection) lInstance;
+                            if (lConnection != null)
                             {
-                                pureComponent.SrvName = pSrvName;
-                                pureComponent.InitString = this.ResolveInitString(this.BasePath, pSrvMapping.InitString);
-                                pureComponent.BasePath = this.BasePath;
-                                pureComponent.FaultRecorder = this;
-                                pureComponent.MaxRequestQueueEntries = this.mMaxRequestQueueEntries;
+                                lConnection.SrvName = pSrvName;
+                                lConnection.InitString = this.ResolveInitString(this.BasePath, lSrvMapping.InitString);
+                                lConnection.BasePath = this.BasePath;
+                                lConnection.FaultRecorder = this;
+                                lConnection.MaxRequestQueueEntries = this.mMaxRequestQueueEntries;
                                 try
                                 {
-                                    pureComponent.Initialize();
-                                    pureComponent.Start();
+                                    lConnection.Initialize();
+                                    lConnection.Start();
                                 }
-                                catch (Exception exception5)
+                                catch (Exception lInitError)
                                 {
-                                    string message = pSrvMapping.CompLocation;
-                                    if (exception5.Message.Length > 0)
+                                    string message = lSrvMapping.CompLocation;
+                                    if (lInitError.Message.Length > 0)
                                     {
-                                        message = exception5.Message;
+                                        message = lInitError.Message;
                                     }
-                                    LvException exception6 = new LvException(message);
-                                    LvCommError pluginInitComInstError = LvCommError.PluginInitComInstError;
-                                    if ((exception5 is LvException) && ((exception5 as LvException).DataDict != null))
+                                    LvException lException = new LvException(message);
+                                    LvCommError lCommError = LvCommError.PluginInitComInstError;
+                                    if ((lInitError is LvException) && ((lInitError as LvException).DataDict != null))
                                     {
-                                        LvException exception7 = (LvException) exception5;
-                                        if (exception7.DataDict.ContainsKey("LvCommError"))
+                                        LvException lLvInitError = (LvException) lInitError;
+                                        if (lLvInitError.DataDict.ContainsKey("LvCommError"))
                                         {
-                                            pluginInitComInstError = (LvCommError) exception7.DataDict["LvCommError"];
+                                            lCommError = (LvCommError) lLvInitError.DataDict["LvCommError"];
                                         }
                                     }
-                                    exception6.DataDict["LvCommError"] = pluginInitComInstError;
-                                    throw exception6;
+                                    lException.DataDict["LvCommError"] = lCommError;
+                                    throw lException;
                                 }
-                                return pureComponent;
+                                return lConnection;
                             }
                         }
                     }
                     else
                     {
-                        LvException exception8 = new LvException(pSrvMapping.SrvPlugin);
-                        exception8.DataDict["LvCommError"] = LvCommError.PluginNotDefinedError;
-                        throw exception8;
+                        LvException lException = new LvException(lSrvMapping.SrvPlugin);
+                        lException.DataDict["LvCommError"] = LvCommError.PluginNotDefinedError;
+                        throw lException;
                     }
                 }
                 else
                 {
-                    LvException exception9 = new LvException("");
-                    exception9.DataDict["LvCommError"] = LvCommError.PluginMappingInfoError;
-                    throw exception9;
+                    LvException lException = new LvException("");
+                    lException.DataDict["LvCommError"] = LvCommError.PluginMappingInfoError;
+                    throw lException;
                 }
             }
-            catch (Exception exception10)
+            catch (Exception lError)
             {
-                string text1 = pSrvName;
-                if (exception10.Message.Length > 0)
+                string lMessage = pSrvName;
+                if (lError.Message.Length > 0)
                 {
-                    text1 = text1 + " : " + exception10.Message;
+                    lMessage = lMessage + " : " + lError.Message;
                 }
-                LvException exception11 = new LvException(text1);
-                if (exception10 is LvException)
+                LvException lException = new LvException(lMessage);
+                if (lError is LvException)
                 {
-                    LvException exception12 = exception10 as LvException;
-                    if (!exception12.DataDict.ContainsKey("LvCommError"))
+                    LvException lLvError = lError as LvException;
+                    if (!lLvError.DataDict.ContainsKey("LvCommError"))
                     {
-                        exception11.DataDict["LvCommError"] = LvCommError.PluginGeneralError;
+                        lException.DataDict["LvCommError"] = LvCommError.PluginGeneralError;
                     }
                     else
                     {
-                        exception11.DataDict["LvCommError"] = exception12.DataDict["LvCommError"];
+                        lException.DataDict["LvCommError"] = lLvError.DataDict["LvCommError"];
                     }
                 }
-                throw exception11;
+                throw lException;
             }
-            return pureComponent;
+            return lConnection;
         }
 
         private string ResolveInitString(string pBasePath, string pInitString)
@@ -476,62 +475,62 @@ namespace vellaro.logiVis.Comm
 
         public string GetFault(CultureInfo pCulture, LvTagFault pLvTagFault)
         {
-            string format = "";
-            bool flag = true;
-            format = format + pLvTagFault.ToString() + "\t";
+            string lText = "";
+            bool lAppendParams = true;
+            lText = lText + pLvTagFault.ToString() + "\t";
             switch ((LvTagFault.Faults) pLvTagFault.Code)
             {
                 case LvTagFault.Faults.LvErrorUndefined:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
                     break;
 
                 case LvTagFault.Faults.LvErrorNoResponse:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultNoResponse", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultNoResponse", pCulture);
                     break;
 
                 case LvTagFault.Faults.LvErrorInvalidTagID:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultInvalidID", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultInvalidID", pCulture);
                     break;
 
                 case LvTagFault.Faults.LvErrorConversion:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultConversion", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultConversion", pCulture);
                     break;
 
                 case LvTagFault.Faults.LvErrorRequestQueueFull:
-                    format = format + Properties.Resources.ResourceManager.GetString("TagFaultRequestQueueFull", pCulture);
+                    lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultRequestQueueFull", pCulture);
                     break;
 
                 default:
                 {
-                    string str2 = null;
+                    string lPluginText = null;
                     LvSrvConnection srvConnection = this.GetSrvConnection(pLvTagFault.PluginID);
                     if (srvConnection != null)
                     {
-                        str2 = srvConnection.GetErrorMsg(pLvTagFault, pCulture);
+                        lPluginText = srvConnection.GetErrorMsg(pLvTagFault, pCulture);
                     }
-                    if ((str2 != null) && (str2.Length > 0))
+                    if ((lPluginText != null) && (lPluginText.Length > 0))
                     {
-                        format = format + str2;
-                        flag = false;
+                        lText = lText + lPluginText;
+                        lAppendParams = false;
                     }
                     else
                     {
-                        format = format + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
+                        lText = lText + Properties.Resources.ResourceManager.GetString("TagFaultUndefined", pCulture);
                     }
                     break;
                 }
             }
-            if (flag)
+            if (lAppendParams)
             {
-                foreach (object obj2 in pLvTagFault.Params)
+                foreach (object lParam in pLvTagFault.Params)
                 {
-                    if (obj2 != null)
+                    if (lParam != null)
                     {
-                        format = format + "\t" + obj2.ToString();
+                        lText = lText + "\t" + lParam.ToString();
                     }
                 }
             }
-            return format;
+            return lText;
         }
 
         public string[] GetFaultsOverflowBuffer(CultureInfo pCulture)
@@ -581,20 +580,20 @@ namespace vellaro.logiVis.Comm
 
         internal LvSrvConnection GetSrvConnection(string pSrvName)
         {
-            foreach (LvSrvConnection connection2 in this.mSrvConnections)
+            foreach (LvSrvConnection connection in this.mSrvConnections)
             {
-                if (connection2.SrvName == pSrvName)
+                if (connection.SrvName == pSrvName)
                 {
-                    return connection2;
+                    return connection;
                 }
             }
-            LvSrvConnection pureComponent = null;
-            pureComponent = this.CreateSrvConnection(pSrvName);
-            if (pureComponent != null)
+            LvSrvConnection lConnection = null;
+            lConnection = this.CreateSrvConnection(pSrvName);
+            if (lConnection != null)
             {
-                this.mSrvConnections.Add(pureComponent);
+                this.mSrvConnections.Add(lConnection);
             }
-            return pureComponent;
+            return lConnection;
         }
 
         public static LvDataManager Instance()
@@ -629,11 +628,10 @@ namespace vellaro.logiVis.Comm
                 }
                 XmlDocument document = new XmlDocument();
                 document.XmlResolver = null;
-                Stream document1 = new WebClient().OpenRead(uriString);
-                document.Load(document1);
-                document1.Close();
-                XmlElement documentElement = document.DocumentElement;
-                this.LoadSrvMappingFromXml(documentElement, new Uri(uriString));
+                Stream lStream = new WebClient().OpenRead(uriString);
+                document.Load(lStream);
+                lStream.Close();
+                this.LoadSrvMappingFromXml(document.DocumentElement, new Uri(uriString));
             }
             catch
             {
@@ -655,9 +653,9 @@ namespace vellaro.logiVis.Comm
             }
             catch (Exception exception)
             {
-                LvException exception2 = new LvException(exception.Message);
-                exception2.DataDict["LvCommError"] = LvCommError.PluginMappingStringLoadError;
-                throw exception2;
+                LvException lException = new LvException(exception.Message);
+                lException.DataDict["LvCommError"] = LvCommError.PluginMappingStringLoadError;
+                throw lException;
             }
         }
 
@@ -665,8 +663,7 @@ namespace vellaro.logiVis.Comm
         {
             if (pXmlElem.HasChildNodes)
             {
-                XmlNodeList childNodes = pXmlElem.ChildNodes;
-                foreach (XmlNode node in childNodes)
+                foreach (XmlNode node in pXmlElem.ChildNodes)
                 {
                     if (!(node is XmlElement))
                     {
@@ -675,53 +672,51 @@ namespace vellaro.logiVis.Comm
                     XmlElement element = (XmlElement) node;
                     if (element.Name == "logiVis.ServerMapping")
                     {
-                        string pSrvName = "";
-                        string pSrvPlugin = "";
-                        string pCompLocation = "";
-                        string pInitString = "";
-                        XmlNode xmlNode = node;
-                        foreach (XmlNode node3 in xmlNode.ChildNodes)
+                        string lSrvName = "";
+                        string lSrvPlugin = "";
+                        string lCompLocation = "";
+                        string lInitString = "";
+                        foreach (XmlNode lChildNode in node.ChildNodes)
                         {
-                            if (!(node3 is XmlElement))
+                            if (!(lChildNode is XmlElement))
                             {
                                 continue;
                             }
-                            element = (XmlElement) node3;
+                            element = (XmlElement) lChildNode;
                             if (element.Name == "ServerName")
                             {
-                                pSrvName = element.GetAttribute("value");
+                                lSrvName = element.GetAttribute("value");
                             }
                             if (element.Name == "ServerPlugin")
                             {
-                                pSrvPlugin = element.GetAttribute("value");
+                                lSrvPlugin = element.GetAttribute("value");
                             }
                             if (element.Name == "Component")
                             {
-                                pCompLocation = element.GetAttribute("value");
+                                lCompLocation = element.GetAttribute("value");
                             }
                             if (element.Name == "InitString")
                             {
-                                pInitString = element.GetAttribute("value");
+                                lInitString = element.GetAttribute("value");
                             }
                         }
-                        if ((pSrvName != "") && (pSrvPlugin != ""))
+                        if ((lSrvName != "") && (lSrvPlugin != ""))
                         {
                             LvSrvMapping mapping;
                             if (pMappingFileUri != null)
                             {
-                                string localPath = pMappingFileUri.LocalPath;
-                                pInitString = pInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(localPath));
-                                pInitString = pInitString.Replace("$URI_AUTHORITY$", pMappingFileUri.GetLeftPart(UriPartial.Authority));
+                                lInitString = lInitString.Replace("$MAPPINGFILE_PATH$", Path.GetDirectoryName(pMappingFileUri.LocalPath));
+                                lInitString = lInitString.Replace("$URI_AUTHORITY$", pMappingFileUri.GetLeftPart(UriPartial.Authority));
                             }
-                            if (this.GetSrvMapping(pSrvName, out mapping) && (mapping.SrvName == pSrvName))
+                            if (this.GetSrvMapping(lSrvName, out mapping) && (mapping.SrvName == lSrvName))
                             {
-                                mapping.SrvPlugin = pSrvPlugin;
-                                mapping.CompLocation = this.BasePath + pCompLocation;
-                                mapping.InitString = pInitString;
+                                mapping.SrvPlugin = lSrvPlugin;
+                                mapping.CompLocation = this.BasePath + lCompLocation;
+                                mapping.InitString = lInitString;
                             }
                             else
                             {
-                                LvSrvMapping item = new LvSrvMapping(pSrvName, pSrvPlugin, this.BasePath + pCompLocation, pInitString);
+                                LvSrvMapping item = new LvSrvMapping(lSrvName, lSrvPlugin, this.BasePath + lCompLocation, lInitString);
                                 this.mSrvMappings.Add(item);
                             }
                         }
@@ -736,10 +731,9 @@ namespace vellaro.logiVis.Comm
             {
                 XmlDocument document = new XmlDocument();
                 document.XmlResolver = null;
-                Stream document1 = new WebClient().OpenRead(pLocation);
-                document.Load(document1);
-                XmlElement documentElement = document.DocumentElement;
-                this.ReadConfigSettings(documentElement);
+                Stream lStream = new WebClient().OpenRead(pLocation);
+                document.Load(lStream);
+                this.ReadConfigSettings(document.DocumentElement);
             }
             catch
             {
@@ -750,8 +744,7 @@ namespace vellaro.logiVis.Comm
         {
             if (pXmlElem.HasChildNodes)
             {
-                XmlNodeList childNodes = pXmlElem.ChildNodes;
-                foreach (XmlNode node in childNodes)
+                foreach (XmlNode node in pXmlElem.ChildNodes)
                 {
                     if (!(node is XmlElement))
                     {
@@ -804,29 +797,29 @@ namespace vellaro.logiVis.Comm
 
         public void RegisterTagViews(List<ILvTagView> pTagViews)
         {
-            List<LvTagGrp> pGrps = new List<LvTagGrp>();
+            List<LvTagGrp> lGrps = new List<LvTagGrp>();
             foreach (ILvTagView view in pTagViews)
             {
-                List<LvTagBase> pTags = null;
-                view.GetTags(out pTags);
-                if (pTags != null)
+                List<LvTagBase> lTags = null;
+                view.GetTags(out lTags);
+                if (lTags != null)
                 {
-                    foreach (LvTagBase base2 in pTags)
+                    foreach (LvTagBase lTag in lTags)
                     {
-                        if ((base2 != null) && base2.IsReadable())
+                        if ((lTag != null) && lTag.IsReadable())
                         {
-                            LvTagGrp item = this.Scheduler.RegisterTagView(view, base2);
-                            if ((item != null) && !pGrps.Contains(item))
+                            LvTagGrp item = this.Scheduler.RegisterTagView(view, lTag);
+                            if ((item != null) && !lGrps.Contains(item))
                             {
-                                pGrps.Add(item);
+                                lGrps.Add(item);
                             }
                         }
                     }
                 }
             }
-            if (pGrps.Count > 0)
+            if (lGrps.Count > 0)
             {
-                this.Scheduler.RefreshGroups(pGrps);
+                this.Scheduler.RefreshGroups(lGrps);
             }
         }
 
