@@ -66,7 +66,7 @@ namespace vellaro.logiVis.Common
         /// <summary>
         /// Method for getting the transparent colour of a picture
         /// </summary>
-        public bool GetTransparentColor(ref Color pRefTransparenColor)
+        public bool GetTransparentColor(ref Color pRefTransparentColor)
         {
             if (mByteArray.Length < 0)
             {
@@ -127,7 +127,7 @@ namespace vellaro.logiVis.Common
             if (mTransparentColorFlag && mTransparentColorIndex < mActiveColorTableList.Count)
             {
                 mTransparentColor = mActiveColorTableList[mTransparentColorIndex];
-                pRefTransparenColor = mTransparentColor;
+                pRefTransparentColor = mTransparentColor;
 
                 return true;
             }

@@ -34,7 +34,7 @@ namespace vellaro.logiVis.Common
         /// always written, even when a reader reported an error, and true is returned only when
         /// none did.
         /// </summary>
-        public bool GetTransparentColor(ref Color pRefTransparenColor)
+        public bool GetTransparentColor(ref Color pRefTransparentColor)
         {
             if (ReadIHDRImageHeader() == LvColorKey.StateEnum.Errors)
             {
@@ -55,7 +55,7 @@ namespace vellaro.logiVis.Common
                     mError = true;
                 }
 
-                pRefTransparenColor = CalcTranspColor();
+                pRefTransparentColor = CalcTranspColor();
             }
             else
             {
