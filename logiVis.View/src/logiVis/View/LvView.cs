@@ -332,9 +332,9 @@ namespace vellaro.logiVis.View
 
                 if (xmlProject.HasChildNodes)
                 {
-                    XmlNodeList projectProperies = xmlProject.ChildNodes;
+                    XmlNodeList projectProperties = xmlProject.ChildNodes;
 
-                    foreach (XmlNode projProp in projectProperies)
+                    foreach (XmlNode projProp in projectProperties)
                     {
                         XmlElement projPropElem = projProp as XmlElement;
                         if (projPropElem == null)
